@@ -1,0 +1,165 @@
+using System;
+using Characters.Controller;
+using UnityEngine;
+
+namespace Ballistics
+{
+    public class ParamsShotShell
+    {
+        public ParamsShotShell(Vector3 normaleForce, float force)
+        {
+            this.normaleForce = normaleForce;
+            this.force = force;
+        }
+
+        public Vector3 normaleForce { get; private set; }
+        public float force { get; private set; }
+    }
+
+    public class BallisticsService : IBallistics
+    {
+        private const float G = 9.8f;
+        private const float T = 0.1f;
+
+        public ParamsShotShell Calculate(Vector3 positionUnit, bool side, Vector3 positionTarget, float mass, float forceMax)
+        {
+            var deltaH = positionTarget.y - positionUnit.y;
+
+            // Looks for whatever the straight line to the target hits first; null means nothing is
+            // in the way of the throw.
+            var t = GetObstacle(positionUnit, side, positionTarget);
+            Pair pair = new Pair(1, 1);
+            // Only a level shot, where both points are at the same height, uses the obstacle
+            // check; shots up or down ignore obstacles.
+            if (Math.Abs(deltaH) < 1e-6)
+            {
+                var distance = (positionTarget - positionUnit).magnitude;
+                if (t == null)
+                {// { наклнений угол, начальная сила броска }
+                    pair = PlanNotObstacle(distance, forceMax, mass);
+                }
+                else
+                {
+                    var height = GetHeightObstacle(positionUnit, t.position);
+                    pair = PlanWithObstacle(distance, height, mass);
+                }
+            }
+            else
+            {
+                if (deltaH > 0)
+                {
+                    pair = HollowNotObstace(positionUnit, positionTarget, mass);
+                }
+                else
+                {
+                    // A downhill throw is worked out as the reverse uphill throw, scaled by a
+                    // factor of 3 instead of 1.5.
+                    pair = HillNotObstace(positionUnit, positionTarget, mass, 3);
+
+                }
+            }
+            // Tilts the flat direction to the target upward by angleRun and normalises it, so
+            // force alone gives the strength of the throw.
+            var paramsShotShell = (positionTarget - positionUnit).normalized;// вектор нормали
+            paramsShotShell *= (float)Math.Cos(pair.angleRun);
+            paramsShotShell.y += (float)Math.Sin(pair.angleRun);
+            paramsShotShell = paramsShotShell.normalized; // вектор нормали 
+            return new ParamsShotShell(paramsShotShell, pair.force);
+        }
+
+        /// <summary>
+        /// Returns angle 0 with only the horizontal part of the reverse throw's force, so the shell
+        /// is thrown flat and falls down to the target.
+        /// </summary>
+        private Pair HillNotObstace(Vector3 positionUnit, Vector3 positionTarget, float mass, float keff = 3)
+        {
+            var holPair = HollowNotObstace(positionTarget, positionUnit, mass, keff);
+            return new Pair(0, (float)Math.Cos(holPair.angleRun) * holPair.force);
+        }
+
+        private Pair HollowNotObstace(Vector3 positionUnit, Vector3 positionTarget, float mass, float keff = 1.5f)
+        {
+            var distance = (positionTarget - positionUnit).magnitude;
+            var deltaH = positionTarget.y - positionUnit.y;
+            // Elevation angle taken from the x axis only, so a target offset mainly in z gives a
+            // skewed angle; dx of zero gives plus or minus 90 degrees.
+            var aH = (float)Math.Atan(deltaH / (positionTarget.x - positionUnit.x));
+            distance = (float)(keff * distance * Math.Cos(aH));
+            return PlanWithObstacle(distance, deltaH, mass);
+        }
+
+        private Pair PlanNotObstacle(float distance, float forceMax, float mass)
+        {
+            // Launch speed from an impulse of forceMax applied for time T: v = T * F / m.
+            var v = T * forceMax / mass;
+            // Range formula R = v^2 sin(2a) / g, solved for a; if distance is past the maximum
+            // range, Asin gets more than 1 and returns NaN.
+            var angleRun = (float)Math.Asin(G * distance / Math.Pow(v, 2)) / 2;// angleRun
+            return new Pair(angleRun, forceMax);
+        }
+
+        private Pair PlanWithObstacle(float distance, float hight, float mass)
+        {
+            // tan(a) = 4h / d gives a parabola whose peak at half the distance is exactly h.
+            var angleRun = (float)Math.Atan(4 * hight / distance);// angleRun
+            // Reverses the range formula to find the speed that reaches distance d at this angle,
+            // then turns that speed back into an impulse force over T.
+            float force = (float)(mass * Math.Sqrt(G * distance / Math.Sin(2 * angleRun)) / T);
+            return new Pair(angleRun, force);
+        }
+
+        private Transform GetObstacle(Vector3 positionUnit, bool side, Vector3 positionTarget)
+        {
+            RaycastHit hit;
+            Transform transfrom = null;
+            if (Physics.Raycast(positionUnit, positionTarget - positionUnit, out hit))
+            {
+                var t = Characters.CharacterPerson.UnitHelper.GetUnit(hit.collider);
+                if (t != null)
+                {
+                    var controller = t.GetComponent<IUnitController>();
+                    // A unit on the thrower's own side counts as an obstacle; an enemy unit that
+                    // is hit does not.
+                    if (controller.GetSide() == side)
+                    {
+                        transfrom = t;
+                    }
+                }
+                else
+                {
+                    transfrom = hit.collider.transform;
+                }
+
+            }
+            return transfrom;
+        }
+
+        /// <summary>
+        /// Raises both ends of the ray by 1 until the line is clear or the target end reaches 10;
+        /// the result is at most 10.
+        /// </summary>
+        private float GetHeightObstacle(Vector3 positionUnit, Vector3 positionTarget)
+        {
+            float hightMAX = 10;
+            positionTarget.y += 1;
+            positionUnit.y += 1;
+            while (positionTarget.y < hightMAX && Physics.Raycast(positionUnit, positionTarget - positionUnit))
+            {
+                positionTarget.y++;
+                positionUnit.y++;
+            }
+            return positionTarget.y;
+        }
+
+        private class Pair
+        {
+            public Pair(float angleRun, float force)
+            {
+                this.angleRun = angleRun;
+                this.force = force;
+            }
+            public float angleRun { get; private set; }
+            public float force { get; private set; }
+        }
+    }
+}

@@ -1,0 +1,121 @@
+using System.Collections;
+using Characters.CharacterPerson;
+using Characters.Controller;
+using UnityEngine;
+
+/// <summary>
+///     Мина грифера
+/// </summary>
+public class Checker : Bomb
+{
+    /// <summary>
+    /// A mine that pulses area damage every timeRepeatAttak seconds until it is destroyed.
+    /// </summary>
+    [SerializeField] private float timeRepeatAttak = 3;
+    private bool isRunRepeatAttak;
+    private GameObject checker;
+
+    /// <summary>
+    /// No extra trigger: a Checker does no damage on contact.
+    /// </summary>
+    protected override void AddCollider()
+    {
+        //Ничего не делаем
+    }
+
+    protected override void Start()
+    {
+        base.Start();
+        // The effect lives as long as the mine.
+        timeDestroy = timeExistence;
+        isRunRepeatAttak = true;
+        StartCoroutine(RepeatAttak());
+    }
+
+    protected IEnumerator RepeatAttak()
+    {
+        while (isRunRepeatAttak)
+        {
+            yield return new WaitForSeconds(timeRepeatAttak);
+
+            // Damage below 1 skips the pulse but keeps looping.
+            if (damage < 1)
+            {
+                continue;
+            }
+
+            // The effect is created once on the first pulse and then follows the mine in Update.
+            if (checker == null)
+            {
+                explosion.transform.position = transform.position;
+                checker = Instantiate(explosion);
+            }
+
+
+            GameSound.Instance.PlayChecker();
+            var colliders = Physics.OverlapSphere(transform.position, effectiveRadius);
+
+            foreach (var collider in colliders)
+            {
+                var transformUnit = UnitHelper.GetUnit(collider);
+
+                if (transformUnit == null)
+                {
+                    continue;
+                }
+
+                var finalShotTrigger = transformUnit;
+                if (units.Contains(finalShotTrigger))
+                {
+                    continue;
+                }
+
+                var finalShotChtContrller = finalShotTrigger.GetComponent<IUnitController>();
+
+                if (finalShotChtContrller.GetSide() == side)
+                {
+                    continue;
+                }
+
+                if (!finalShotChtContrller.IsLive())
+                {
+                    continue;
+                }
+
+                units.Add(finalShotTrigger);
+
+                var damageScore = finalShotChtContrller.Defence(
+                    damage,
+                    transform.position,
+                    idUnit,
+                    effectiveRadius);
+                CreateText(damageScore, finalShotTrigger.position, finalShotChtContrller.GetSide());
+            }
+            // Cleared after each pulse, so a unit can be hit again on the next one.
+            units.Clear();
+
+        }
+    }
+
+    protected override void DestroyShell()
+    {
+        // The flag ends the loop. Stopping a new IEnumerator instance does not stop the running
+        // coroutine.
+        isRunRepeatAttak = false;
+
+        StopCoroutine(RepeatAttak());
+        Destroy(checker);
+
+        Destroy(gameObject);
+    }
+
+    protected override void Update()
+    {
+        base.Update();
+
+        if (checker != null)
+        {
+            checker.transform.position = transform.position;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class DamageColliderBox : DamageCollider
+{
+    /// <summary>
+    /// Adds a trigger box a little larger than the solid box, so contact fires OnTriggerEnter.
+    /// </summary>
+    protected override void InitMetchod()
+    {
+        BoxCollider sphere = GetComponent<BoxCollider>();
+        BoxCollider volume = gameObject.AddComponent<BoxCollider>();
+        volume.size = sphere.size + new Vector3(0.05f, 0.05f, 0.05f);
+        volume.isTrigger = true;
+    }
+}

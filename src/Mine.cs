@@ -1,0 +1,94 @@
+using Characters.CharacterPerson;
+using Characters.Controller;
+using UnityEngine;
+
+/// <summary>
+///     Мина (Кабан)
+/// </summary>
+public class Mine : Bomb
+{
+    /// <summary>
+    ///     Добавляем коллайдер к снаряду для увеличения вероятности срабатывания
+    /// </summary>
+    protected override void AddCollider()
+    {
+        var boxCollider = GetComponent<BoxCollider>();
+        var size = boxCollider.size;
+
+        var otherBoxCollider = gameObject.AddComponent<BoxCollider>();
+        // A trigger 0.5 larger on every axis and 10 taller, so units above it still set it off.
+        otherBoxCollider.size = size + Vector3.one * 0.5f + Vector3.up * 10;
+        otherBoxCollider.isTrigger = true;
+    }
+
+    protected override void DestroyShell()
+    {
+        GameSound.Instance.PlayExplosion();
+        var pos = transform.position;
+        var colliders = Physics.OverlapSphere(pos, effectiveRadius);
+
+        foreach (var collider in colliders)
+        {
+            // Nearby shells are not damaged; any Bomb among them gets its lifetime zeroed so it
+            // detonates on its next Update.
+            if (collider.transform.tag.GetHashCode() == HASH_CODE_TAG_SHELL)
+            {
+                var shell = collider.transform.GetComponent<Bomb>();
+
+                if (shell != null)
+                {
+                    shell.timeExistence = 0;
+                }
+
+                continue;
+            }
+
+            var transformUnit = UnitHelper.GetUnit(collider);
+
+            if (transformUnit == null)
+            {
+                continue;
+            }
+
+            var finalShotTrigger = transformUnit;
+            if (units.Contains(finalShotTrigger))
+            {
+                continue;
+            }
+
+            var finalShotChtContrller = finalShotTrigger.GetComponent<IUnitController>();
+
+            if (finalShotChtContrller.GetSide() == side)
+            {
+                continue;
+            }
+
+            if (!finalShotChtContrller.IsLive())
+            {
+                continue;
+            }
+
+            units.Add(finalShotTrigger);
+
+            var damageScore = finalShotChtContrller.Defence(
+                damage,
+                pos,
+                idUnit,
+                effectiveRadius
+            );
+            CreateText(damageScore, finalShotTrigger.position, finalShotChtContrller.GetSide());
+        }
+
+
+        explosion.transform.position = pos;
+
+        explosion.GetComponent<ExplosionPhysicsForce>().explosionForce = damage;
+
+        var explosionInstance =
+            Instantiate(explosion);
+
+        Destroy(explosionInstance, timeDestroy);
+
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker type for modal body objects.
+/// </summary>
+public class ModalBody : MonoBehaviour
+{
+}
