@@ -9,7 +9,7 @@ public class PlaygroundDeath : MonoBehaviour
     /// </summary>
     protected virtual void OnTriggerEnter(Collider other)
     {
-        var unit = CharacterPerson.UnitHelper.GetUnit(other);
+        var unit = Characters.CharacterPerson.UnitHelper.GetUnit(other);
         if (unit != null)
         {
             var unitController = unit.GetComponentInChildren<Characters.Controller.IUnitController>();

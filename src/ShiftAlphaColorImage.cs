@@ -76,7 +76,7 @@ public class ShiftAlphaColorImage : MonoBehaviour
     /// Запуск изменения прозрачности
     /// </summary>
     /// <param name="direction">Направление</param>
-    public void StartShiftAlpha(bool direction)
+    public void StartShiftAlpha(bool direction = true)
     {
         if (direction && currentColor.a >= maxAlpha || !direction && currentColor.a <= 0f)
         {

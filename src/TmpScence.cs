@@ -62,7 +62,7 @@ public class TmpScence : MonoBehaviour
         var labels = GameLabel.Instance.StartSceneLabel;
         GetComponentInChildren<Text>().text = labels.title;
         _playGame.GetComponentInChildren<Text>().text = labels.buttonPlay;
-        _progressBar.GetComponentInChildren<Text>().text = labels.loading;
+        _progressBar.GetComponentInChildren<Text>(true).text = labels.loading;
     }
 
     private void PlayGameClick()

@@ -31,7 +31,7 @@ namespace ChoiseTroops
             _panelCoin = FindObjectOfType<TextCoin>();
             _startGame = GameObject.Find("GameButton").GetComponent<Button>();
             // Coins granted by AwardManager are added and saved right away.
-            Messenger<int>.AddListener(AwardManager.FITST_SHARED, AddBonus);
+            Messenger<int>.AddListener(ButtonSurprise.FITST_SHARED, AddBonus);
             Messenger<ButtonBack>.AddListener(ButtonBack.BUTTON_BACK_CLICK, BackChoiseLevel);
             Messenger<SpecialtyCardUnit>.AddListener(SpecialtyCardUnit.SPECIALTY_CLICK, OpenSceneAllUnit);
         }
@@ -54,7 +54,7 @@ namespace ChoiseTroops
         {
             // Progress is saved whenever this scene is left.
             GameData.Instance.SaveMyGame();
-            Messenger<int>.RemoveListener(AwardManager.FITST_SHARED, AddBonus);
+            Messenger<int>.RemoveListener(ButtonSurprise.FITST_SHARED, AddBonus);
             Messenger<ButtonBack>.RemoveListener(ButtonBack.BUTTON_BACK_CLICK, BackChoiseLevel);
             Messenger<SpecialtyCardUnit>.RemoveListener(SpecialtyCardUnit.SPECIALTY_CLICK, OpenSceneAllUnit);
         }

@@ -1,0 +1,66 @@
+// Stand-in for Unity's NavMeshAgent: no navigation mesh; the agent moves its transform straight
+// at its destination at its speed and stops at the stopping distance.
+namespace UnityEngine.AI
+{
+    public class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f;
+        public float stoppingDistance;
+        public bool updateRotation = true;
+        public bool updatePosition = true;
+        public int avoidancePriority = 50;
+        private Vector3? _destination;
+
+        public bool hasPath
+        {
+            get { return _destination.HasValue; }
+        }
+
+        public float remainingDistance
+        {
+            get { return _destination.HasValue ? Vector3.Distance(transform.position, _destination.Value) : 0f; }
+        }
+
+        public Vector3 desiredVelocity
+        {
+            get
+            {
+                if (!enabled || !_destination.HasValue || remainingDistance <= stoppingDistance)
+                {
+                    return Vector3.zero;
+                }
+                return (_destination.Value - transform.position).normalized * speed;
+            }
+        }
+
+        public bool SetDestination(Vector3 target)
+        {
+            if (!enabled)
+            {
+                return false;
+            }
+            _destination = target;
+            return true;
+        }
+
+        public void ResetPath()
+        {
+            _destination = null;
+        }
+
+        internal void Tick()
+        {
+            if (!updatePosition || !_destination.HasValue)
+            {
+                return;
+            }
+            Vector3 step = desiredVelocity * Time.deltaTime;
+            float room = remainingDistance - stoppingDistance;
+            if (step.magnitude > room)
+            {
+                step = step.normalized * room;
+            }
+            transform.position += step;
+        }
+    }
+}
