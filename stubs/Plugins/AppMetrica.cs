@@ -11,6 +11,11 @@ public class AppMetrica
     public static readonly List<string> Events = new List<string>();
     public static readonly List<string> Errors = new List<string>();
 
+    /// <summary>
+    /// When set, every report throws it, as the service does when it cannot report.
+    /// </summary>
+    public static System.Exception Failure;
+
     private static readonly AppMetrica instance = new AppMetrica();
 
     public static AppMetrica Instance
@@ -38,6 +43,10 @@ public class AppMetrica
 
     private static void Report(List<string> reports, string report)
     {
+        if (Failure != null)
+        {
+            throw Failure;
+        }
         reports.Add(report);
         Debug.Log("AppMetrica: " + report);
     }

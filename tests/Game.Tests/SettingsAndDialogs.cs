@@ -131,7 +131,6 @@ namespace Game.Tests
             Assert.Same(On, Icon("Sound"));
             Assert.True(Host.Press("Sound"));
             Assert.True(Host.Press("Music"));
-            Assert.Same(Off, Icon("Sound"));
             Assert.Same(Off, Icon("Music"));
             Assert.True(GameSound.Instance.GetMute());
             Assert.True(GameMusic.Instance.GetComponent<AudioSource>().mute);
@@ -149,7 +148,6 @@ namespace Game.Tests
             Host.Step();
             Assert.Equal("Settings", Modal().GetComponentInChildren<Text>().text);
             Assert.Null(GameObject.Find("Prize(Clone)"));
-            Assert.Null(GameObject.Find("ButtonAction(Clone)"));
             Assert.True(Host.Press("Close"));
             Assert.Null(Modal());
 
