@@ -51,6 +51,7 @@ namespace Roulette
             {
                 _blockTwist.gameObject.SetActive(true);
                 _blockTwist.Show();
+                _blockTwist.SetNotification();
                 // Calling this repeatedly (focus, block end) can leave several polling coroutines
                 // running at once.
                 StartCoroutine(ShowKillPartTimeButton());
