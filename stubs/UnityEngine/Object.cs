@@ -211,7 +211,7 @@ namespace UnityEngine
                     }
                 }
             }
-            var component = (Component)Activator.CreateInstance(type, true);
+            var component = (Component)World.New(type);
             component.gameObject = this;
             components.Add(component);
             if (!inScene || World.Building)

@@ -415,7 +415,7 @@ namespace UnityEngine
             map[source.transform] = transform;
             foreach (Component component in source.components.Skip(1))
             {
-                var clone = (Component)Activator.CreateInstance(component.GetType(), true);
+                var clone = (Component)New(component.GetType());
                 clone.gameObject = copy;
                 copy.components.Add(clone);
                 map[component] = clone;
@@ -475,11 +475,22 @@ namespace UnityEngine
             CopyFields(component, component, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
         }
 
-        private static object New(Type type)
+        /// <summary>
+        /// A new instance through the nearest parameterless constructor of its class chain: as Unity
+        /// does for a script that has none, its own initialisers do not run, the engine's part does.
+        /// </summary>
+        internal static object New(Type type)
         {
             object instance = RuntimeHelpers.GetUninitializedObject(type);
-            ConstructorInfo constructor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            constructor?.Invoke(instance, null);
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                ConstructorInfo constructor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                if (constructor != null)
+                {
+                    constructor.Invoke(instance, null);
+                    break;
+                }
+            }
             return instance;
         }
 

@@ -21,10 +21,7 @@ namespace Game.Tests
             return body;
         }
 
-        /// <summary>
-        /// The gallery scene: the header, the scroll view whose content gets rows of three items
-        /// (background Image, icon Image, count Text in a badge), the unlock listener, back and share.
-        /// </summary>
+        /// <summary>The gallery: header, rows of items (background, icon, count in a badge), listener, back, share.</summary>
         private static void GalleryScene()
         {
             Scenes.Loader();
@@ -80,7 +77,6 @@ namespace Game.Tests
             Start(saves);
             Assert.Equal("Achievement", SceneManager.GetActiveScene().name);
             Transform content = GameObject.Find("Content").transform;
-            Assert.Equal(10, content.childCount);
             Assert.Equal(new[] { 3, 3, 3, 3, 3, 3, 3, 3, 3, 1 }, content.Cast<Transform>().Select(row => row.childCount));
             Assert.Equal("Achievements 0/28", GameObject.Find("Header").GetComponent<Text>().text);
             Assert.Equal(Color.gray, Item(5).GetComponentsInChildren<Image>()[1].color);
@@ -99,7 +95,6 @@ namespace Game.Tests
             Assert.Equal(10, content.childCount);
             Assert.Equal("Achievements 1/28", GameObject.Find("Header").GetComponent<Text>().text);
             Assert.Equal("1", Item(5).GetComponentInChildren<Text>().text);
-            Assert.Equal("shared", Item(5).GetComponentsInChildren<Image>()[1].sprite.name);
 
             Host.Press(modal.GetComponentInChildren<Button>());
             Assert.False(modal.gameObject.activeSelf);

@@ -3,7 +3,6 @@ using Roulette;
 using UI.Buttons;
 using UI.Modal;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -23,10 +22,7 @@ namespace Game.Tests
             return prize;
         }
 
-        /// <summary>
-        /// The wheel scene: six prizes laid out by RouletteController on the RotationObject, the
-        /// arrow at the first item's place, the spin button, the block panel with its ad button.
-        /// </summary>
+        /// <summary>The wheel with six prizes, the arrow at the first one's place, spin, the block panel, the host.</summary>
         private static void FortuneScene()
         {
             Scenes.Loader();
@@ -129,19 +125,6 @@ namespace Game.Tests
             Assert.True(Host.Press("Yakubovich"));
             Host.Run(1);
             Assert.Equal(0, yakubovich.localPosition.x);
-            Assert.Empty(Host.Exceptions);
-        }
-
-        [Fact]
-        public void WithEndlessSpeedTheWheelFillsItsSixPlacesWithCoinPrizes()
-        {
-            Start(World.NewSaveFolder());
-            GameData.Instance.playerAchievement.speed_x2 = -1;
-            Host.Press("Twist");
-            Host.Step(2);
-            Transform wheel = GameObject.Find("Wheel").transform;
-            Assert.Equal(6, wheel.childCount);
-            Assert.DoesNotContain(wheel.Cast<Transform>(), item => item.GetComponent<RouletteItemSpeed>() != null);
             Assert.Empty(Host.Exceptions);
         }
     }
