@@ -476,21 +476,16 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A new instance through the nearest parameterless constructor of its class chain: as Unity
-        /// does for a script that has none, its own initialisers do not run, the engine's part does.
+        /// A new instance with its field initialisers run: through the parameterless constructor,
+        /// or for a script that has none, the shortest one given default arguments.
         /// </summary>
         internal static object New(Type type)
         {
-            object instance = RuntimeHelpers.GetUninitializedObject(type);
-            for (Type t = type; t != null; t = t.BaseType)
-            {
-                ConstructorInfo constructor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                if (constructor != null)
-                {
-                    constructor.Invoke(instance, null);
-                    break;
-                }
-            }
+            ConstructorInfo constructor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .OrderBy(c => c.GetParameters().Length).FirstOrDefault();
+            object instance = constructor == null
+                ? RuntimeHelpers.GetUninitializedObject(type)
+                : constructor.Invoke(constructor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
             return instance;
         }
 
