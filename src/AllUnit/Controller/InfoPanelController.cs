@@ -72,8 +72,6 @@ namespace AllUnit.Controller
 
         private void InitLabel()
         {
-            // Hides the panel until Inti has set a unit.
-            gameObject.SetActive(_personCharacter != null);
             _panelAttack.SetTitle(GameLabel.Instance.InfoUnitSceneLabel.attackLabel);
             _panelHealth.SetTitle(GameLabel.Instance.InfoUnitSceneLabel.healthkLabel);
             _panelTimeCreate.SetTitle(GameLabel.Instance.InfoUnitSceneLabel.timeSpankLabel);
@@ -84,6 +82,8 @@ namespace AllUnit.Controller
             _buttonUpgrade.GetComponentsInChildren<Text>()[1].text = GameLabel.Instance.InfoUnitSceneLabel.buttonUpgrade;
             _buttonInfo.GetComponentInChildren<Text>().text = GameLabel.Instance.InfoUnitSceneLabel.buttonInfo;
             _buttonSelect.GetComponentInChildren<Text>().text = GameLabel.Instance.InfoUnitSceneLabel.buttonSelect;
+            // Hides the panel until Inti has set a unit.
+            gameObject.SetActive(_personCharacter != null);
         }
         private void ClickSelectUnit()
         {
