@@ -1,0 +1,116 @@
+using System.Linq;
+using Market.UI;
+using UI.Buttons;
+using UI.Menu.Banner;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MarketAndPurchases
+    {
+        /// <summary>A menu with the market button, the no-ads button and the premium banner.</summary>
+        private static void Menu(string name)
+        {
+            if (name != "Menu")
+            {
+                return;
+            }
+            Transform canvas = RosterScenes.Canvas();
+            Host.Set(Scenes.Add("ButtonMarket", canvas, typeof(Button), typeof(ButtonMarket)).GetComponent<ButtonMarket>(), "_prefabBodyMarket", RosterScenes.MarketBody());
+            Host.Set(Scenes.Add("ButtonNoAds", canvas, typeof(Button), typeof(ButtonNoAds)).GetComponent<ButtonNoAds>(), "_prefabBodyNoAds", Scenes.Body());
+            Host.Set(Scenes.Add("BannerPremium", canvas, typeof(BannerPremiumController)).GetComponent<BannerPremiumController>(), "_prefabBodyModal", Scenes.Body());
+        }
+
+        private static Button Buy(ItemCard card)
+        {
+            return card.GetComponentInChildren<Button>();
+        }
+
+        [Fact]
+        public void CoinSpeedPackIsBoughtAtOnceAndRealMoneyIsNeverGranted()
+        {
+            string saves = World.NewSaveFolder();
+            RosterScenes.Start(saves, Menu);
+            Host.Load("Menu");
+            Host.Step();
+
+            Assert.True(Host.Press("ButtonMarket"));
+            Host.Step();
+            Assert.Equal("Market", RosterScenes.ModalTitle());
+            Assert.Equal(Color.green, GameObject.Find("TabSpeed").GetComponent<Image>().color);
+            FullCard[] speeds = Object.FindObjectsOfType<FullCard>();
+            Assert.Equal(new[] { "10 x2 speed", "speed_x2_50", "speed_x2_unlimited" }, speeds.Select(c => c.GetComponentInChildren<Text>().text));
+            Assert.Equal("250", Buy(speeds[0]).GetComponentInChildren<Text>().text);
+            Assert.Equal("∞", speeds[2].GetComponentsInChildren<Text>()[1].text);
+
+            Assert.True(Host.Press(Buy(speeds[0])));
+            Host.Step();
+            Assert.Equal(20, GameData.Instance.playerAchievement.speed_x2);
+            Assert.Equal("50", RosterScenes.CoinText());
+            Assert.Equal("Purchase completed", RosterScenes.ModalTitle());
+            Assert.Equal("10 x2 speed", Object.FindObjectOfType<ModalBody>().GetComponentInChildren<Text>().text);
+            Assert.True(RosterScenes.PressModalButton("OK"));
+            Host.Step();
+            Assert.Equal("Market", RosterScenes.ModalTitle());
+            Assert.False(Buy(speeds[0]).interactable);
+
+            Assert.True(Host.Press("TabMoney"));
+            Host.Step();
+            Assert.Empty(Object.FindObjectsOfType<FullCard>());
+            LiteCard[] coins = Object.FindObjectsOfType<LiteCard>();
+            Assert.Equal(new[] { "10,000", "50,000", "200,000" }, coins.Select(c => c.GetComponentInChildren<Text>().text));
+            Assert.True(Host.Press(Buy(coins[0])));
+            Host.Step();
+            Assert.Contains("Store: purchase of coins_10000 not paid", Host.Log);
+            Assert.Equal(PurchaseProcessingResult.Complete, UnityEngine.Purchasing.Store.Deliver("coins_10000"));
+            Assert.Contains(AppMetrica.Events, e => e.StartsWith("InvalidReceipt"));
+            Assert.Equal(50, GameData.Instance.playerAchievement.Coin);
+            Assert.Equal("Market", RosterScenes.ModalTitle());
+            Assert.Empty(Host.Exceptions);
+
+            RosterScenes.Start(saves, Menu);
+            Assert.Equal(20, GameData.Instance.playerAchievement.speed_x2);
+            Assert.Equal(50, GameData.Instance.playerAchievement.Coin);
+        }
+
+        [Fact]
+        public void NoAdsButtonAndThePremiumBannerAfterTheThirdAdGoToTheStoreUnpaid()
+        {
+            RosterScenes.Start(World.NewSaveFolder(), Menu);
+            GameAds.Instance.ShowFullVideo();
+            GameAds.Instance.ShowFullVideo();
+            Host.Load("Menu");
+            Host.Step();
+
+            Assert.True(Host.Press("ButtonNoAds"));
+            Host.Step();
+            Assert.Equal("no_ads", RosterScenes.ModalTitle());
+            Assert.True(RosterScenes.PressModalButton(""));
+            Host.Step();
+            Assert.Null(RosterScenes.ModalTitle());
+            Assert.Single(Host.Log, "Store: purchase of no_ads not paid");
+            Assert.Equal(PurchaseProcessingResult.Complete, UnityEngine.Purchasing.Store.Deliver("no_ads"));
+            Assert.False(GameAds.Instance.IsDisableAds());
+            Assert.NotNull(GameObject.Find("ButtonNoAds"));
+
+            GameAds.Instance.ShowFullVideo();
+            Host.Step();
+            Assert.Equal("Tired of ads?", RosterScenes.ModalTitle());
+            Assert.Equal(new[] { "Take", "OK" }, RosterScenes.ModalButtons());
+            Assert.True(RosterScenes.PressModalButton("Take"));
+            Host.Step();
+            Assert.Null(RosterScenes.ModalTitle());
+            Assert.Equal(2, Host.Log.Count(line => line == "Store: purchase of no_ads not paid"));
+            Assert.False(GameAds.Instance.IsDisableAds());
+            Assert.Equal(0, GameAchievement.Instance.GetCountAchievementById(15));
+
+            GameAds.Instance.ShowFullVideo();
+            Host.Step();
+            Assert.Null(RosterScenes.ModalTitle());
+            Assert.Empty(Host.Exceptions);
+        }
+    }
+}
