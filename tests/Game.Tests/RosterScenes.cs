@@ -11,19 +11,14 @@ using UI.Modal;
 using UI.Texts;
 using UnityEngine;
 using UnityEngine.UI;
+using static UnityEngine.Object;
 
 namespace Game.Tests
 {
-    /// <summary>
-    /// The scenes of the troop choice, the roster and the market body, with the names, child order
-    /// and serialized fields their scripts look up.
-    /// </summary>
+    /// <summary>The troop choice, the roster and the market body, as their scripts look them up.</summary>
     public static class RosterScenes
     {
-        /// <summary>
-        /// A new program run that starts on the start scene and then uses these scenes. The game's
-        /// statics that a run starts with are set back first, as a new process has them.
-        /// </summary>
+        /// <summary>A new program run (the game's statics as a new process has them), then these scenes.</summary>
         public static void Start(string saves, Action<string> scenes)
         {
             AllUnit.AllUnitsManager.pairPositionIdUnit = new Pair<int, int>(0, 0);
@@ -33,7 +28,19 @@ namespace Game.Tests
             Host.SceneBuilder = scenes;
         }
 
-        /// <summary>ChoiseTroops, entered as a level click leaves it: the level stored for the scene.</summary>
+        public static void Build(string name)
+        {
+            if (name == "ChoiseTroops")
+            {
+                Troops();
+            }
+            else if (name == "AllUnits")
+            {
+                AllUnits();
+            }
+        }
+
+        /// <summary>ChoiseTroops as a level click leaves it: the level stored for the scene.</summary>
         public static void LoadTroops(InfoLevel level)
         {
             Store.StorageBetweenScenes.WriteStoreInfoLevel(level);
@@ -41,100 +48,88 @@ namespace Game.Tests
             Host.Step();
         }
 
-        public static Transform Canvas()
+        public static void Texts(Transform parent, bool prefab, params string[] names)
+        {
+            Func<string, Transform, Type[], GameObject> add = prefab ? Scenes.AddPrefab : Scenes.Add;
+            foreach (string name in names)
+            {
+                add(name, parent, new[] { typeof(Text) });
+            }
+        }
+
+        public static Transform Canvas(bool surprise = false)
         {
             Scenes.Loader();
             Transform canvas = Scenes.Add("Canvas", null).transform;
             Scenes.ModalDialogService(canvas);
             Scenes.Add("Coin", canvas, typeof(Text), typeof(TextCoin));
             Scenes.Add("ButtonBack", canvas, typeof(Button), typeof(ButtonBack));
+            if (surprise)
+            {
+                Host.Set(Scenes.Add("ButtonSurprise", canvas, typeof(Button), typeof(ButtonSurprise)).GetComponent<ButtonSurprise>(), "_prefabBodyModal", Scenes.Body());
+                Scenes.Add("ButtonShared", canvas, typeof(Button), typeof(ButtonShared));
+            }
             return canvas;
         }
 
         public static void Troops()
         {
-            Transform canvas = Canvas();
-            GameObject manager = Scenes.Add("ChoiseTroops", canvas, typeof(Image), typeof(ChoiseTroops.ChoiseTroopManager));
+            Transform canvas = Canvas(true);
+            Transform manager = Scenes.Add("ChoiseTroops", canvas, typeof(Image), typeof(ChoiseTroops.ChoiseTroopManager)).transform;
             Scenes.Add("GameButton", canvas, typeof(Button));
-            Type[] cards = { typeof(ChoiseTroops.CardUnit), typeof(ChoiseTroops.SpecialtyCardUnit) };
-            foreach (Type card in cards)
+            foreach (Type card in new[] { typeof(ChoiseTroops.CardUnit), typeof(ChoiseTroops.SpecialtyCardUnit) })
             {
-                GameObject panel = Scenes.Add(card.Name, manager.transform, typeof(ChoiseTroops.PanelUnitCards));
-                Scenes.Add("Title", panel.transform, typeof(Text));
+                GameObject panel = Scenes.Add(card.Name, manager, typeof(ChoiseTroops.PanelUnitCards));
+                Texts(panel.transform, false, "Title");
                 GameObject prefab = Scenes.AddPrefab("Card", null, typeof(Image), typeof(Button), card);
-                Scenes.AddPrefab("Level", prefab.transform, typeof(Text));
-                Scenes.AddPrefab("Pick", prefab.transform, typeof(Text));
+                Texts(prefab.transform, true, "Level", "Pick");
                 Host.Set(panel.GetComponent<ChoiseTroops.PanelUnitCards>(), "_prefabUnitCard", prefab);
             }
         }
 
         public static void AllUnits()
         {
-            Transform canvas = Canvas();
+            Transform canvas = Canvas(true);
             GameObject card = Scenes.AddPrefab("Card", null, typeof(Image), typeof(Button), typeof(ButtonOutline), typeof(AllUnit.CardUnit));
             Scenes.AddPrefab("Icon", card.transform, typeof(Image));
-            Scenes.AddPrefab("Level", card.transform, typeof(Text));
+            Texts(card.transform, true, "Level");
             Host.Set(Scenes.Add("Units", canvas, typeof(AllUnitController)).GetComponent<AllUnitController>(), "_prefabUnit", card);
             Scenes.Add("AllUnits", canvas, typeof(Image), typeof(AllUnit.AllUnitsManager));
 
             Transform info = Scenes.Add("InfoPanel", canvas, typeof(InfoPanelController)).transform;
-            Scenes.Add("Title", info, typeof(Text));
-            Scenes.Add("Characteristics", info, typeof(Text));
+            Texts(info, false, "Title", "Characteristics");
             foreach (string name in new[] { "Attack", "Health", "TimeCreate" })
             {
                 Transform slider = Scenes.Add(name, info, typeof(PanelSlider)).transform;
-                Scenes.Add("Title", slider, typeof(Text));
-                Scenes.Add("Value", slider, typeof(Text));
+                Texts(slider, false, "Title", "Value");
                 Scenes.Add("Bar", slider, typeof(Scrollbar));
             }
-            Transform type = Scenes.Add("TypeAttack", info, typeof(PanelText)).transform;
-            Scenes.Add("Title", type, typeof(Text));
-            Scenes.Add("Value", type, typeof(Text));
-            foreach (string name in new[] { "ButtonUpgrade", "ButtonInfo", "ButtonSelect" })
-            {
-                Transform button = Scenes.Add(name, info, typeof(Button)).transform;
-                if (name == "ButtonUpgrade")
-                {
-                    Scenes.Add("Price", button, typeof(Text));
-                }
-                Scenes.Add("Text", button, typeof(Text));
-            }
-
+            Texts(Scenes.Add("TypeAttack", info, typeof(PanelText)).transform, false, "Title", "Value");
+            Texts(Scenes.Add("ButtonUpgrade", info, typeof(Button)).transform, false, "Price", "Text");
+            Texts(Scenes.Add("ButtonInfo", info, typeof(Button)).transform, false, "Text");
+            Texts(Scenes.Add("ButtonSelect", info, typeof(Button)).transform, false, "Text");
             GameObject banner = Scenes.Add("BannerMoney", canvas, typeof(BannerMoneyMarketController));
             Host.Set(banner.GetComponent<BannerMoneyMarketController>(), "_prefabBodyMarket", MarketBody());
         }
 
-        /// <summary>
-        /// The market body: the speed tab and the coin tab (in that order), each opening its panel of
-        /// cards. Full cards: title, amount, description, icon, then the buy button with its price
-        /// and currency icon; lite cards: amount, icon, buy button.
-        /// </summary>
+        /// <summary>The speed tab and the coin tab, each opening its panel of full or lite cards.</summary>
         public static GameObject MarketBody()
         {
             GameObject market = Scenes.AddPrefab("Market", null, typeof(MarketController));
             Host.Set(market.GetComponent<MarketController>(), "_prefabBodyText", Scenes.Body());
-            ButtonTab[] tabs =
+            foreach (Type type in new[] { typeof(FullCard), typeof(LiteCard) })
             {
-                Scenes.AddPrefab("TabSpeed", market.transform, typeof(Image), typeof(Button), typeof(ButtonTab)).GetComponent<ButtonTab>(),
-                Scenes.AddPrefab("TabMoney", market.transform, typeof(Image), typeof(Button), typeof(ButtonTab)).GetComponent<ButtonTab>()
-            };
-            Type[] cards = { typeof(FullCard), typeof(LiteCard) };
-            for (int i = 0; i < tabs.Length; i++)
-            {
-                GameObject card = Scenes.AddPrefab(cards[i].Name, null, typeof(Image), cards[i]);
-                string[] texts = i == 0 ? new[] { "Title", "Value", "Description" } : new[] { "Value" };
-                foreach (string text in texts)
-                {
-                    Scenes.AddPrefab(text, card.transform, typeof(Text));
-                }
+                bool full = type == typeof(FullCard);
+                GameObject tab = Scenes.AddPrefab(full ? "TabSpeed" : "TabMoney", market.transform, typeof(Image), typeof(Button), typeof(ButtonTab));
+                GameObject card = Scenes.AddPrefab(type.Name, null, typeof(Image), type);
+                Texts(card.transform, true, full ? new[] { "Title", "Value", "Description" } : new[] { "Value" });
                 Scenes.AddPrefab("Icon", card.transform, typeof(Image));
                 GameObject buy = Scenes.AddPrefab("Buy", card.transform, typeof(Button), typeof(Image));
-                Scenes.AddPrefab("Price", buy.transform, typeof(Text));
+                Texts(buy.transform, true, "Price");
                 Scenes.AddPrefab("Currency", buy.transform, typeof(Image));
-
-                GameObject panel = Scenes.AddPrefab("Panel" + i, market.transform, typeof(ItemPanel));
-                Host.Set(panel.GetComponent<ItemPanel>(), "_prefabItemCard", card);
-                Host.Set(tabs[i], "_bodyItemPanel", panel.GetComponent<ItemPanel>());
+                var panel = Scenes.AddPrefab("Panel", market.transform, typeof(ItemPanel)).GetComponent<ItemPanel>();
+                Host.Set(panel, "_prefabItemCard", card);
+                Host.Set(tab.GetComponent<ButtonTab>(), "_bodyItemPanel", panel);
             }
             return market;
         }
@@ -142,30 +137,19 @@ namespace Game.Tests
         /// <summary>The open modal's title, or null when no modal shows.</summary>
         public static string ModalTitle()
         {
-            ModalController modal = UnityEngine.Object.FindObjectOfType<ModalController>();
+            ModalController modal = FindObjectOfType<ModalController>();
             return modal == null ? null : modal.GetComponentInChildren<Text>().text;
-        }
-
-        /// <summary>The captions of the open modal's action buttons.</summary>
-        public static string[] ModalButtons()
-        {
-            return ModalActions().Select(b => b.GetComponentInChildren<Text>().text).ToArray();
         }
 
         public static bool PressModalButton(string caption)
         {
-            return Host.Press(ModalActions().First(b => b.GetComponentInChildren<Text>().text == caption));
+            Transform buttons = FindObjectOfType<ModalController>().transform.GetChild(0).GetChild(2);
+            return Host.Press(buttons.GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>().text == caption));
         }
 
-        private static Button[] ModalActions()
+        public static string Caption(string name)
         {
-            ModalController modal = UnityEngine.Object.FindObjectOfType<ModalController>();
-            return modal.transform.GetChild(0).GetChild(2).GetComponentsInChildren<Button>();
-        }
-
-        public static string CoinText()
-        {
-            return GameObject.Find("Coin").GetComponent<Text>().text;
+            return GameObject.Find(name).GetComponentInChildren<Text>().text;
         }
     }
 }
