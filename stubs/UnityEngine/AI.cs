@@ -1,5 +1,6 @@
-// Stand-in for Unity's NavMeshAgent: no navigation mesh; the agent moves its transform straight
-// at its destination at its speed and stops at the stopping distance.
+// Stand-in for Unity's NavMeshAgent: no navigation mesh but a flat ground at the agent's height,
+// bounded by Host.GroundMin/GroundMax; the agent moves its transform straight at its destination
+// at its speed and stops at the stopping distance.
 namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
@@ -39,7 +40,9 @@ namespace UnityEngine.AI
             {
                 return false;
             }
-            _destination = target;
+            // The destination is taken on the ground the agent walks on.
+            _destination = new Vector3(Mathf.Clamp(target.x, Host.GroundMin.x, Host.GroundMax.x), transform.position.y,
+                Mathf.Clamp(target.z, Host.GroundMin.z, Host.GroundMax.z));
             return true;
         }
 

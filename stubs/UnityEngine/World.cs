@@ -237,17 +237,21 @@ namespace UnityEngine
             Time.realtimeSinceStartup += deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             float frameTime = Time.time + Time.deltaTime;
+            float frameDeltaTime = Time.deltaTime;
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.time = Mathf.Min(Time.time + Time.fixedDeltaTime, frameTime);
+                // Inside FixedUpdate Unity's deltaTime is the fixed step.
+                Time.deltaTime = Time.fixedDeltaTime;
                 foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.started))
                 {
                     Send(behaviour, "FixedUpdate");
                 }
                 Physics.Step(Time.fixedDeltaTime);
             }
+            Time.deltaTime = frameDeltaTime;
             Time.time = frameTime;
             Time.frameCount++;
 
