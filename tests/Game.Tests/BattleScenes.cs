@@ -82,8 +82,8 @@ namespace Game.Tests
 
             Scenes.ModalDialogService(canvas);
             GameObject settings = Scenes.AddPrefab("SettingBody", null);
-            Scenes.AddPrefab("Text", Scenes.AddPrefab("ButtonPlay", settings.transform, typeof(Button), typeof(ButtonBackPlay)).transform, typeof(Text));
-            Scenes.AddPrefab("Text", Scenes.AddPrefab("ButtonExit", settings.transform, typeof(Button), typeof(ButtonExitBattle)).transform, typeof(Text));
+            Scenes.AddPrefab("Text", Scenes.AddPrefab("ButtonBackPlay", settings.transform, typeof(Button), typeof(ButtonBackPlay)).transform, typeof(Text));
+            Scenes.AddPrefab("Text", Scenes.AddPrefab("ButtonExitBattle", settings.transform, typeof(Button), typeof(ButtonExitBattle)).transform, typeof(Text));
             Host.Set(Scenes.Add("Menu", canvas, typeof(MenuBattle)).GetComponent<MenuBattle>(), "_prefabModalSettingBody", settings);
             Scenes.Add("Feature", canvas, typeof(FeatureController));
             Scenes.Add("ButtonPause", canvas, typeof(Button), typeof(Image), typeof(ButtonPause));
