@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics: box and sphere colliders as world-axis volumes, Rigidbody with
-// gravity and impulses (no collision response), OverlapSphere, Raycast, OverlapCircle and the
+// gravity and impulses (no collision response), OverlapSphere, Raycast (which, as Unity's, misses
+// the colliders holding its origin), OverlapCircle and the
 // trigger enter/exit messages of each fixed step.
 using System;
 using System.Collections.Generic;
@@ -236,7 +237,8 @@ namespace UnityEngine
             hitInfo = new RaycastHit();
             float best = maxDistance;
             bool found = false;
-            foreach (Collider collider in Colliders())
+            // As in Unity, a collider that holds the origin is not hit.
+            foreach (Collider collider in Colliders().Where(c => !c.Overlaps(origin, 0)))
             {
                 if (collider.Intersects(ray, out float distance) && distance <= best)
                 {

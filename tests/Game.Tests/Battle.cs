@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Battle;
 using Battle.Manager;
@@ -12,14 +13,15 @@ namespace Game.Tests
     public class Battle
     {
         /// <summary>
-        /// Level 0_5 (Axemen, Archers, Javelineers and a Slinger boss) against a Swordsman and an
-        /// Archer at level 20, starting on the Swordsman bar, the Archer bar from 6 s to 12 s.
+        /// Level 0_5 (Axemen, Archers, Javelineers and a Slinger boss) against a Swordsman and a
+        /// Bomber at level 20.
         /// </summary>
-        public static UnitManager Fight(bool tutorialSeen = true)
+        public static UnitManager Fight(bool tutorialSeen = true, int speedX2 = 10)
         {
             World.Start(World.NewSaveFolder());
             PlayerPrefs.SetInt(UI.Menu.Banner.BannerTutorialController.TUTORIAL_BANNER, tutorialSeen ? 1 : 0);
-            BattleScenes.Play(0, 5, BattleScenes.Unit(1, 20), BattleScenes.Unit(4, 20));
+            GameData.Instance.playerAchievement.speed_x2 = speedX2;
+            BattleScenes.Play(0, 5, BattleScenes.Unit(1, 20), BattleScenes.Unit(7, 20));
             return Object.FindObjectOfType<UnitManager>();
         }
 
@@ -46,20 +48,26 @@ namespace Game.Tests
             Assert.True(bars[1].IsRun() && !bars[0].IsRun());
             Assert.Equal(units.GetPrefabPlayerUnits()[1].character.color, playerBase.color);
             Assert.Equal(1, units.GetStatisticBattle().CountMissingClick);
-            bool thrown = false, damageShown = false;
+            var thrown = new Dictionary<Shell, float>();
+            bool hit = false, exploded = false, damageShown = false;
             Host.RunUntil(() => Time.time > 12);
             Host.Press(bars[0].GetComponent<Button>());
             Assert.True(Host.RunUntil(() =>
             {
-                thrown |= Object.FindObjectsOfType<Shell>().Any(s => !s.GetComponent<Rigidbody>().isKinematic);
+                foreach (Shell shell in Object.FindObjectsOfType<Shell>().Where(s => !s.GetComponent<Rigidbody>().isKinematic))
+                {
+                    thrown.TryAdd(shell, Time.time);
+                }
+                hit |= thrown.Any(s => s.Key == null && Time.time - s.Value < s.Key.timeExistence - 0.5f);
+                exploded |= Object.FindObjectOfType<ExplosionPhysicsForce>() != null;
                 damageShown |= Object.FindObjectsOfType<ScoreTextScript>().Any(t => t.IsRun());
                 return units.IsBattleEnd();
             }, 30 * 60));
 
             Assert.True(units.IsWinner());
-            Assert.True(thrown && damageShown);
+            Assert.True(hit && exploded && damageShown);
             StatisticBattle statistic = units.GetStatisticBattle();
-            Assert.Equal(new[] { 1, 4 }, statistic.countPlayer.Keys.OrderBy(id => id));
+            Assert.Equal(new[] { 1, 7 }, statistic.countPlayer.Keys.OrderBy(id => id));
             Assert.Equal(new[] { 3, 4, 5, 6 }, statistic.countEnemy.Keys.OrderBy(id => id));
             Assert.Equal(1, statistic.countEnemy[5].CountCreate);
             Assert.All(statistic.countEnemy.Values, p => Assert.Equal(p.CountCreate, p.CountDead));

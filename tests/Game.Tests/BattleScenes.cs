@@ -61,8 +61,8 @@ namespace Game.Tests
             GameObject camera = Scenes.Add("Main Camera", null, typeof(Camera), typeof(Blur));
             camera.tag = "MainCamera";
             camera.transform.position = new Vector3(0, 15, -25);
-            Host.GroundMin = new Vector3(-5, 0, -12);
-            Host.GroundMax = new Vector3(5, 0, 12);
+            Host.GroundMin = new Vector3(-12, 0, -5);
+            Host.GroundMax = new Vector3(12, 0, 5);
             Base("Target1", -10);
             Base("Target2", 10);
             RegisterUnits();
@@ -99,8 +99,9 @@ namespace Game.Tests
             }
             Host.Set(Scenes.Add("BannerTutorial", canvas, typeof(BannerTutorialController)).GetComponent<BannerTutorialController>(),
                 "_prefabBodyTutorialBanner", tutorialBody);
-            Host.Set(Scenes.Add("Tutorial", canvas, typeof(TutorialController)).GetComponent<TutorialController>(),
-                "_cursorPrefab", Scenes.AddPrefab("Cursor", null, typeof(Image), typeof(MoveObject)));
+            GameObject cursor = Scenes.AddPrefab("Cursor", null, typeof(Image), typeof(MoveObject));
+            cursor.GetComponent<MoveObject>().speed = 100;
+            Host.Set(Scenes.Add("Tutorial", canvas, typeof(TutorialController)).GetComponent<TutorialController>(), "_cursorPrefab", cursor);
 
             GameObject final = Scenes.Add("FinalPanel", canvas, typeof(FinalController));
             Scenes.Add("Coin", final.transform, typeof(Text));
@@ -119,10 +120,10 @@ namespace Game.Tests
             Scenes.Add("Text", Scenes.Add("ButtonExit", final.transform, typeof(Button), typeof(Image)).transform, typeof(Text));
         }
 
-        private static void Base(string name, float z)
+        private static void Base(string name, float x)
         {
             GameObject target = Scenes.Add(name, null);
-            target.transform.position = new Vector3(0, 0, z);
+            target.transform.position = new Vector3(x, 0, 0);
             Host.Set(Scenes.Add("Flag", target.transform, typeof(MeshRenderer)).GetComponent<MeshRenderer>(), "m_Material", new Material());
         }
 
@@ -139,8 +140,8 @@ namespace Game.Tests
                 GameObject unit = Scenes.AddPrefab(info.name, null, typeof(BoxCollider), typeof(ThirdPersonCharacter));
                 unit.tag = "Unit";
                 BoxCollider box = unit.GetComponent<BoxCollider>();
-                box.center = new Vector3(0, 0.45f, 0);
-                box.size = new Vector3(0.8f, 0.9f, 0.8f);
+                box.center = new Vector3(0, 0.9f, 0);
+                box.size = new Vector3(0.8f, 1.8f, 0.8f);
                 Host.Set(unit.GetComponent<ThirdPersonCharacter>(), "_middleSpine", Scenes.AddPrefab("Spine", unit.transform, typeof(Rigidbody)).GetComponent<Rigidbody>());
                 bool thrower = info.type == "throw";
                 var clip = new AnimationClip { name = "Attack", length = 0.6f, events = new[] { new AnimationEvent { time = 0.3f, functionName = thrower ? "RunShell" : "RunPunch" } } };
