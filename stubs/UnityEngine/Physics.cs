@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics: box and sphere colliders as world-axis volumes, Rigidbody with
 // gravity and impulses (no collision response), OverlapSphere, Raycast (which, as Unity's, misses
-// the colliders holding its origin), OverlapCircle and the
-// trigger enter/exit messages of each fixed step.
+// the colliders holding its origin), OverlapCircle and the trigger enter/exit messages of each
+// fixed step.
 using System;
 using System.Collections.Generic;
 using System.Linq;

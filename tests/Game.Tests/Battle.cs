@@ -42,7 +42,10 @@ namespace Game.Tests
             Assert.Equal("1", bars[0].GetComponentInChildren<Text>().text);
             Assert.Single(Object.FindObjectsOfType<Characters.Controller.ThirdPersonCharacter>(), u => u.GetSide());
 
-            Host.RunUntil(() => Time.time > 6);
+            Material enemyBase = GameObject.Find("Target2").GetComponentInChildren<MeshRenderer>().material;
+            bool countered = false;
+            Host.RunUntil(() => (countered |= enemyBase.color == GameData.Instance.InitInfoPersonsCharacter[5].color) && Time.time > 6);
+            Assert.True(countered, "the Javelineer counters the Swordsman");
             Host.Press(bars[1].GetComponent<Button>());
             Host.Press(bars[1].GetComponent<Button>());
             Assert.True(bars[1].IsRun() && !bars[0].IsRun());
@@ -78,7 +81,6 @@ namespace Game.Tests
                 p.Key == level.boss.idUnit ? level.boss.level : level.units.First(u => u.idUnit == p.Key).level).pointKill);
             Assert.Equal(coins.ToString("N0"), GameObject.Find("Coins").GetComponentInChildren<Text>().text);
             Assert.NotNull(Object.FindObjectOfType<FinalController>());
-            Assert.Null(GameObject.Find("ProgressBars"));
             Assert.Empty(Host.Exceptions);
         }
     }

@@ -28,7 +28,7 @@ namespace Game.Tests
             ProgressBar[] bars = Object.FindObjectsOfType<ProgressBar>();
             Button speed = GameObject.Find("ButtonSpeedX2").GetComponent<Button>();
             Assert.Equal("How to play", ModalTitle());
-            Assert.Contains("Tap a unit bar", Object.FindObjectsOfType<Text>().Select(t => t.text).First(t => t.StartsWith("Tap")));
+            Assert.StartsWith("Tap a unit bar", GameObject.Find("Description").GetComponent<Text>().text);
             Assert.Equal(0f, Time.timeScale);
             Host.Step(30);
             Assert.Equal(0f, bars[0].GetComponent<Image>().fillAmount);

@@ -67,10 +67,9 @@ namespace Game.Tests
             Base("Target2", 10);
             RegisterUnits();
 
-            GameObject manager = Scenes.Add("BattleManager", null, typeof(BattleManager), typeof(UnitManager), typeof(UIManager));
+            Scenes.Add("BattleManager", null, typeof(BattleManager), typeof(UnitManager), typeof(UIManager), typeof(HashDamage));
             Host.Set(Scenes.Add("ScoreTexts", null, typeof(HashScoreText)).GetComponent<HashScoreText>(), "prefabScoreText",
                 Scenes.AddPrefab("ScoreText", null, typeof(TextMesh), typeof(ScoreTextScript)));
-            Scenes.Add("HashDamage", manager.transform, typeof(HashDamage));
 
             Transform canvas = Scenes.Add("Canvas", null).transform;
             Scenes.Add("Text", Scenes.Add("Coins", canvas, typeof(CoinController)).transform, typeof(Text));
@@ -151,7 +150,7 @@ namespace Game.Tests
                     GameObject arm = Scenes.AddPrefab("Arm", unit.transform);
                     arm.tag = "ThrowingArm";
                     arm.transform.localPosition = new Vector3(0.5f, 1.2f, 0);
-                    Host.Set(unit.AddComponent<AIDistanceController>(), "_shellPrefab", info.name == "Bomber" ? Bomb(explosion) : Shell());
+                    Host.Set(unit.AddComponent<AIDistanceController>(), "_shellPrefab", Shell(explosion, info.name == "Bomber"));
                 }
                 else
                 {
@@ -162,24 +161,23 @@ namespace Game.Tests
             }
         }
 
-        private static GameObject Shell()
+        private static GameObject Shell(GameObject explosion, bool bomb)
         {
-            GameObject shell = Scenes.AddPrefab("Arrow", null, typeof(BoxCollider), typeof(Rigidbody), typeof(Shell));
+            GameObject shell = Scenes.AddPrefab(bomb ? "Bomb" : "Arrow", null, typeof(Rigidbody));
             shell.tag = "Shell";
-            shell.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
+            if (bomb)
+            {
+                shell.AddComponent<SphereCollider>().radius = 0.2f;
+                shell.AddComponent<Bomb>().effectiveRadius = 2;
+                Host.Set(shell.GetComponent<Bomb>(), "explosion", explosion);
+            }
+            else
+            {
+                shell.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
+                shell.AddComponent<Shell>();
+            }
             shell.GetComponent<Shell>().timeExistence = 3;
             return shell;
-        }
-
-        private static GameObject Bomb(GameObject explosion)
-        {
-            GameObject bomb = Scenes.AddPrefab("Bomb", null, typeof(SphereCollider), typeof(Rigidbody), typeof(Bomb));
-            bomb.tag = "Shell";
-            bomb.GetComponent<SphereCollider>().radius = 0.2f;
-            bomb.GetComponent<Bomb>().timeExistence = 3;
-            bomb.GetComponent<Bomb>().effectiveRadius = 2;
-            Host.Set(bomb.GetComponent<Bomb>(), "explosion", explosion);
-            return bomb;
         }
     }
 }
