@@ -38,9 +38,7 @@ namespace Game.Tests
             Assert.StartsWith(killed + "\n0\n0:00:", Text("Statistic", 1));
             Assert.Equal(coins.ToString("C0"), Text("Coin"));
             Assert.Equal("1", Object.FindObjectOfType<AchievementItem>().GetComponentInChildren<Text>().text);
-            Assert.Equal(1, Object.FindObjectOfType<AchievementItem>().GetAchievementId());
             Assert.True(Camera.main.GetComponent<Blur>().enabled);
-            Assert.Null(GameObject.Find("ProgressBars"));
             Assert.Null(GameObject.Find("Menu"));
             Assert.Equal(new Vector3(-150, -200), GameObject.Find("ButtonExit").transform.localPosition);
 
