@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.Linq;
+using Battle;
+using Battle.Manager;
+using Characters.CharacterPerson;
+using UI.FinalPanel;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class Battle
+    {
+        /// <summary>
+        /// Level 0_5 (Axemen, Archers, Javelineers and a Slinger boss) against a Swordsman and a
+        /// Bomber at level 20.
+        /// </summary>
+        public static UnitManager Fight(bool tutorialSeen = true, int speedX2 = 10)
+        {
+            World.Start(World.NewSaveFolder());
+            PlayerPrefs.SetInt(UI.Menu.Banner.BannerTutorialController.TUTORIAL_BANNER, tutorialSeen ? 1 : 0);
+            GameData.Instance.playerAchievement.speed_x2 = speedX2;
+            BattleScenes.Play(0, 5, BattleScenes.Unit(1, 20), BattleScenes.Unit(7, 20));
+            return Object.FindObjectOfType<UnitManager>();
+        }
+
+        [Fact]
+        public void BarsSpawnTheUnitsTheAiCountersAndTakingTheEnemyBaseEndsTheBattle()
+        {
+            UnitManager units = Fight();
+            ProgressBar[] bars = Object.FindObjectsOfType<ProgressBar>();
+            PersonCharacter swordsman = units.GetPrefabPlayerUnits()[0].character;
+            Assert.Equal(new[] { -100f, 100f }, bars.Select(b => b.transform.parent.localPosition.x));
+            Assert.Equal(0.7f, bars[0].GetComponent<Image>().color.a);
+            Assert.True(bars[0].IsRun() && !bars[1].IsRun());
+            Assert.False(bars[0].GetComponentInChildren<Text>().enabled);
+            Material playerBase = GameObject.Find("Target1").GetComponentInChildren<MeshRenderer>().material;
+            Assert.Equal(swordsman.color, playerBase.color);
+
+            Host.Run(swordsman.timeCreate + 0.1f);
+            Assert.Equal("1", bars[0].GetComponentInChildren<Text>().text);
+            Assert.Single(Object.FindObjectsOfType<Characters.Controller.ThirdPersonCharacter>(), u => u.GetSide());
+
+            Material enemyBase = GameObject.Find("Target2").GetComponentInChildren<MeshRenderer>().material;
+            bool countered = false;
+            Host.RunUntil(() => (countered |= enemyBase.color == GameData.Instance.InitInfoPersonsCharacter[5].color) && Time.time > 6);
+            Assert.True(countered, "the Javelineer counters the Swordsman");
+            Host.Press(bars[1].GetComponent<Button>());
+            Host.Press(bars[1].GetComponent<Button>());
+            Assert.True(bars[1].IsRun() && !bars[0].IsRun());
+            Assert.Equal(units.GetPrefabPlayerUnits()[1].character.color, playerBase.color);
+            Assert.Equal(1, units.GetStatisticBattle().CountMissingClick);
+            var thrown = new Dictionary<Shell, float>();
+            bool hit = false, exploded = false, damageShown = false;
+            Host.RunUntil(() => Time.time > 12);
+            Host.Press(bars[0].GetComponent<Button>());
+            Assert.True(Host.RunUntil(() =>
+            {
+                foreach (Shell shell in Object.FindObjectsOfType<Shell>().Where(s => !s.GetComponent<Rigidbody>().isKinematic))
+                {
+                    thrown.TryAdd(shell, Time.time);
+                }
+                hit |= thrown.Any(s => s.Key == null && Time.time - s.Value < s.Key.timeExistence - 0.5f);
+                exploded |= Object.FindObjectOfType<ExplosionPhysicsForce>() != null;
+                damageShown |= Object.FindObjectsOfType<ScoreTextScript>().Any(t => t.IsRun());
+                return units.IsBattleEnd();
+            }, 30 * 60));
+
+            Assert.True(units.IsWinner());
+            Assert.True(hit && exploded && damageShown);
+            StatisticBattle statistic = units.GetStatisticBattle();
+            Assert.Equal(new[] { 1, 7 }, statistic.countPlayer.Keys.OrderBy(id => id));
+            Assert.Equal(new[] { 3, 4, 5, 6 }, statistic.countEnemy.Keys.OrderBy(id => id));
+            Assert.Equal(1, statistic.countEnemy[5].CountCreate);
+            Assert.All(statistic.countEnemy.Values, p => Assert.Equal(p.CountCreate, p.CountDead));
+            InfoLevel level = GameData.Instance.InfoLevels.First(l => l.group == 0 && l.id == 5);
+            var service = new PersonCharacterService();
+            int coins = statistic.countEnemy.Sum(p => p.Value.CountDead * service.CalculatePersonCharacterLevel(
+                GameData.Instance.InitInfoPersonsCharacter[p.Key - 1],
+                p.Key == level.boss.idUnit ? level.boss.level : level.units.First(u => u.idUnit == p.Key).level).pointKill);
+            Assert.Equal(coins.ToString("N0"), GameObject.Find("Coins").GetComponentInChildren<Text>().text);
+            Assert.NotNull(Object.FindObjectOfType<FinalController>());
+            Assert.Empty(Host.Exceptions);
+        }
+    }
+}
