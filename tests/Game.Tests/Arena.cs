@@ -47,7 +47,7 @@ namespace Game.Tests
             Host.Set(sky, "_skybox", sky.GetComponent<Skybox>());
             Scenes.Add("Light", null, typeof(Light), typeof(ShadowLight));
             Scenes.Add("HashDamage", null, typeof(HashDamage));
-            Host.Set(Scenes.Add("ScoreTexts", null, typeof(Battle.HashScoreText)).GetComponent<Battle.HashScoreText>(), "prefabScoreText",
+            Host.Set(Scenes.Add("ScoreTexts", null, typeof(global::Battle.HashScoreText)).GetComponent<global::Battle.HashScoreText>(), "prefabScoreText",
                 Scenes.AddPrefab("ScoreText", null, typeof(TextMesh), typeof(ScoreTextScript)));
 
             var doors = EverySecond(Scenes.Add("Doors", null, typeof(DoorsController)).GetComponent<DoorsController>());

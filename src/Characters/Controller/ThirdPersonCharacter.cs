@@ -26,10 +26,6 @@ namespace Characters.Controller
         private bool isCombat;
         private readonly Vector3 _vectorUp = Vector3.up;
 
-        public ThirdPersonCharacter()
-        {
-        }
-
         public ThirdPersonCharacter(Rigidbody middleSpine)
         {
             _middleSpine = middleSpine;
