@@ -43,10 +43,7 @@ namespace Game.Tests
 
         private static void Start(string saves)
         {
-            Host.Echo = false;
-            Host.Reset(saves);
-            AppMetrica.Events.Clear();
-            Host.SceneBuilder = name =>
+            World.Reset(saves, name =>
             {
                 if (name == "Achievement")
                 {
@@ -57,7 +54,7 @@ namespace Game.Tests
                     Scenes.Loader();
                     Scenes.Add("Achievements", null, typeof(Button), typeof(AchievementButton));
                 }
-            };
+            });
             Host.Register("Sprites/Achievement/shared", new Sprite());
             Host.Load("ChoiseLevel");
             Host.Step();

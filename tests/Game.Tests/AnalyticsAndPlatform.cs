@@ -49,12 +49,9 @@ namespace Game.Tests
         [Fact]
         public void AMapIsZoomedAndPannedByTouchAndAndroidBackLoadsTheFirstScene()
         {
-            Host.Echo = false;
-            Host.Reset(World.NewSaveFolder());
-            AppMetrica.Events.Clear();
+            World.Reset(World.NewSaveFolder(), Build);
             Host.BuildScenes = new[] { "Start", "Debug", "TestMap", "BossTmpScence", "BossTmpScence2" };
             Host.SetPlatform(RuntimePlatform.Android);
-            Host.SceneBuilder = Build;
             Host.Load("Debug");
             Host.Step();
             Assert.True(Host.Press("BossTmpScence"));
@@ -91,10 +88,7 @@ namespace Game.Tests
         [Fact]
         public void ThePushScreenShowsTheTokenAndExitQuits()
         {
-            Host.Reset(World.NewSaveFolder());
-            Host.SceneBuilder = name => Scenes.Add("Push", null, typeof(PushSampleSceneManager));
-            Host.Load("PushSample");
-            Host.Step();
+            World.Start(World.NewSaveFolder(), name => Scenes.Add("Push", null, typeof(PushSampleSceneManager)), "PushSample");
             Assert.Equal(new[] { "Token:", "", "Exit" }, Host.Gui);
             Host.GuiClick = "Exit";
             Host.Step();

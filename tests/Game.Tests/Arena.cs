@@ -119,10 +119,8 @@ namespace Game.Tests
         [Fact]
         public void ThePiecesMoveSpawnAndHurtTheUnitsInTheirWay()
         {
-            Host.Echo = false;
-            Host.Reset(World.NewSaveFolder());
+            World.Reset(World.NewSaveFolder(), name => ArenaScene());
             PlayerPrefs.SetInt("SHADOWS", 1);
-            Host.SceneBuilder = name => ArenaScene();
             Host.Load("Map");
             Host.Step();
             Assert.Contains(Object.FindObjectOfType<Skybox>().material.name, new[] { "Day", "Night" });

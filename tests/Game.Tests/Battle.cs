@@ -19,6 +19,7 @@ namespace Game.Tests
         public static UnitManager Fight(bool tutorialSeen = true, int speedX2 = 10)
         {
             World.Start(World.NewSaveFolder());
+            Random.InitState(5);
             PlayerPrefs.SetInt(UI.Menu.Banner.BannerTutorialController.TUTORIAL_BANNER, tutorialSeen ? 1 : 0);
             GameData.Instance.playerAchievement.speed_x2 = speedX2;
             BattleScenes.Play(0, 5, BattleScenes.Unit(1, 20), BattleScenes.Unit(7, 20));

@@ -58,11 +58,7 @@ namespace Game.Tests
 
         private static void Start(string saves)
         {
-            Host.Echo = false;
-            Host.Reset(saves);
-            AppMetrica.Events.Clear();
-            LocalNotification.Scheduled.Clear();
-            Host.SceneBuilder = name =>
+            World.Start(saves, name =>
             {
                 if (name == "RouletteFortune")
                 {
@@ -73,9 +69,7 @@ namespace Game.Tests
                     Scenes.Loader();
                     Scenes.Add("Twist", null, typeof(Button), typeof(ButtonTwist));
                 }
-            };
-            Host.Load("ChoiseLevel");
-            Host.Step();
+            }, "ChoiseLevel");
         }
 
         [Fact]

@@ -20,14 +20,7 @@ namespace Game.Tests
         /// <summary>A fresh program that opens the given scene first, unit sprites and models registered.</summary>
         public static void Start(string saves, string scene)
         {
-            Host.Echo = false;
-            Host.Reset(saves);
-            AppMetrica.Events.Clear();
-            // The statics that a new program starts with.
-            AllUnit.AllUnitsManager.pairPositionIdUnit = new Pair<int, int>(0, 0);
-            InformationOfHeroManager.CurrentLevelUnit = new LevelUnit { idUnit = 1, level = 1 };
-            InformationOfHeroManager.PrevScene = "AllUnits";
-            ChoiseTroopManager.Background = null;
+            World.Reset(saves);
             foreach (InitInfoPersonCharacter unit in Rentemex.Property.ReadArray<InitInfoPersonCharacter>("infoUnits"))
             {
                 Sprite("Sprites/Units/" + unit.name);

@@ -21,9 +21,6 @@ namespace Game.Tests
         /// <summary>A new program run (the game's statics as a new process has them), then these scenes.</summary>
         public static void Start(string saves, Action<string> scenes)
         {
-            AllUnit.AllUnitsManager.pairPositionIdUnit = new Pair<int, int>(0, 0);
-            MarketController.indexStartTab = 0;
-            typeof(RatePanel).GetField("_isBack", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             World.Start(saves);
             Host.SceneBuilder = scenes;
         }

@@ -79,11 +79,7 @@ namespace Game.Tests
 
         private static void Run(string saves, string scene)
         {
-            Host.Echo = false;
-            Host.Reset(saves);
-            AppMetrica.Events.Clear();
-            Host.Register("Sprites/Menu/settings", SettingsIcon);
-            Host.SceneBuilder = name =>
+            World.Reset(saves, name =>
             {
                 if (name == "Menu")
                 {
@@ -93,7 +89,8 @@ namespace Game.Tests
                 {
                     Battle();
                 }
-            };
+            });
+            Host.Register("Sprites/Menu/settings", SettingsIcon);
             Host.Load(scene);
             Host.Step();
         }
