@@ -12,11 +12,6 @@ namespace UnityEngine.AI
         public int avoidancePriority = 50;
         private Vector3? _destination;
 
-        public bool hasPath
-        {
-            get { return _destination.HasValue; }
-        }
-
         public float remainingDistance
         {
             get { return _destination.HasValue ? Vector3.Distance(transform.position, _destination.Value) : 0f; }

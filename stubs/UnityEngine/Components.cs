@@ -80,11 +80,6 @@ namespace UnityEngine
         {
             return m_Positions[index];
         }
-
-        public void SetPosition(int index, Vector3 position)
-        {
-            m_Positions[index] = position;
-        }
     }
 
     public class Camera : Behaviour

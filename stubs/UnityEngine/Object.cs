@@ -405,11 +405,6 @@ namespace UnityEngine
             coroutines.Remove(routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            coroutines.Clear();
-        }
-
         public static void print(object message)
         {
             Debug.Log(message);

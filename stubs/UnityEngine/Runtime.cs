@@ -121,8 +121,6 @@ namespace UnityEngine
         {
             get { return isDone ? 1f : 0.9f; }
         }
-
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public class ResourceRequest : AsyncOperation
@@ -288,16 +286,6 @@ namespace UnityEngine
             }
         }
 
-        public static void LogWarning(object message)
-        {
-            Log(message);
-        }
-
-        public static void LogError(object message)
-        {
-            Log(message);
-        }
-
         public static void LogException(Exception exception)
         {
             Host.Exceptions.Add(exception);
@@ -326,19 +314,6 @@ namespace UnityEngine
             _values[key] = value;
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonConvert.SerializeObject(_values, Formatting.Indented));
-        }
-
-        public static bool HasKey(string key)
-        {
-            return _values.ContainsKey(key);
-        }
-
-        public static void DeleteAll()
-        {
-            _values.Clear();
-            Set("", null);
-            _values.Clear();
-            File.Delete(FilePath);
         }
 
         public static int GetInt(string key, int defaultValue = 0)
@@ -433,11 +408,6 @@ namespace UnityEngine
         public static T FromJson<T>(string json)
         {
             return JsonConvert.DeserializeObject<T>(json, Settings);
-        }
-
-        public static string ToJson(object obj)
-        {
-            return JsonConvert.SerializeObject(obj, Settings);
         }
 
         private class UnityContractResolver : DefaultContractResolver

@@ -14,11 +14,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-
-        public int buildIndex
-        {
-            get { return Array.IndexOf(Host.BuildScenes, name); }
-        }
     }
 
     public static class SceneManager
