@@ -18,13 +18,12 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool Ready = true;
         public static ShowResult NextResult = ShowResult.Finished;
         public static int Shown;
 
         public static bool IsReady(string placementId)
         {
-            return Ready;
+            return true;
         }
 
         public static void Show(string placementId, ShowOptions showOptions)

@@ -30,7 +30,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public int shortNameHash { get; internal set; }
-        public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
     }
 
@@ -98,7 +97,7 @@ namespace UnityEngine
         {
             return _playing == null
                 ? new AnimatorStateInfo { shortNameHash = StringToHash("Idle"), length = 1 }
-                : new AnimatorStateInfo { shortNameHash = StringToHash(_playing.name), normalizedTime = _clipTime / _playing.length, length = _playing.length };
+                : new AnimatorStateInfo { shortNameHash = StringToHash(_playing.name), length = _playing.length };
         }
 
         internal void Tick()

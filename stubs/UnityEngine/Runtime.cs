@@ -132,9 +132,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
@@ -142,9 +140,7 @@ namespace UnityEngine
         {
             time = 0;
             deltaTime = 0;
-            unscaledDeltaTime = 0;
             realtimeSinceStartup = 0;
-            frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
         }
@@ -251,25 +247,11 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType
-    {
-        Error,
-        Assert,
-        Warning,
-        Log,
-        Exception
-    }
-
     public class Logger
     {
         public void Log(string tag, object message)
         {
             Debug.Log(tag + ": " + message);
-        }
-
-        public void Log(LogType logType, string tag, object message)
-        {
-            Debug.Log(logType + " " + tag + ": " + message);
         }
     }
 

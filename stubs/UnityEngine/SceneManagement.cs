@@ -1,7 +1,6 @@
 // Stand-in for Unity's SceneManager: a load happens at the end of the frame, destroys what
 // DontDestroyOnLoad did not keep, and lets the host build the scene's objects.
 using System;
-using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -20,12 +19,9 @@ namespace UnityEngine.SceneManagement
     {
         private static Scene _active;
 
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
         internal static void Reset()
         {
             _active = new Scene();
-            sceneLoaded = null;
         }
 
         public static Scene GetActiveScene()
@@ -60,7 +56,6 @@ namespace UnityEngine.SceneManagement
             }
             World.Build(() => Host.SceneBuilder?.Invoke(scene.name));
             operation.isDone = true;
-            sceneLoaded?.Invoke(scene, operation.additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
         }
     }
 }

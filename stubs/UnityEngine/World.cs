@@ -233,7 +233,6 @@ namespace UnityEngine
                 }
             }
 
-            Time.unscaledDeltaTime = deltaTime;
             Time.realtimeSinceStartup += deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             float frameTime = Time.time + Time.deltaTime;
@@ -253,7 +252,6 @@ namespace UnityEngine
             }
             Time.deltaTime = frameDeltaTime;
             Time.time = frameTime;
-            Time.frameCount++;
 
             foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.started))
             {
@@ -414,7 +412,6 @@ namespace UnityEngine
             var copy = new GameObject(source.name, false, transform);
             copy.activeSelfValue = source.activeSelfValue;
             copy.tag = source.tag;
-            copy.layer = source.layer;
             map[source] = copy;
             map[source.transform] = transform;
             foreach (Component component in source.components.Skip(1))
