@@ -48,7 +48,7 @@ public class GameSound : MonoBehaviour
         {
             instance = this;
         }
-        else if (instance == this)
+        else if (instance != this)
         {
             Destroy(gameObject);
         }
