@@ -35,7 +35,7 @@ public class Mine : Bomb
             {
                 var shell = collider.transform.GetComponent<Bomb>();
 
-                if (shell != null)
+                if (shell != null && shell != this)
                 {
                     shell.timeExistence = 0;
                 }

@@ -8,12 +8,13 @@ namespace Game.Tests
     public class Arena
     {
         /// <summary>A unit as the scripts find it: tagged "Unit", its collider, its ragdoll body, its controller.</summary>
-        private static void Unit(string name, Vector3 position)
+        internal static ThirdPersonCharacter Unit(string name, Vector3 position)
         {
             var unit = Add(name, position, typeof(BoxCollider), typeof(Rigidbody), typeof(ThirdPersonCharacter)).GetComponent<ThirdPersonCharacter>();
             unit.tag = "Unit";
             Host.Set(unit, "_middleSpine", unit.GetComponent<Rigidbody>());
             unit.SetPersonCharacter(new PersonCharacter { health = 100 });
+            return unit;
         }
 
         private static GameObject Add(string name, Vector3 position, params System.Type[] components)
@@ -38,7 +39,7 @@ namespace Game.Tests
         }
 
         /// <summary>A map: the sky, the light, the damage texts, the arena pieces and units in their way.</summary>
-        private static void ArenaScene()
+        internal static void ArenaScene()
         {
             Scenes.Loader();
             var sky = Scenes.Add("Main Camera", null, typeof(Camera), typeof(Skybox), typeof(SkyboxRandom)).GetComponent<SkyboxRandom>();
