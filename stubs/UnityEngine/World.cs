@@ -84,7 +84,10 @@ namespace UnityEngine
         {
             if (pending != null)
             {
-                pending.Add(go);
+                if (!pending.Contains(go))
+                {
+                    pending.Add(go);
+                }
                 return;
             }
             foreach (MonoBehaviour behaviour in go.components.OfType<MonoBehaviour>().ToArray())
@@ -169,10 +172,7 @@ namespace UnityEngine
             {
                 if (pending != null)
                 {
-                    if (!pending.Contains(go))
-                    {
-                        pending.Add(go);
-                    }
+                    Activate(go);
                     return;
                 }
                 Activate(behaviour);
