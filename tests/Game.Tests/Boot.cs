@@ -31,7 +31,6 @@ namespace Game.Tests
             World.Start(saves);
             Host.Quit();
             PlayerPrefs.SetString(GameData.MY_GAME, "{not json");
-            AppMetrica.Errors.Clear();
             World.Start(saves);
             Assert.Single(AppMetrica.Errors);
         }
