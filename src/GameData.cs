@@ -69,9 +69,9 @@ public class GameData : MonoBehaviour {
                     playerAchievement = JsonConvert.DeserializeObject<PlayerAchievement>(json);
                 } catch(JsonException e)
                 {
-                    // When the save cannot be parsed the error is reported and playerAchievement
-                    // keeps its previous value instead of starting a new game.
+                    // When the save cannot be parsed the error is reported and a new game starts.
                     AppMetricaProxy.ReportError(e.Message, e.StackTrace);
+                    NewGameInit();
                 }
             }
 	    }
@@ -200,9 +200,7 @@ public class GameData : MonoBehaviour {
                 goodCharacter.damage = Math.Max(goodCharacter.damage, personCharacter.damage);
                 goodCharacter.health = Math.Max(goodCharacter.health, personCharacter.health);
                 goodCharacter.waitSecondAttack = Math.Min(goodCharacter.waitSecondAttack, personCharacter.waitSecondAttack);
-                // Creation time is compared using the base unit info, not the computed level
-                // stats.
-                goodCharacter.timeCreate = Math.Min(goodCharacter.timeCreate, InitInfoPersonsCharacter[i].timeCreate);
+                goodCharacter.timeCreate = Math.Min(goodCharacter.timeCreate, personCharacter.timeCreate);
             }
             return goodCharacter;
         }

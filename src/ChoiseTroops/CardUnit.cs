@@ -14,8 +14,7 @@ namespace ChoiseTroops
         public LevelUnit LevelUnit { get; private set; }
 
         /// <summary>
-        /// Cards count as equal when their unit ids match, whatever the level. OpenSceneAllUnit
-        /// uses this to locate a slot.
+        /// Cards count as equal when their unit ids match, whatever the level.
         /// </summary>
         public override bool Equals(object other)
         {

@@ -149,9 +149,8 @@ namespace ChoiseTroops
         }
         private void OpenSceneAllUnit(SpecialtyCardUnit specialtyCard)
         {
-            // Found by unit id, so slots with the same id (such as two empty slots) resolve to the
-            // first one.
-            var nn = Array.FindIndex(_cardUnits, card => card.Equals(specialtyCard));
+            // The clicked card itself, not one with the same unit id (two empty slots share id 0).
+            var nn = Array.FindIndex(_cardUnits, card => card == specialtyCard);
             AllUnitsManager.pairPositionIdUnit = new Pair<int, int>(nn, specialtyCard.LevelUnit.idUnit);
             SceneManager.LoadScene("AllUnits");
         }

@@ -24,8 +24,8 @@ namespace Market
                 return !result;
             } else
             {
-                // Coins must be strictly greater than the price; an exact balance is not enough.
-                return !result && GameData.Instance.playerAchievement.Coin > decimal.ToInt32(Price);
+                // An exact balance is enough.
+                return !result && GameData.Instance.playerAchievement.Coin >= decimal.ToInt32(Price);
             }
         }
 

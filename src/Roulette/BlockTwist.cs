@@ -99,10 +99,9 @@ public class BlockTwist : MonoBehaviour
 
     string TimeToString(float time)
     {
-        // Keeps the first 8 characters of the "g" format, for example "23:59:59"; shorter text
-        // would make Substring throw.
-        return string.Format("{0:g}",
-            System.TimeSpan.FromSeconds(time)).Substring(0, 8);
+        // Whole hours, minutes and seconds, for example "24:00:00" or "09:29:59".
+        var span = System.TimeSpan.FromSeconds(time);
+        return string.Format("{0:00}:{1:00}:{2:00}", (int)span.TotalHours, span.Minutes, span.Seconds);
     }
 }
 }

@@ -148,9 +148,9 @@ namespace Roulette
 
         public void TwistRun()
         {
-            // A whole multiple of 60° (600–840°, since Random.Range with ints excludes 15), so the
+            // A whole multiple of 60° (600–900°, since Random.Range with ints excludes 16), so the
             // wheel always stops with a segment aligned.
-            float toAngles = 60f * UnityEngine.Random.Range(10, 15);
+            float toAngles = 60f * UnityEngine.Random.Range(10, 16);
 
             _rotationObject.StartMove(new Vector3(0,0, toAngles));
         }

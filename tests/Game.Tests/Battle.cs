@@ -14,7 +14,7 @@ namespace Game.Tests
     {
         /// <summary>
         /// Level 0_5 (Axemen, Archers, Javelineers and a Slinger boss) against a Swordsman and a
-        /// Bomber at level 20.
+        /// Bomber at level 5.
         /// </summary>
         public static UnitManager Fight(bool tutorialSeen = true, int speedX2 = 10)
         {
@@ -22,7 +22,7 @@ namespace Game.Tests
             Random.InitState(5);
             PlayerPrefs.SetInt(UI.Menu.Banner.BannerTutorialController.TUTORIAL_BANNER, tutorialSeen ? 1 : 0);
             GameData.Instance.playerAchievement.speed_x2 = speedX2;
-            BattleScenes.Play(0, 5, BattleScenes.Unit(1, 20), BattleScenes.Unit(7, 20));
+            BattleScenes.Play(0, 5, BattleScenes.Unit(1, 5), BattleScenes.Unit(7, 5));
             return Object.FindObjectOfType<UnitManager>();
         }
 
@@ -83,6 +83,19 @@ namespace Game.Tests
             Assert.Equal(coins.ToString("N0"), GameObject.Find("Coins").GetComponentInChildren<Text>().text);
             Assert.NotNull(Object.FindObjectOfType<FinalController>());
             Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheAiCountersEachPlayerUnitWithItsOwnBestPick()
+        {
+            World.Start(World.NewSaveFolder());
+            PersonCharacter[] Characters(params int[] ids) => ids.Select(id => GameData.Instance.calculatePersonCharacterService
+                .CalculatePersonCharacterLevel(GameData.Instance.InitInfoPersonsCharacter[id - 1], 5)).ToArray();
+            PersonCharacter[] enemies = Characters(3, 5, 7), players = Characters(2, 4, 8);
+            var ai = new global::Battle.ArtificialIntelligence.ArtificialIntelligenceV1();
+            ai.Init(enemies, players);
+            ai.Add(players[2], true);
+            Assert.Equal("Slinger", enemies[ai.NextEnemy()].name);
         }
     }
 }

@@ -25,14 +25,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASaveThatCannotBeReadIsReportedToAnalytics()
+        public void ASaveThatCannotBeReadIsReportedToAnalyticsAndStartsANewGame()
         {
             string saves = World.NewSaveFolder();
             World.Start(saves);
             Host.Quit();
-            PlayerPrefs.SetString(GameData.MY_GAME, "{not json");
+            PlayerPrefs.SetString(GameData.MY_GAME, "{\"Coin\":500,\"openUnits\":[{\"idUnit\":1");
             World.Start(saves);
             Assert.Single(AppMetrica.Errors);
+            Assert.Equal(300, GameData.Instance.playerAchievement.Coin);
+            Assert.Equal(new[] { 1, 4 }, System.Array.ConvertAll(GameData.Instance.playerAchievement.openUnits, u => u.idUnit));
         }
     }
 }

@@ -54,6 +54,12 @@ namespace Game.Tests
                 Assert.True(GameLabel.Instance.UnitDescriptions.ContainsKey(unit.id), unit.name);
                 Assert.NotEqual(0, unit.countVictim);
                 Assert.NotNull(GameAchievement.Instance.GetAchievementById(100 + unit.id));
+                foreach (int level in new[] { 1, GameData.MAX_UNIT_LEVEL })
+                {
+                    PersonCharacter stats = GameData.Instance.calculatePersonCharacterService.CalculatePersonCharacterLevel(unit, level);
+                    Assert.True(stats.health > 0 && stats.damage > 0 && stats.timeCreate > 0, unit.name);
+                    Assert.InRange(GameData.Instance.MaxGoodPersonCharacter.timeCreate / stats.timeCreate, 0f, 1f);
+                }
             }
             Assert.Contains(GameData.Instance.InitInfoPersonsCharacter, unit => unit.type == "throw");
             Assert.All(Enumerable.Range(1, 16), id => Assert.NotNull(GameAchievement.Instance.GetAchievementById(id)));

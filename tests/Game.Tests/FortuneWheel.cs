@@ -121,5 +121,33 @@ namespace Game.Tests
             Assert.Equal(0, yakubovich.localPosition.x);
             Assert.Empty(Host.Exceptions);
         }
+
+        [Fact]
+        public void EveryPrizeCanBeWon()
+        {
+            var won = new System.Collections.Generic.HashSet<string>();
+            for (int seed = 0; seed < 20; seed++)
+            {
+                World.Start(World.NewSaveFolder(), name => FortuneScene(), "RouletteFortune");
+                Random.InitState(seed);
+                Assert.True(Host.Press("Spin"));
+                Assert.True(Host.RunUntil(() => Object.FindObjectOfType<ModalController>() != null));
+                won.Add(((Component)Object.FindObjectOfType<ArrowRoulette>().Checked()).name);
+            }
+            Assert.Equal(6, won.Count);
+        }
+
+        [Fact]
+        public void TheCountdownShowsWholeHoursMinutesAndSeconds()
+        {
+            string saves = World.NewSaveFolder();
+            World.Start(saves);
+            GameData.Instance.SetTimeRouletteLastRun(System.DateTime.Now.Ticks - 52200 * (long)BlockTwist.TICKS_IN_SECOND);
+            World.Start(saves, name => FortuneScene(), "RouletteFortune");
+            Assert.StartsWith("Next spin in 09:29:5", GameObject.Find("Time").GetComponent<Text>().text);
+            Host.Run(3);
+            Assert.StartsWith("Next spin in 09:29:5", GameObject.Find("Time").GetComponent<Text>().text);
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }

@@ -34,6 +34,7 @@ namespace Game.Tests
         {
             string saves = World.NewSaveFolder();
             Start(saves, Menu);
+            GameData.Instance.playerAchievement.AddCoin(-50);
             Host.Load("Menu");
             Host.Step();
 
@@ -48,7 +49,7 @@ namespace Game.Tests
             Assert.True(Host.Press(Buy(speeds[0])));
             Host.Step();
             Assert.Equal(20, GameData.Instance.playerAchievement.speed_x2);
-            Assert.Equal("50", Caption("Coin"));
+            Assert.Equal("0", Caption("Coin"));
             Assert.Equal("Purchase completed", ModalTitle());
             Assert.True(PressModalButton("OK"));
             Host.Step();
@@ -64,12 +65,12 @@ namespace Game.Tests
             Assert.Contains("Store: purchase of coins_10000 not paid", Host.Log);
             Assert.Equal(PurchaseProcessingResult.Complete, UnityEngine.Purchasing.Store.Deliver("coins_10000"));
             Assert.Contains(AppMetrica.Events, e => e.StartsWith("InvalidReceipt"));
-            Assert.Equal(50, GameData.Instance.playerAchievement.Coin);
+            Assert.Equal(0, GameData.Instance.playerAchievement.Coin);
             Assert.Empty(Host.Exceptions);
 
             Start(saves, Menu);
             Assert.Equal(20, GameData.Instance.playerAchievement.speed_x2);
-            Assert.Equal(50, GameData.Instance.playerAchievement.Coin);
+            Assert.Equal(0, GameData.Instance.playerAchievement.Coin);
         }
 
         [Fact]

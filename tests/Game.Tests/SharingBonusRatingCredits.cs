@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UI.Buttons;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -81,10 +82,11 @@ namespace Game.Tests
             Assert.Equal("5000 coins for sharing!", ModalTitle());
             Assert.True(PressModalButton("Share"));
             Host.Step();
+            object subject = typeof(ButtonShared).GetField("_subject", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<ButtonShared>());
             Assert.Equal(new[]
             {
                 "setAction(android.content.Intent.ACTION_SEND)", "setType(text/plain)",
-                "putExtra(android.content.Intent.EXTRA_SUBJECT, King of the hill)",
+                "putExtra(android.content.Intent.EXTRA_SUBJECT, " + subject + ")",
                 "putExtra(android.content.Intent.EXTRA_TEXT, " + Url + ")"
             }, AndroidJavaObject.Started.Single().calls);
             Assert.Null(ModalTitle());

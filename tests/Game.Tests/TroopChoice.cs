@@ -33,7 +33,8 @@ namespace Game.Tests
             Assert.Contains("RefreshTip", string.Join(";", AppMetrica.Events));
 
             int[] picks = { 4, 1, 7 };
-            for (int slot = 0; slot < 3; slot++)
+            // The last slot first, while the others are empty too.
+            for (int slot = 2; slot >= 0; slot--)
             {
                 Assert.True(Host.Press(GameObject.Find("PlayerCards").GetComponentsInChildren<SpecialtyCardUnit>()[slot].GetComponent<Button>()));
                 Host.Step();

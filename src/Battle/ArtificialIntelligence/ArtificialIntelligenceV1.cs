@@ -55,6 +55,7 @@ namespace Battle.ArtificialIntelligence
             }
             for (int j = 0; j < characterPlayerUnits.Length; j++)
             {
+                alfaFirst = 0;
                 for (int i = 0; i < typeWeightMatrix.Length; i++)
                 {
                     // The weight is normalised by the enemy's row sum, so an enemy that is strong
@@ -62,9 +63,6 @@ namespace Battle.ArtificialIntelligence
                     var alfa = (float) _weightMatrix[characterEnemyUnits[i].id - 1, characterPlayerUnits[j].id - 1] /
                                (float) typeWeightMatrix[i];
                     {
-                        // alfaFirst is never reset between player units, so a later player unit
-                        // only changes indexEnemy if it beats the best ratio seen so far;
-                        // otherwise it inherits the previous choice.
                         if (alfa > alfaFirst)
                         {
                             alfaFirst = alfa;
