@@ -38,6 +38,8 @@ namespace UnityEngine
 
         internal abstract float Extent { get; }
 
+        internal abstract Vector3 Center { get; }
+
         internal bool Overlaps(Vector3 center, float radius)
         {
             return (ClosestPoint(center) - center).sqrMagnitude <= radius * radius;
@@ -49,7 +51,7 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        private Vector3 HalfSize
+        internal Vector3 HalfSize
         {
             get
             {
@@ -61,6 +63,11 @@ namespace UnityEngine
         internal override float Extent
         {
             get { return HalfSize.magnitude; }
+        }
+
+        internal override Vector3 Center
+        {
+            get { return transform.TransformPoint(center); }
         }
 
         internal override Vector3 ClosestPoint(Vector3 point)
@@ -121,6 +128,11 @@ namespace UnityEngine
         internal override float Extent
         {
             get { return WorldRadius; }
+        }
+
+        internal override Vector3 Center
+        {
+            get { return transform.TransformPoint(center); }
         }
 
         internal override Vector3 ClosestPoint(Vector3 point)
@@ -294,11 +306,15 @@ namespace UnityEngine
             _touching = touching;
         }
 
+        // From the two volumes: a sphere by the distance from its centre, two boxes by their extents on each axis.
         private static bool Touch(Collider a, Collider b)
         {
-            Vector3 pointOnB = b.ClosestPoint(a.ClosestPoint(b.transform.position));
-            Vector3 pointOnA = a.ClosestPoint(pointOnB);
-            return (pointOnA - pointOnB).sqrMagnitude < 1e-6f;
+            if (a is SphereCollider || b is SphereCollider)
+            {
+                return a is SphereCollider ? b.Overlaps(a.Center, a.Extent) : a.Overlaps(b.Center, b.Extent);
+            }
+            Vector3 d = a.Center - b.Center, ha = ((BoxCollider)a).HalfSize, hb = ((BoxCollider)b).HalfSize;
+            return Math.Abs(d.x) <= ha.x + hb.x && Math.Abs(d.y) <= ha.y + hb.y && Math.Abs(d.z) <= ha.z + hb.z;
         }
 
         private static void SendTrigger(string message, Collider a, Collider b)

@@ -50,6 +50,7 @@ namespace UnityEngine
         {
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
+            Vector3 worldScale = lossyScale;
             bool wasActive = gameObject.activeInHierarchy;
             if (_parent != null)
             {
@@ -65,6 +66,8 @@ namespace UnityEngine
             {
                 position = worldPosition;
                 rotation = worldRotation;
+                Vector3 s = newParent == null ? Vector3.one : newParent.lossyScale;
+                m_LocalScale = new Vector3(s.x == 0 ? 0 : worldScale.x / s.x, s.y == 0 ? 0 : worldScale.y / s.y, s.z == 0 ? 0 : worldScale.z / s.z);
             }
             World.ActiveChanged(gameObject, wasActive);
         }

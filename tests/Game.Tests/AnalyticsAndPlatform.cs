@@ -85,10 +85,23 @@ namespace Game.Tests
             Assert.Empty(Host.Exceptions);
         }
 
+        /// <summary>A program run on the given platform that opens the push screen; the token it shows.</summary>
+        private static string PushToken(string saves, RuntimePlatform platform)
+        {
+            World.Reset(saves, name => Scenes.Add("Push", null, typeof(PushSampleSceneManager)));
+            Host.SetPlatform(platform);
+            Host.Load("PushSample");
+            Host.Step();
+            return Host.Gui[1];
+        }
+
         [Fact]
         public void ThePushScreenShowsTheTokenAndExitQuits()
         {
-            World.Start(World.NewSaveFolder(), name => Scenes.Add("Push", null, typeof(PushSampleSceneManager)), "PushSample");
+            string saves = World.NewSaveFolder(), token = PushToken(saves, RuntimePlatform.Android);
+            Assert.NotEmpty(token);
+            Assert.Equal(token, PushToken(saves, RuntimePlatform.Android));
+            Assert.Equal("", PushToken(saves, RuntimePlatform.LinuxPlayer));
             Assert.Equal(new[] { "Token:", "", "Exit" }, Host.Gui);
             Host.GuiClick = "Exit";
             Host.Step();

@@ -68,6 +68,8 @@ namespace Game.Tests
             Unit("Pressed", new Vector3(10, 0, 1.02f));
             Trap<SphereCollider>("Spikes", new Vector3(14, 0, 0), false).gameObject.AddComponent<DamageColliderSphere>().isDamagEqualsHealth = true;
             Unit("Spiked", new Vector3(14, 0, 1.02f));
+            Trap<SphereCollider>("Ball", new Vector3(-10, 0.5f, 0), false).gameObject.AddComponent<DamageColliderSphere>().damage = 25;
+            Unit("Balled", new Vector3(-10, 0, 1.02f));
 
             GameObject fire = Scenes.AddPrefab("Fire", null, typeof(SphereCollider), typeof(Rigidbody), typeof(MoveObject));
             fire.tag = "Fire";
@@ -85,7 +87,9 @@ namespace Game.Tests
             Unit("Bombed", new Vector3(26, 0, 4));
             var window = Add("Window", new Vector3(24, 0, 7), typeof(BoxCollider), typeof(Rigidbody), typeof(BreakerWindows)).GetComponent<BreakerWindows>();
             window.GetComponent<Rigidbody>().useGravity = false;
-            window.prefabGlass = Scenes.AddPrefab("GlassPiece", null, typeof(BoxCollider), typeof(BreakerWindows));
+            window.transform.localScale = new Vector3(2, 0.1f, 1.5f);
+            window.isCrushCascade = true;
+            window.prefabGlass = Scenes.AddPrefab("GlassPiece", null, typeof(BoxCollider), typeof(Rigidbody), typeof(BreakerWindows));
 
             var zone = Trap<BoxCollider>("DeathZone", new Vector3(0, -10, 0), true);
             zone.size = new Vector3(200, 2, 200);
@@ -128,6 +132,7 @@ namespace Game.Tests
             Assert.Equal(LightShadows.None, Object.FindObjectOfType<Light>().shadows);
             Assert.Equal(60, Health("Pressed"));
             Assert.Equal(0, Health("Spiked"));
+            Assert.Equal(75, Health("Balled"));
             Transform rider = GameObject.Find("Rider").transform;
             Assert.Equal(Object.FindObjectOfType<Сarousel>().transform, rider.parent);
 
@@ -154,7 +159,7 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("Bomb"));
             Assert.Equal(100 - 500, Health("Bombed"));
             Assert.Null(GameObject.Find("Window"));
-            Assert.Equal(4, Object.FindObjectsOfType<BreakerWindows>().Count(piece => piece.name == "GlassPiece(Clone)"));
+            Assert.Equal(4, Object.FindObjectsOfType<BreakerWindows>().Count(piece => piece.name == "GlassPiece(Clone)" && piece.enabled));
             Assert.Contains(GameObject.Find("Crate(Clone)").transform.position, new[] { new Vector3(70, 0, 0), new Vector3(70, 0, 5) });
             GameObject barrel = GameObject.Find("Barrel(Clone)");
             Assert.InRange(barrel.transform.position.z, -5, 5);
