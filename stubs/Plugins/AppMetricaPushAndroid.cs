@@ -5,6 +5,9 @@ using UnityEngine;
 
 public class YandexAppMetricaPushAndroid : IYandexMetricaPush
 {
+    private string _path;
+    private string _token;
+
     public void Initialize()
     {
     }
@@ -13,13 +16,19 @@ public class YandexAppMetricaPushAndroid : IYandexMetricaPush
     {
         get
         {
+            // Read once for each install folder; the push screen asks for it every frame.
             string path = Path.Combine(Application.persistentDataPath, "push-token.txt");
-            if (!File.Exists(path))
+            if (path != _path)
             {
-                Directory.CreateDirectory(Application.persistentDataPath);
-                File.WriteAllText(path, Guid.NewGuid().ToString("N"));
+                if (!File.Exists(path))
+                {
+                    Directory.CreateDirectory(Application.persistentDataPath);
+                    File.WriteAllText(path, Guid.NewGuid().ToString("N"));
+                }
+                _token = File.ReadAllText(path);
+                _path = path;
             }
-            return File.ReadAllText(path);
+            return _token;
         }
     }
 }

@@ -72,7 +72,7 @@ namespace UnityEngine
 
         internal override Vector3 ClosestPoint(Vector3 point)
         {
-            Vector3 c = transform.TransformPoint(center);
+            Vector3 c = Center;
             Vector3 h = HalfSize;
             return new Vector3(Mathf.Clamp(point.x, c.x - h.x, c.x + h.x), Mathf.Clamp(point.y, c.y - h.y, c.y + h.y),
                 Mathf.Clamp(point.z, c.z - h.z, c.z + h.z));
@@ -80,7 +80,7 @@ namespace UnityEngine
 
         internal override bool Intersects(Ray ray, out float distance)
         {
-            Vector3 c = transform.TransformPoint(center);
+            Vector3 c = Center;
             Vector3 h = HalfSize;
             float near = 0, far = float.MaxValue;
             float[] o = { ray.origin.x, ray.origin.y, ray.origin.z };
@@ -137,14 +137,14 @@ namespace UnityEngine
 
         internal override Vector3 ClosestPoint(Vector3 point)
         {
-            Vector3 c = transform.TransformPoint(center);
+            Vector3 c = Center;
             Vector3 offset = point - c;
             return offset.magnitude <= WorldRadius ? point : c + offset.normalized * WorldRadius;
         }
 
         internal override bool Intersects(Ray ray, out float distance)
         {
-            Vector3 oc = ray.origin - transform.TransformPoint(center);
+            Vector3 oc = ray.origin - Center;
             float b = Vector3.Dot(oc, ray.direction);
             float c = oc.sqrMagnitude - WorldRadius * WorldRadius;
             float discriminant = b * b - c;

@@ -66,8 +66,7 @@ namespace UnityEngine
             {
                 position = worldPosition;
                 rotation = worldRotation;
-                Vector3 s = newParent == null ? Vector3.one : newParent.lossyScale;
-                m_LocalScale = new Vector3(s.x == 0 ? 0 : worldScale.x / s.x, s.y == 0 ? 0 : worldScale.y / s.y, s.z == 0 ? 0 : worldScale.z / s.z);
+                m_LocalScale = newParent == null ? worldScale : Unscale(worldScale, newParent.lossyScale);
             }
             World.ActiveChanged(gameObject, wasActive);
         }
@@ -129,9 +128,13 @@ namespace UnityEngine
 
         public Vector3 InverseTransformPoint(Vector3 point)
         {
-            Vector3 s = lossyScale;
-            Vector3 local = Quaternion.Inverse(rotation) * (point - position);
-            return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
+            return Unscale(Quaternion.Inverse(rotation) * (point - position), lossyScale);
+        }
+
+        // Divides by a scale axis by axis; a zero axis gives zero.
+        private static Vector3 Unscale(Vector3 v, Vector3 s)
+        {
+            return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
         }
 
         public Vector3 TransformDirection(Vector3 direction)
