@@ -194,13 +194,15 @@ public class GameData : MonoBehaviour {
             // The first unit's computed stats are used as the starting result and are overwritten
             // in place by the loop.
             PersonCharacter goodCharacter = calculatePersonCharacterService.CalculatePersonCharacterLevel(InitInfoPersonsCharacter[0], MAX_UNIT_LEVEL);
-            for (int i = 1; i < InitInfoPersonsCharacter.Length; i++)
+            for (int i = 0; i < InitInfoPersonsCharacter.Length; i++)
             {
                 PersonCharacter personCharacter = calculatePersonCharacterService.CalculatePersonCharacterLevel(InitInfoPersonsCharacter[i], MAX_UNIT_LEVEL);
                 goodCharacter.damage = Math.Max(goodCharacter.damage, personCharacter.damage);
                 goodCharacter.health = Math.Max(goodCharacter.health, personCharacter.health);
                 goodCharacter.waitSecondAttack = Math.Min(goodCharacter.waitSecondAttack, personCharacter.waitSecondAttack);
-                goodCharacter.timeCreate = Math.Min(goodCharacter.timeCreate, personCharacter.timeCreate);
+                // Creation time is compared using the base unit info, not the computed level
+                // stats.
+                goodCharacter.timeCreate = Math.Min(goodCharacter.timeCreate, InitInfoPersonsCharacter[i].timeCreate);
             }
             return goodCharacter;
         }

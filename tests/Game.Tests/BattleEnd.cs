@@ -35,7 +35,7 @@ namespace Game.Tests
             Assert.Equal(new Color(0.05f, 0.83f, 0.41f), GameObject.Find("Header").GetComponentInChildren<Text>().color);
             Assert.Equal("Total", Text("Header", 1));
             Assert.Equal("Enemies killed\nUnits lost\nBattle time", Text("Statistic"));
-            Assert.StartsWith(killed + "\n0\n0:00:", Text("Statistic", 1));
+            Assert.Matches("^" + killed + "\n0\n0:00:\\d\\d$", Text("Statistic", 1));
             Assert.Equal(coins.ToString("C0"), Text("Coin"));
             Assert.Equal("1", Object.FindObjectOfType<AchievementItem>().GetComponentInChildren<Text>().text);
             Assert.True(Camera.main.GetComponent<Blur>().enabled);

@@ -54,11 +54,14 @@ namespace Game.Tests
                 Assert.True(GameLabel.Instance.UnitDescriptions.ContainsKey(unit.id), unit.name);
                 Assert.NotEqual(0, unit.countVictim);
                 Assert.NotNull(GameAchievement.Instance.GetAchievementById(100 + unit.id));
-                foreach (int level in new[] { 1, GameData.MAX_UNIT_LEVEL })
+                PersonCharacter previous = null;
+                for (int level = 1; level <= GameData.MAX_UNIT_LEVEL; level++)
                 {
                     PersonCharacter stats = GameData.Instance.calculatePersonCharacterService.CalculatePersonCharacterLevel(unit, level);
                     Assert.True(stats.health > 0 && stats.damage > 0 && stats.timeCreate > 0, unit.name);
+                    Assert.True(previous == null || stats.health >= previous.health && stats.damage >= previous.damage, unit.name + " " + level);
                     Assert.InRange(GameData.Instance.MaxGoodPersonCharacter.timeCreate / stats.timeCreate, 0f, 1f);
+                    previous = stats;
                 }
             }
             Assert.Contains(GameData.Instance.InitInfoPersonsCharacter, unit => unit.type == "throw");

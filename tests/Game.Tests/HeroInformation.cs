@@ -28,8 +28,8 @@ namespace Game.Tests
             Assert.Equal(12f / 58f, GameObject.Find("Attack").GetComponentInChildren<Scrollbar>().size, 4);
             Assert.Equal("1.00", GameObject.Find("Wait").GetComponentsInChildren<Text>()[1].text);
             Assert.Equal(0.8f, GameObject.Find("Wait").GetComponentInChildren<Scrollbar>().size, 4);
-            Assert.Equal("1.80", GameObject.Find("TimeCreate").GetComponentsInChildren<Text>()[1].text);
-            Assert.Equal(1.05f / 1.8f, GameObject.Find("TimeCreate").GetComponentInChildren<Scrollbar>().size, 4);
+            Assert.Equal("2.20", GameObject.Find("TimeCreate").GetComponentsInChildren<Text>()[1].text);
+            Assert.Equal(2.0f / 2.2f, GameObject.Find("TimeCreate").GetComponentInChildren<Scrollbar>().size, 4);
             Assert.Equal("Melee", GameObject.Find("Type").GetComponentsInChildren<Text>()[1].text);
             Assert.Equal(GameLabel.Instance.UnitDescriptions[1].description, GameObject.Find("Description").GetComponentsInChildren<Text>()[1].text);
             PanelUnit[] counters = GameObject.Find("Units").GetComponentsInChildren<PanelUnit>();

@@ -16,8 +16,8 @@ namespace Characters.CharacterPerson
             personScriptable.type = initInfo.type;
             personScriptable.name = initInfo.name;
             personScriptable.speed = initInfo.speed;
-            // Build time changes in a straight line with level: level 1 uses timeCreate, and each
-            // level after adds deltaTime (negative, so it shortens).
+            // Build time grows in a straight line with level: level 1 uses timeCreate, and each
+            // level after adds deltaTime.
             personScriptable.timeCreate = initInfo.timeCreate + initInfo.deltaTime * (level - 1);
             personScriptable.color = initInfo.color;
             personScriptable.level = level;

@@ -24,13 +24,13 @@ namespace UI.FinalPanel
 
             texts[0].text = stringBuilder.ToString();
 
-            // TimeSpan "g" format, e.g. 75.5 s gives "0:01:15.5"; cut to 8 characters, "0:01:15.".
+            // TimeSpan "g" format, e.g. 75.5 s gives "0:01:15.5"; cut to 7 characters, "0:01:15".
             string timeBattle = $"{System.TimeSpan.FromSeconds(statisticBattle.TimeBattle):g}";
             StringBuilder stringBuilderRight = new StringBuilder();
             stringBuilderRight
                 .Append($"{statisticBattle.DeadUnitsEnemy()}\n")
                 .Append($"{statisticBattle.DeadUnitsPlayer()}\n")
-                .Append(timeBattle.Length > 8 ? timeBattle.Substring(0, 8) : timeBattle);
+                .Append(timeBattle.Length > 7 ? timeBattle.Substring(0, 7) : timeBattle);
             texts[1].text = stringBuilderRight.ToString();
         }
     }
