@@ -78,7 +78,6 @@ namespace Game.Tests
         {
             Start(World.NewSaveFolder(), Menu);
             GameAds.Instance.ShowFullVideo();
-            GameAds.Instance.ShowFullVideo();
             Host.Load("Menu");
             Host.Step();
 
@@ -93,6 +92,9 @@ namespace Game.Tests
             Assert.False(GameAds.Instance.IsDisableAds());
             Assert.NotNull(GameObject.Find("ButtonNoAds"));
 
+            GameAds.Instance.ShowFullVideo();
+            Host.Step();
+            Assert.Null(ModalTitle());
             GameAds.Instance.ShowFullVideo();
             Host.Step();
             Assert.Equal("Tired of ads?", ModalTitle());

@@ -32,17 +32,17 @@ namespace UI.Menu.Banner
 
         private bool IsInitBanner()
         {
-            // Assets load only one ad before the threshold, so the banner is ready in a scene
-            // where the next finished video hits the count.
-            return !GameAds.Instance.IsDisableAds() && GameAds.Instance.GetCountLookedAds() == (_countLookAdsToShowBanner - 1);
+            // Assets load while the threshold is still ahead, so the banner is ready in a scene
+            // where a later finished video hits the count.
+            return !GameAds.Instance.IsDisableAds() && GameAds.Instance.GetCountLookedAds() < _countLookAdsToShowBanner;
         }
 
         private void Awake()
         {
             Messenger.AddListener("ADS_VIDEO_FINISH", ShowBanner);
 
-            // The listener is registered before this return, so ShowBanner can fire in scenes
-            // where the service and buttons were never set.
+            // The listener is registered before this return; ShowBanner hides itself in scenes
+            // where the service and buttons were never set: there ads are off or the count is at or past it.
             if (!IsInitBanner())
             {
                 return;
