@@ -88,6 +88,7 @@ public class BattleManager : MonoBehaviour
     private void Back()
     {
         GameSound.Instance.PlayLoser();
+        GetStatisticBattle().StopBattle();
         AppMetricaSend("Exit {0}");
         SceneManager.LoadScene("ChoiseTroops", LoadSceneMode.Single);
     }

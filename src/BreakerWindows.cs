@@ -56,15 +56,15 @@ public class BreakerWindows : MonoBehaviour
         }
 
         // Splits the pane into a countPartX by countPartZ grid; with 2 by 2, each piece is half
-        // size, and the offsets start at -0.5.
+        // size, and the centred pieces start at -0.25.
         Vector3 scale = new Vector3(1.0f / countPartX, 1.0f, 1.0f / countPartZ);
         Vector3 tmpSc = Vector3.zero;
 
-        float x = (-scale.x * countPartX) / 2;
+        float x = (-scale.x * countPartX + scale.x) / 2;
 
         for (int i = 0; i < countPartX; i++)
         {
-            float z = (-scale.z * countPartZ) / 2;
+            float z = (-scale.z * countPartZ + scale.z) / 2;
             for (int j = 0; j < countPartZ; j++)
             {
                 GameObject part = Instantiate(prefabGlass, transform);

@@ -9,8 +9,8 @@ public class CarouselController : MonoBehaviour
     private Vector3[] shifts;
 
 
-    // Update is called once per frame
-    void Update()
+    // FixedUpdate runs at a fixed rate, so the turn speed does not depend on the frame rate
+    void FixedUpdate()
     {
         // Shifts pairs with carousels by index, so it needs as many entries.
         for(int i = 0; i < carousels.Length; i++)

@@ -37,8 +37,9 @@ public class GameAchievement : MonoBehaviour {
         if (_instance == null) {
             _instance = this;
         } else if (_instance != this) {
-            // The duplicate is destroyed, but this method still runs to the end for it.
+            // The duplicate is destroyed before it loads or listens to anything.
             Destroy(gameObject);
+            return;
         }
         DontDestroyOnLoad(gameObject);
 
@@ -210,6 +211,10 @@ public class GameAchievement : MonoBehaviour {
     
 
     private void OnDestroy() {
+        // A duplicate destroyed in Awake loaded nothing, so it must not overwrite the saved maps.
+        if (_instance != this) {
+            return;
+        }
         SaveMyAchievements();
 		RemoveListeners();
     }

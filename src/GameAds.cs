@@ -23,7 +23,7 @@ public class GameAds : MonoBehaviour
         {
             _instance = this;
         }
-        else if (_instance == this)
+        else if (_instance != this)
         {
             Destroy(gameObject);
         }

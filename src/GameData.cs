@@ -44,9 +44,10 @@ public class GameData : MonoBehaviour {
 	        {
 	            _instance = this;
             }
-            else if (_instance == this)
+            else if (_instance != this)
             {
                 Destroy(gameObject);
+                return;
             }
             DontDestroyOnLoad(gameObject);
 
@@ -80,7 +81,11 @@ public class GameData : MonoBehaviour {
 
         void OnDestroy()
         {
-            SaveMyGame();
+            // A duplicate destroyed in Awake holds no save of its own.
+            if (_instance == this)
+            {
+                SaveMyGame();
+            }
         }
 
         /// <summary>

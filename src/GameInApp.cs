@@ -48,7 +48,7 @@ public class GameInApp : MonoBehaviour, IStoreListener {
         {
             _instance = this;
         }
-        else if (_instance == this)
+        else if (_instance != this)
         {
             Destroy(gameObject);
         }

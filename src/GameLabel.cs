@@ -193,7 +193,7 @@ public class GameLabel : MonoBehaviour
         {
             _instance = this;
         }
-        else if (_instance == this)
+        else if (_instance != this)
         {
             Destroy(gameObject);
         }

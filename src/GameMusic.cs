@@ -40,7 +40,7 @@ public class GameMusic : MonoBehaviour
         {
             instance = this;
         }
-        else if (instance == this)
+        else if (instance != this)
         {
             Destroy(gameObject);
         }

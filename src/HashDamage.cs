@@ -18,11 +18,10 @@ public class HashDamage : MonoBehaviour
 
     void Awake()
     {
-        // A second instance is not destroyed; the branch only fires when this object is already
-        // the instance.
+        // A second instance is destroyed; the first one keeps the cache.
         if (_instance == null)
             _instance = this;
-        else if (_instance == this)
+        else if (_instance != this)
             Destroy(gameObject);
         _damagToString = new Dictionary<int, string>();
     }

@@ -71,16 +71,17 @@ public class MoveObject : MonoBehaviour
     /// </summary>
     private bool Move(Vector3 start, Vector3 end)
     {
-        // Speed is in units per second. Example: length 300 at speed 150 takes 2 s. Lerp clamps
-        // the fraction to 1, so the position lands exactly on end and the move stops.
+        // Speed is in units per second. Example: length 300 at speed 150 takes 2 s. The move stops
+        // once the fraction reaches 1, where Lerp clamps it, whether or not the position reads back
+        // exactly as end.
         float distCovered = (Time.time - timeStart) * speed;
         float fracJourney = distCovered / journeyLength;
         if (isLocalPosition)
         {
             transform.localPosition = Vector3.Lerp(start, end, fracJourney);
-            return !transform.localPosition.Equals(end);
+            return fracJourney < 1;
         }
         transform.position = Vector3.Lerp(start, end, fracJourney);
-        return !transform.position.Equals(end);
+        return fracJourney < 1;
     }
 }

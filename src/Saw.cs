@@ -39,7 +39,7 @@ public class Saw : DamageCollider
         float distCovered = (Time.time - timeStart) * speedMoved;
         float fracJourney = distCovered / journeyLength;
         transform.localPosition = Vector3.Lerp(start, end, fracJourney);
-        // Lerp clamps the fraction at 1, so the saw lands exactly on end and the leg finishes.
-        return !transform.localPosition.Equals(end);
+        // The leg finishes once the fraction reaches 1, where Lerp clamps it at end.
+        return fracJourney < 1;
     }
 }

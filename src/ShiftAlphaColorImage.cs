@@ -81,6 +81,7 @@ public class ShiftAlphaColorImage : MonoBehaviour
         if (direction && currentColor.a >= maxAlpha || !direction && currentColor.a <= 0f)
         {
             Messenger<GameObject>.Broadcast("ALPHA_SHIFT", gameObject);
+            return;
         }
         // The sign of speed is the direction (positive shows, negative hides); its magnitude is
         // kept.

@@ -60,7 +60,7 @@ namespace Ballistics
             }
             // Tilts the flat direction to the target upward by angleRun and normalises it, so
             // force alone gives the strength of the throw.
-            var paramsShotShell = (positionTarget - positionUnit).normalized;// вектор нормали
+            var paramsShotShell = new Vector3(positionTarget.x - positionUnit.x, 0, positionTarget.z - positionUnit.z).normalized;// вектор нормали
             paramsShotShell *= (float)Math.Cos(pair.angleRun);
             paramsShotShell.y += (float)Math.Sin(pair.angleRun);
             paramsShotShell = paramsShotShell.normalized; // вектор нормали 
@@ -81,9 +81,9 @@ namespace Ballistics
         {
             var distance = (positionTarget - positionUnit).magnitude;
             var deltaH = positionTarget.y - positionUnit.y;
-            // Elevation angle taken from the x axis only, so a target offset mainly in z gives a
-            // skewed angle; dx of zero gives plus or minus 90 degrees.
-            var aH = (float)Math.Atan(deltaH / (positionTarget.x - positionUnit.x));
+            // Elevation angle of the straight line to the target, so distance * cos(aH) below is
+            // the horizontal distance in any direction.
+            var aH = (float)Math.Asin(deltaH / distance);
             distance = (float)(keff * distance * Math.Cos(aH));
             return PlanWithObstacle(distance, deltaH, mass);
         }
@@ -92,9 +92,9 @@ namespace Ballistics
         {
             // Launch speed from an impulse of forceMax applied for time T: v = T * F / m.
             var v = T * forceMax / mass;
-            // Range formula R = v^2 sin(2a) / g, solved for a; if distance is past the maximum
-            // range, Asin gets more than 1 and returns NaN.
-            var angleRun = (float)Math.Asin(G * distance / Math.Pow(v, 2)) / 2;// angleRun
+            // Range formula R = v^2 sin(2a) / g, solved for a; a distance past the maximum range
+            // gets the 45 degrees of the longest throw.
+            var angleRun = (float)Math.Asin(Math.Min(G * distance / Math.Pow(v, 2), 1)) / 2;// angleRun
             return new Pair(angleRun, forceMax);
         }
 
@@ -135,20 +135,21 @@ namespace Ballistics
         }
 
         /// <summary>
-        /// Raises both ends of the ray by 1 until the line is clear or the target end reaches 10;
-        /// the result is at most 10.
+        /// Raises both ends of the ray by 1 until the line is clear or the target end is 10 above
+        /// the unit; the result, a height above the unit, is at most 10.
         /// </summary>
         private float GetHeightObstacle(Vector3 positionUnit, Vector3 positionTarget)
         {
             float hightMAX = 10;
+            float hightUnit = positionUnit.y;
             positionTarget.y += 1;
             positionUnit.y += 1;
-            while (positionTarget.y < hightMAX && Physics.Raycast(positionUnit, positionTarget - positionUnit))
+            while (positionTarget.y - hightUnit < hightMAX && Physics.Raycast(positionUnit, positionTarget - positionUnit))
             {
                 positionTarget.y++;
                 positionUnit.y++;
             }
-            return positionTarget.y;
+            return positionTarget.y - hightUnit;
         }
 
         private class Pair

@@ -22,7 +22,7 @@ namespace Battle
         {
             if (_instance == null)
                 _instance = this;
-            else if (_instance == this)
+            else if (_instance != this)
                 Destroy(gameObject);
             InitStart(10);
             // Showing is on only when the DAMAGE_SHOW preference is 0 or unset, so a nonzero value

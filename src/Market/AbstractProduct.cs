@@ -58,7 +58,7 @@ namespace Market
 
                     // Drops a trailing parenthesised part of the store title: "Coins (My Game)"
                     // becomes "Coins ". A "(" at index 0 keeps the whole title.
-                    int lastIndexOfTitle = product.metadata.localizedTitle.IndexOf("(");
+                    int lastIndexOfTitle = product.metadata.localizedTitle.LastIndexOf("(");
                     
                     _title = (lastIndexOfTitle > 0) ? product.metadata.localizedTitle.Substring(0, lastIndexOfTitle).Normalize() : product.metadata.localizedTitle;
                     _description = product.metadata.localizedDescription;

@@ -47,13 +47,13 @@ namespace Roulette
         /// </summary>
         private void InitBlockPanel()
         {
+            StopAllCoroutines();
             if (BlockTwist.IsBlock())
             {
                 _blockTwist.gameObject.SetActive(true);
                 _blockTwist.Show();
                 _blockTwist.SetNotification();
-                // Calling this repeatedly (focus, block end) can leave several polling coroutines
-                // running at once.
+                // Each call (focus, block end) stops the earlier poll first, so one poll runs at most.
                 StartCoroutine(ShowKillPartTimeButton());
             }
             else

@@ -390,6 +390,11 @@ namespace UnityEngine
             coroutines.Remove(routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            coroutines.Clear();
+        }
+
         public static void print(object message)
         {
             Debug.Log(message);

@@ -61,7 +61,7 @@ namespace Game.Tests
             saw.damage = 30;
             saw.speedMoved = 8;
             Host.Set(saw, "startMarker", saw.transform.position);
-            Host.Set(saw, "endMarker", new Vector3(4, 0, 10));
+            Host.Set(saw, "endMarker", new Vector3(3.2f, 0, 10));
             Host.Set(saw, "shiftRotation", new Vector3(0, 0, 20));
             Unit("Sawed", new Vector3(0, 0, 10));
             Trap<BoxCollider>("Press", new Vector3(10, 0, 0), false).gameObject.AddComponent<DamageColliderBox>().damage = 40;
@@ -135,6 +135,12 @@ namespace Game.Tests
             Assert.Equal(75, Health("Balled"));
             Transform rider = GameObject.Find("Rider").transform;
             Assert.Equal(Object.FindObjectOfType<Сarousel>().transform, rider.parent);
+            var lift = Scenes.Add("Lift", Scenes.Add("Shaft", null).transform, typeof(MoveObject)).GetComponent<MoveObject>();
+            lift.transform.parent.rotation = Quaternion.Euler(0, 30, 0);
+            lift.transform.parent.localScale = Vector3.one * 3;
+            var moved = new System.Collections.Generic.List<GameObject>();
+            Messenger<GameObject>.AddListener(MoveObject.MOVE_OBJECT_END, moved.Add);
+            lift.StartMove(new Vector3(0.3f, 1.1f, 0.7f), false);
 
             Host.Run(0.5f);
             Assert.Equal(-2.75f, Y("DoorA"));
@@ -154,6 +160,8 @@ namespace Game.Tests
             Assert.True(faller == null);
 
             Host.Run(1f);
+            Assert.Contains(lift.gameObject, moved);
+            Assert.True(GameObject.Find("Saw").transform.localPosition.x < 3, "the saw runs back");
             Assert.Equal(0, Y("DoorA"));
             Assert.Equal(-2.75f, Y("DoorB"));
             Assert.Null(GameObject.Find("Bomb"));

@@ -97,5 +97,25 @@ namespace Game.Tests
             ai.Add(players[2], true);
             Assert.Equal("Slinger", enemies[ai.NextEnemy()].name);
         }
+
+        [Fact]
+        public void ThrowsPastTheRangeDownhillAndOverAWallAtAnyHeightKeepTheirAim()
+        {
+            World.Start(World.NewSaveFolder());
+            var ballistics = new Ballistics.BallisticsService();
+            // A force of 100 for 0.1 s on a mass of 1 reaches 10^2 / 9.8 at most, at 45 degrees.
+            Assert.True(new Vector3(1, 1, 0).normalized == ballistics.Calculate(Vector3.zero, true, new Vector3(30, 0, 0), 1, 100).normaleForce);
+            Assert.True(Vector3.right == ballistics.Calculate(new Vector3(0, 4, 0), true, new Vector3(8, 0, 0), 1, 100).normaleForce);
+
+            Transform wall = Scenes.Add("Wall", null, typeof(BoxCollider)).transform;
+            wall.localScale = new Vector3(1, 4.5f, 1);
+            var shots = new[] { 0f, 5f }.Select(y =>
+            {
+                wall.position = new Vector3(5, y, 0);
+                return ballistics.Calculate(new Vector3(0, y, 0), true, new Vector3(10, y, 0), 1, 100);
+            }).ToArray();
+            Assert.True(shots[0].normaleForce == shots[1].normaleForce);
+            Assert.Equal(shots[0].force, shots[1].force, 3);
+        }
     }
 }

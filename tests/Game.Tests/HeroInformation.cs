@@ -42,6 +42,7 @@ namespace Game.Tests
 
             Assert.True(Host.Press(counters[0].GetComponent<Button>()));
             Assert.Equal(new[] { "Axeman", "Level 5" }, header.Select(t => t.text));
+            Assert.Equal("Axeman", GameObject.Find("Header").GetComponent<PanelHeader>().GetInformation().InitInfoPersonCharacter.name);
             Assert.Equal(new[] { "Spearman", "Javelineer", "Bomber" }, GameObject.Find("Units").GetComponentsInChildren<PanelUnit>().Select(c => c.GetComponent<Image>().sprite.name));
             Assert.Equal("Axeman", dummy.runtimeAnimatorController.name);
             Assert.Equal(2, AppMetrica.Events.Count(e => e.Contains("ShowInfoSecond")));

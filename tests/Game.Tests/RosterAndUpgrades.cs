@@ -34,6 +34,8 @@ namespace Game.Tests
             Assert.Equal(12, FindObjectsOfType<AllUnit.CardUnit>().Length);
             Assert.False(Host.Press(Card(2)));
             Assert.Null(GameObject.Find("InfoPanel"));
+            FindObjectOfType<AllUnit.Controller.AllUnitController>().UpdateCard(new LevelUnit { idUnit = 2, level = 1 });
+            Assert.True(Card(2).interactable);
             Assert.True(Host.Press(Card(4)));
             Host.Step();
             Assert.Equal("Archer", Caption("InfoPanel"));

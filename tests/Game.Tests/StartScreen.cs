@@ -107,7 +107,7 @@ namespace Game.Tests
         [Theory]
         [InlineData("1.3.1", ",\"speeds\":[{\"Key\":2.0,\"Value\":7}]}", 300, 10, "0_0")]
         [InlineData("1.4", ",\"speeds\":[{\"Key\":1.5,\"Value\":1},{\"Key\":2.0,\"Value\":7}]}", 1200, -1, "0_5")]
-        [InlineData("1.4", "}", 300, 10, "0_0")]
+        [InlineData("1.4", "}", 1200, 10, "0_5")]
         [InlineData("1.4.2", ",\"speeds\":[{\"Key\":20,\"Value\":4}]}", 1200, 4, "0_5")]
         [InlineData("1.4.2.1", "}", 1200, 10, "0_5")]
         [InlineData("1.4.3.3", ",\"speed_x2\":3}", 1200, 3, "0_5")]

@@ -49,12 +49,12 @@ namespace AllUnit.Controller
                 GameObject cardUnit = GameObject.Instantiate(_prefabUnit, transform);
                 cardUnit.transform.localPosition = position;
 
-                // -1 means the unit isn't in openUnits. Such a card gets a fresh LevelUnit and a
-                // button that can't be pressed.
+                // -1 means the unit isn't in openUnits. Such a card gets a LevelUnit of its id at
+                // level 0 and a button that can't be pressed.
                 int pos = System.Array.FindIndex(levelUnits, levelUnit => levelUnit.idUnit == info.id);
                 CardUnit cardUnitComponent = cardUnit.GetComponent<CardUnit>();
                 // The sprite is found by the unit's name. If no name matches, it is null.
-                cardUnitComponent.Init(System.Array.Find(sprites, sprite => sprite.name.Equals(info.name)), pos >= 0 ? levelUnits[pos] : new LevelUnit(), info.color);
+                cardUnitComponent.Init(System.Array.Find(sprites, sprite => sprite.name.Equals(info.name)), pos >= 0 ? levelUnits[pos] : new LevelUnit { idUnit = info.id }, info.color);
                 cardUnitComponent.UnChecked();
                 cardUnit.GetComponent<Button>().interactable = pos >= 0;
                 _cards.Add(cardUnitComponent);
@@ -63,8 +63,7 @@ namespace AllUnit.Controller
 
         public void SetDefaultUnit(int idUnit)
         {
-            // Matches on LevelUnit.idUnit. For a locked card that value comes from new
-            // LevelUnit(), not from the info id.
+            // Matches on LevelUnit.idUnit, which a locked card holds too, at level 0.
             CardUnit defaultUnitCard = System.Array.Find(_cards.ToArray(), unitCard => unitCard.LevelUnit.idUnit == idUnit);
             if (defaultUnitCard != null)
             {

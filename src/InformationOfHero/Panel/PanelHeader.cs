@@ -30,6 +30,8 @@ namespace InformationOfHero.Panel
         /// </summary>
         public void Init(Information information, string name)
         {
+            _information = information;
+
             _name.text = name;
 
             _level.text = string.Format("{0} {1}", GameLabel.Instance.InfoUnitSceneLabel.levelLabel, information.LevelUnit.level.ToString());
@@ -38,7 +40,7 @@ namespace InformationOfHero.Panel
         }
 
         /// <summary>
-        /// _information is never assigned in the shown code.
+        /// The information given to the last Init.
         /// </summary>
         public Information GetInformation() 
         {
