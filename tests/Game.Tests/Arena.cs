@@ -161,6 +161,7 @@ namespace Game.Tests
 
             Host.Run(1f);
             Assert.Contains(lift.gameObject, moved);
+            Messenger<GameObject>.RemoveListener(MoveObject.MOVE_OBJECT_END, moved.Add);
             Assert.True(GameObject.Find("Saw").transform.localPosition.x < 3, "the saw runs back");
             Assert.Equal(0, Y("DoorA"));
             Assert.Equal(-2.75f, Y("DoorB"));
