@@ -104,7 +104,7 @@ namespace Game.Tests
 
             var platform = Trap<BoxCollider>("Platform", new Vector3(40, 0, 0), true);
             platform.size = new Vector3(6, 1, 6);
-            platform.gameObject.AddComponent<Сarousel>();
+            platform.gameObject.AddComponent<Carousel>();
             var carousel = Scenes.Add("Carousel", null, typeof(CarouselController)).GetComponent<CarouselController>();
             Host.Set(carousel, "carousels", new[] { platform.transform });
             Host.Set(carousel, "shifts", new[] { new Vector3(0, 3, 0) });
@@ -134,7 +134,7 @@ namespace Game.Tests
             Assert.Equal(0, Health("Spiked"));
             Assert.Equal(75, Health("Balled"));
             Transform rider = GameObject.Find("Rider").transform;
-            Assert.Equal(Object.FindObjectOfType<Сarousel>().transform, rider.parent);
+            Assert.Equal(Object.FindObjectOfType<Carousel>().transform, rider.parent);
             var lift = Scenes.Add("Lift", Scenes.Add("Shaft", null).transform, typeof(MoveObject)).GetComponent<MoveObject>();
             lift.transform.parent.rotation = Quaternion.Euler(0, 30, 0);
             lift.transform.parent.localScale = Vector3.one * 3;

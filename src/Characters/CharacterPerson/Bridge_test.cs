@@ -123,7 +123,7 @@ namespace UnityEngine.AI
 		Children
 	}
 }
-public class Сarousel : MonoBehaviour
+public class Carousel : MonoBehaviour
 {
 	/// <summary>
 	/// Parenting the unit to the platform makes it follow the platform's motion while it stays
