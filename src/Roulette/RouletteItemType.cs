@@ -1,0 +1,9 @@
+namespace Roulette
+{
+	public enum RouletteItemType
+	{
+		SPEED,
+		CONST_COIN,
+		PERCENT_COIN
+	}
+}

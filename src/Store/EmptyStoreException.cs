@@ -1,0 +1,9 @@
+namespace Store
+{
+	public class EmptyStoreException : System.Exception
+	{
+		public EmptyStoreException (string message) : base (message)
+		{
+		}
+	}
+}

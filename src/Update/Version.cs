@@ -1,0 +1,7 @@
+namespace Update
+{
+	public interface Version
+	{
+		Rentemex.PlayerAchievement Update ();
+	}
+}
