@@ -7,14 +7,14 @@ public class Back : MonoBehaviour
 	private void Start ()
 	{
 		if (Application.platform == RuntimePlatform.Android)
-			StartCoroutine (AndroidRlatformButton ());
+			StartCoroutine (AndroidPlatformButton ());
 	}
 
 	/// <summary>
 	/// Polled once per frame for the lifetime of this object; Escape is what the Android back key
 	/// reports.
 	/// </summary>
-	IEnumerator AndroidRlatformButton()
+	IEnumerator AndroidPlatformButton()
 	{
         	while (true)
         	{
