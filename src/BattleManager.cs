@@ -76,7 +76,7 @@ public class BattleManager : MonoBehaviour
         if (!isWin) return;
         if (GameAds.Instance.IsDisableAds())
         {
-            _uiManager.HidenButtonUpgradeGain();
+            _uiManager.HideButtonUpgradeGain();
         }
         else
         {

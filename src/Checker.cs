@@ -12,7 +12,7 @@ public class Checker : Bomb
     /// A mine that pulses area damage every timeRepeatAttak seconds until it is destroyed.
     /// </summary>
     [SerializeField] private float timeRepeatAttak = 3;
-    private bool isRunRepeatAttak;
+    private bool isRunRepeatAttack;
     private GameObject checker;
 
     /// <summary>
@@ -28,13 +28,13 @@ public class Checker : Bomb
         base.Start();
         // The effect lives as long as the mine.
         timeDestroy = timeExistence;
-        isRunRepeatAttak = true;
-        StartCoroutine(RepeatAttak());
+        isRunRepeatAttack = true;
+        StartCoroutine(RepeatAttack());
     }
 
-    protected IEnumerator RepeatAttak()
+    protected IEnumerator RepeatAttack()
     {
-        while (isRunRepeatAttak)
+        while (isRunRepeatAttack)
         {
             yield return new WaitForSeconds(timeRepeatAttak);
 
@@ -101,9 +101,9 @@ public class Checker : Bomb
     {
         // The flag ends the loop. Stopping a new IEnumerator instance does not stop the running
         // coroutine.
-        isRunRepeatAttak = false;
+        isRunRepeatAttack = false;
 
-        StopCoroutine(RepeatAttak());
+        StopCoroutine(RepeatAttack());
         Destroy(checker);
 
         Destroy(gameObject);

@@ -17,13 +17,13 @@ public abstract class DamageCollider : MonoBehaviour
     /// </summary>
     Transform oldTransform;       // последний юнит, получивший урон
 
-    protected virtual void InitMetchod()
+    protected virtual void InitMethod()
     {
     }
 
     private void Awake()
     {
-        InitMetchod();
+        InitMethod();
     }
 
     // при касании юнита наносит ему урон

@@ -5,7 +5,7 @@ public class DamageColliderBox : DamageCollider
     /// <summary>
     /// Adds a trigger box a little larger than the solid box, so contact fires OnTriggerEnter.
     /// </summary>
-    protected override void InitMetchod()
+    protected override void InitMethod()
     {
         BoxCollider sphere = GetComponent<BoxCollider>();
         BoxCollider volume = gameObject.AddComponent<BoxCollider>();

@@ -20,7 +20,7 @@ public class FinalScence : MonoBehaviour
 	/// Objects whose fade or move is still running; the next step starts only when this set
 	/// empties.
 	/// </summary>
-	private HashSet<GameObject> movinObject;
+	private HashSet<GameObject> movingObjects;
 	private string[] friends;
 	private int currentFriend;
 	private Text friendName;
@@ -38,7 +38,7 @@ public class FinalScence : MonoBehaviour
 		// each name.
 		friendName = alphaShiftTexts[1].transform.GetComponent<Text>();
 
-		movinObject = new HashSet<GameObject>();
+		movingObjects = new HashSet<GameObject>();
 
 		var canvasFinal = GameObject.Find("FinalPanel");
 
@@ -79,9 +79,9 @@ public class FinalScence : MonoBehaviour
 	{
 		// Remove returns false for objects this scene did not start, so events raised by other
 		// movers are ignored.
-		if (movinObject.Remove(go))
+		if (movingObjects.Remove(go))
 		{
-			if (movinObject.Count == 0)
+			if (movingObjects.Count == 0)
 			{
 				_buttonBack.GetButton().interactable = true;
 
@@ -94,9 +94,9 @@ public class FinalScence : MonoBehaviour
 	{
 		// Both the header and the name fade raise ALPHA_SHIFT; the step advances only after the
 		// last one reports.
-		if (movinObject.Remove(go))
+		if (movingObjects.Remove(go))
 		{
-			if (movinObject.Count == 0)
+			if (movingObjects.Count == 0)
 			{
 				if (currentFriend < friends.Length)
 				{
@@ -116,9 +116,9 @@ public class FinalScence : MonoBehaviour
 
 	private void InitFriend()
 	{
-		movinObject.Add(alphaShiftTexts[0].gameObject);
+		movingObjects.Add(alphaShiftTexts[0].gameObject);
 
-		movinObject.Add(friendName.gameObject);
+		movingObjects.Add(friendName.gameObject);
 
 		alphaShiftTexts[0].StartShiftAlpha();
 
@@ -144,13 +144,13 @@ public class FinalScence : MonoBehaviour
 
 		if (currentFriend < friends.Length)
 		{
-			movinObject.Add(friendName.gameObject);
+			movingObjects.Add(friendName.gameObject);
 
 			// The header fades together with the first name and again with the last name, so it
 			// stays visible between them.
 			if ((currentFriend == 0 && direction) || (currentFriend == friends.Length - 1 && !direction))
 			{
-				movinObject.Add(alphaShiftTexts[0].gameObject);
+				movingObjects.Add(alphaShiftTexts[0].gameObject);
 
 				alphaShiftTexts[0].speed = 0.03f;
 
@@ -173,7 +173,7 @@ public class FinalScence : MonoBehaviour
 
 	private void StartMove()
 	{
-		movinObject.Add(finalPanel.gameObject);
+		movingObjects.Add(finalPanel.gameObject);
 
 		finalPanel.StartMove(new Vector3(0, -280), true);
 	}

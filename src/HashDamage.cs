@@ -14,7 +14,7 @@ public class HashDamage : MonoBehaviour
         return _instance;
     }
 
-    private Dictionary<int, string> _damagToString;
+    private Dictionary<int, string> _damageToString;
 
     void Awake()
     {
@@ -23,17 +23,17 @@ public class HashDamage : MonoBehaviour
             _instance = this;
         else if (_instance != this)
             Destroy(gameObject);
-        _damagToString = new Dictionary<int, string>();
+        _damageToString = new Dictionary<int, string>();
     }
 
-    public string GetDamageSrting(int damage)
+    public string GetDamageString(int damage)
     {
-        if (!_damagToString.ContainsKey(damage))
+        if (!_damageToString.ContainsKey(damage))
         {
             string damageStr = damage.ToString();
-            _damagToString.Add(damage, damageStr);
+            _damageToString.Add(damage, damageStr);
             return damageStr;
         }
-        return _damagToString[damage];
+        return _damageToString[damage];
     }
 }

@@ -45,7 +45,7 @@ public class ScoreTextScript : MonoBehaviour
     public void Run(int damage, Vector3 position, bool defaultColor = true)
     {
         // The string comes from HashDamage instead of being built each time.
-        textMesh.text = HashDamage.GetInstance().GetDamageSrting(damage);
+        textMesh.text = HashDamage.GetInstance().GetDamageString(damage);
         transform.position = position + vectorUp;
         currentColor = defaultColor ? color1 : color2;
         currentColor.a = 1f;

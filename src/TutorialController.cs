@@ -27,16 +27,16 @@ public class TutorialController : MonoBehaviour {
     private int _currentIndexStep;
     private MoveObject _cursor;
     private Vector3 _shiftMovedCursor;
-    private bool _isPressedTutorial;
+    private bool _isPassedTutorial;
     /// <summary>
     /// Step trail reported to analytics, for example "START-&gt;step 0-&gt;step 1-&gt;FINISH".
     /// </summary>
     private readonly StringBuilder _steps = new StringBuilder("START->");
 
     void Start () {
-        _isPressedTutorial = IsPassedTutorial();
+        _isPassedTutorial = IsPassedTutorial();
         // Already passed: no listeners are added, and OnDestroy skips removal and the report.
-        if (_isPressedTutorial) {
+        if (_isPassedTutorial) {
             this.enabled = false;
             return;
         }
@@ -95,7 +95,7 @@ public class TutorialController : MonoBehaviour {
         // destroyed during the wait.
         _currentIndexStep++;
         if (TargetObjects.Length == _currentIndexStep) {
-            PressedTutorial();
+            PassedTutorial();
         }
         // Four seconds pass before the next cursor appears.
         yield return new WaitForSeconds(4);
@@ -110,12 +110,12 @@ public class TutorialController : MonoBehaviour {
         }
     }
 
-    private void PressedTutorial() {
+    private void PassedTutorial() {
         _steps.Append("FINISH");
     }
 
     private void OnDestroy() {
-        if (_isPressedTutorial) {
+        if (_isPassedTutorial) {
             return;
         }
         Messenger.RemoveListener("TUTORIAL_BANNER", Check);

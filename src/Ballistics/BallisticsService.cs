@@ -48,13 +48,13 @@ namespace Ballistics
             {
                 if (deltaH > 0)
                 {
-                    pair = HollowNotObstace(positionUnit, positionTarget, mass);
+                    pair = HollowNotObstacle(positionUnit, positionTarget, mass);
                 }
                 else
                 {
                     // A downhill throw is worked out as the reverse uphill throw, scaled by a
                     // factor of 3 instead of 1.5.
-                    pair = HillNotObstace(positionUnit, positionTarget, mass, 3);
+                    pair = HillNotObstacle(positionUnit, positionTarget, mass, 3);
 
                 }
             }
@@ -71,13 +71,13 @@ namespace Ballistics
         /// Returns angle 0 with only the horizontal part of the reverse throw's force, so the shell
         /// is thrown flat and falls down to the target.
         /// </summary>
-        private Pair HillNotObstace(Vector3 positionUnit, Vector3 positionTarget, float mass, float keff = 3)
+        private Pair HillNotObstacle(Vector3 positionUnit, Vector3 positionTarget, float mass, float keff = 3)
         {
-            var holPair = HollowNotObstace(positionTarget, positionUnit, mass, keff);
+            var holPair = HollowNotObstacle(positionTarget, positionUnit, mass, keff);
             return new Pair(0, (float)Math.Cos(holPair.angleRun) * holPair.force);
         }
 
-        private Pair HollowNotObstace(Vector3 positionUnit, Vector3 positionTarget, float mass, float keff = 1.5f)
+        private Pair HollowNotObstacle(Vector3 positionUnit, Vector3 positionTarget, float mass, float keff = 1.5f)
         {
             var distance = (positionTarget - positionUnit).magnitude;
             var deltaH = positionTarget.y - positionUnit.y;

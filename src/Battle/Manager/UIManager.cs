@@ -75,19 +75,19 @@ namespace Battle.Manager
 
         public IEnumerator UpdateShowUpgradeGain()
         {
-            bool isReadyFulVidio = GameAds.Instance.IsReadyFullVideo();
-            _finalController.ShowButtonUpgradeGain(isReadyFulVidio);
+            bool isReadyFullVideo = GameAds.Instance.IsReadyFullVideo();
+            _finalController.ShowButtonUpgradeGain(isReadyFullVideo);
             // Polls once per frame until a video is ready; if ads never load, this coroutine never
             // ends.
             while (!GameAds.Instance.IsReadyFullVideo())
             {
                 yield return null;
             }
-            if(!isReadyFulVidio)
+            if(!isReadyFullVideo)
             _finalController.ShowButtonUpgradeGain(GameAds.Instance.IsReadyFullVideo());
         }
 
-        public void HidenButtonUpgradeGain()
+        public void HideButtonUpgradeGain()
         {
             _finalController.ShowButtonUpgradeGain(false);
         }

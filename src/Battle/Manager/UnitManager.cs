@@ -64,7 +64,7 @@ namespace Battle.Manager
         private readonly float _keffHealthBoss = 10f;
 
         // словари доминат каждого вида противника каждого вида юнитов
-        private readonly Dictionary<int, Dictionary<int, float>> _unitDomenantsEnemy = new Dictionary<int, Dictionary<int, float>>();
+        private readonly Dictionary<int, Dictionary<int, float>> _unitDominantsEnemy = new Dictionary<int, Dictionary<int, float>>();
 
         /// <summary>
         /// Once the battle has ended nothing runs here, so BATTLE_END is broadcast only on the
@@ -134,7 +134,7 @@ namespace Battle.Manager
         }
 
         // ТС метод добавляет словари с доминатами к юнитам
-        private void AddUnityDomenantsEneme(params PrefabInfo[] units)
+        private void AddUnitDominantsEnemy(params PrefabInfo[] units)
         {
             // Each unit id is added only once, so later calls for the same id keep the first
             // table. A defence below zero gets no entry, and the id then keeps the neutral weight
@@ -143,12 +143,12 @@ namespace Battle.Manager
             {
                 PersonCharacter prefabCharacter = units[i].character;
 
-                if (_unitDomenantsEnemy.ContainsKey(prefabCharacter.id) == true)
+                if (_unitDominantsEnemy.ContainsKey(prefabCharacter.id) == true)
                 {
                     continue;
                 }
 
-                Dictionary<int, float> enemyDomenat = new Dictionary<int, float>();
+                Dictionary<int, float> enemyDominants = new Dictionary<int, float>();
 
                 for (int j = 0; j < prefabCharacter.defences.Length; j++)
                 {
@@ -157,10 +157,10 @@ namespace Battle.Manager
                         continue;
                     }
 
-                    enemyDomenat.Add(prefabCharacter.defences[j].id, 1f - prefabCharacter.defences[j].defence);
+                    enemyDominants.Add(prefabCharacter.defences[j].id, 1f - prefabCharacter.defences[j].defence);
                 }
 
-                _unitDomenantsEnemy.Add(prefabCharacter.id, enemyDomenat);
+                _unitDominantsEnemy.Add(prefabCharacter.id, enemyDominants);
             }
         }
 
@@ -182,8 +182,8 @@ namespace Battle.Manager
             _artificialIntelligence = new ArtificialIntelligenceV1();
             _artificialIntelligence.Init(_prefabEnemyUnits.Select(pref => pref.character).ToArray(), _prefabPlayerUnits.Select(pref => pref.character).ToArray());
 
-            AddUnityDomenantsEneme(_prefabEnemyUnits);
-            AddUnityDomenantsEneme(_prefabPlayerUnits);
+            AddUnitDominantsEnemy(_prefabEnemyUnits);
+            AddUnitDominantsEnemy(_prefabPlayerUnits);
 
             StartCoroutine(CreateBoss(GetBoss(transforms)));
             StartCoroutine(CreateBot());
@@ -236,7 +236,7 @@ namespace Battle.Manager
             bossInfo.character.timeCreate *= 3f;
 
             // добавление словаря с доминатами для использования стратегии
-            AddUnityDomenantsEneme(bossInfo);
+            AddUnitDominantsEnemy(bossInfo);
 
             return bossInfo;
         }
@@ -496,15 +496,15 @@ namespace Battle.Manager
             for (int i = 1; i < _enemyUnits.Count; i++)
             {
                 keffImproveDamage = 1;
-                Dictionary<int, float> enemyUnitDomenats = _unitDomenantsEnemy[playerUnit];
+                Dictionary<int, float> enemyUnitDominants = _unitDominantsEnemy[playerUnit];
                 int idEnemy = _enemyUnits[i].character.GetPersonCharacter().id;
 
-                if (enemyUnitDomenats.ContainsKey(idEnemy) == true)
+                if (enemyUnitDominants.ContainsKey(idEnemy) == true)
                 {
                     // The advantage weight is squared here but not for enemy units. For example a
                     // weight of 0.7 gives 0.49, so a favoured foe is chosen while it is less than
                     // about twice as far away.
-                    keffImproveDamage = Mathf.Pow(enemyUnitDomenats[idEnemy], 2);
+                    keffImproveDamage = Mathf.Pow(enemyUnitDominants[idEnemy], 2);
                 }
 
                 // вычисление ближайшего юнита с учетом доминанты
@@ -529,12 +529,12 @@ namespace Battle.Manager
             for (int i = 1; i < _playerUnits.Count; i++)
             {
                 keffImproveDamage = 1;
-                Dictionary<int, float> enemyUnitDomenats = _unitDomenantsEnemy[enemyUnit];
+                Dictionary<int, float> enemyUnitDominants = _unitDominantsEnemy[enemyUnit];
                 int idPlayer = _playerUnits[i].character.GetPersonCharacter().id;
 
-                if (enemyUnitDomenats.ContainsKey(idPlayer) == true)
+                if (enemyUnitDominants.ContainsKey(idPlayer) == true)
                 {
-                    keffImproveDamage = enemyUnitDomenats[idPlayer];
+                    keffImproveDamage = enemyUnitDominants[idPlayer];
                 }
 
                 // вычисление ближайшего юнита с учетом доминанты

@@ -16,13 +16,13 @@ namespace Characters.Controller
         [SerializeField] private float _powerThrow = 100;
         private float _keffScale = 1;
 
-        private IBallistics _balisticsService = new BallisticsService();
+        private IBallistics _ballisticsService = new BallisticsService();
         private Transform _throwingArm;
         private GameObject _shellRun;
         private Rigidbody _rigidbodyShell;
         private ParamsShotShell _paramShotShell;
         private int damage;
-        private bool isFirstAttak;
+        private bool isFirstAttack;
 
         private float _massShell;
         protected override void Init()
@@ -49,7 +49,7 @@ namespace Characters.Controller
             var locationTarget = target.position;
             locationTarget.y += target.localScale.y;
             var deltaV = locationTarget - attackLocation;
-            _paramShotShell = _balisticsService.Calculate(attackLocation, character.GetSide(), locationTarget, _massShell, _powerThrow);
+            _paramShotShell = _ballisticsService.Calculate(attackLocation, character.GetSide(), locationTarget, _massShell, _powerThrow);
 
             // A shot that needs more than twice the throw power counts as out of range and forces
             // the unit to approach.
@@ -111,16 +111,16 @@ namespace Characters.Controller
                 yield break;
             character.SetCombat(true);
             isAttack = true;
-            isFirstAttak = true;
+            isFirstAttack = true;
             while (isAttack)
             {
                 // The first shot comes after a third of the wait (w - w/1.5); after that, a full
                 // waitSecondAttack between shots.
-                var time = Time.time - (isFirstAttak ? character.GetPersonCharacter().waitSecondAttack / 1.5f : 0);
+                var time = Time.time - (isFirstAttack ? character.GetPersonCharacter().waitSecondAttack / 1.5f : 0);
 
                 yield return new WaitUntil(() => !isAttack ||
                         Time.time - time > character.GetPersonCharacter().waitSecondAttack);
-                isFirstAttak = false;
+                isFirstAttack = false;
                 if (!isAttack || !character.IsLive() || characterEnemy == null || !characterEnemy.IsLive())
                     break;
 

@@ -7,7 +7,7 @@ namespace Characters.Controller
     public class AIMeleeController : AbstractAIController
     {
         int _damage;
-        bool _isFirstAttak;
+        bool _isFirstAttack;
 
         protected override void Init()
         {
@@ -67,15 +67,15 @@ namespace Characters.Controller
 
                 character.SetCombat(true);
                 isAttack = true;
-                _isFirstAttak = true;
+                _isFirstAttack = true;
                 while (isAttack)
                 {
                     // The first strike waits about 0.29 of waitSecondAttack (w - w/1.4); the
                     // strikes after it wait the full interval.
-                    var time = Time.time - (_isFirstAttak ? character.GetPersonCharacter().waitSecondAttack / 1.4f : 0);
+                    var time = Time.time - (_isFirstAttack ? character.GetPersonCharacter().waitSecondAttack / 1.4f : 0);
                     yield return new WaitUntil(() => !isAttack ||
                         Time.time - time > character.GetPersonCharacter().waitSecondAttack);
-                    _isFirstAttak = false;
+                    _isFirstAttack = false;
                     if (!isAttack || !character.IsLive() || characterEnemy == null || !characterEnemy.IsLive())
                         break;
                     _damage = character.Attack();
