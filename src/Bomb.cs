@@ -34,12 +34,12 @@ public class Bomb : Shell
     protected override void AddCollider()
     {
         // Needs an existing SphereCollider, and the trigger sphere is one unit larger than it.
-        var boxCollider = GetComponent<SphereCollider>();
-        var radius = boxCollider.radius;
+        var sphereCollider = GetComponent<SphereCollider>();
+        var radius = sphereCollider.radius;
 
-        var otherBoxCollider = gameObject.AddComponent<SphereCollider>();
-        otherBoxCollider.radius = radius + 1;
-        otherBoxCollider.isTrigger = true;
+        var otherSphereCollider = gameObject.AddComponent<SphereCollider>();
+        otherSphereCollider.radius = radius + 1;
+        otherSphereCollider.isTrigger = true;
     }
 
     protected override void Damage(Transform transformUnit)
@@ -72,28 +72,28 @@ public class Bomb : Shell
                 continue;
             }
 
-            var finalShotChtContrller = finalShotTrigger.GetComponent<IUnitController>();
+            var unitController = finalShotTrigger.GetComponent<IUnitController>();
 
             // Friendly units and dead units are skipped.
-            if (finalShotChtContrller.GetSide() == side)
+            if (unitController.GetSide() == side)
             {
                 continue;
             }
 
-            if (!finalShotChtContrller.IsLive())
+            if (!unitController.IsLive())
             {
                 continue;
             }
 
             units.Add(finalShotTrigger);
 
-            var damageScore = finalShotChtContrller.Defence(
+            var damageScore = unitController.Defence(
                 damage,
                 transform.position,
                 idUnit,
                 effectiveRadius
             );
-            CreateText(damageScore, finalShotTrigger.position, finalShotChtContrller.GetSide());
+            CreateText(damageScore, finalShotTrigger.position, unitController.GetSide());
         }
 
 

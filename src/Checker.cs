@@ -70,26 +70,26 @@ public class Checker : Bomb
                     continue;
                 }
 
-                var finalShotChtContrller = finalShotTrigger.GetComponent<IUnitController>();
+                var unitController = finalShotTrigger.GetComponent<IUnitController>();
 
-                if (finalShotChtContrller.GetSide() == side)
+                if (unitController.GetSide() == side)
                 {
                     continue;
                 }
 
-                if (!finalShotChtContrller.IsLive())
+                if (!unitController.IsLive())
                 {
                     continue;
                 }
 
                 units.Add(finalShotTrigger);
 
-                var damageScore = finalShotChtContrller.Defence(
+                var damageScore = unitController.Defence(
                     damage,
                     transform.position,
                     idUnit,
                     effectiveRadius);
-                CreateText(damageScore, finalShotTrigger.position, finalShotChtContrller.GetSide());
+                CreateText(damageScore, finalShotTrigger.position, unitController.GetSide());
             }
             // Cleared after each pulse, so a unit can be hit again on the next one.
             units.Clear();

@@ -7,9 +7,9 @@ public class DamageColliderBox : DamageCollider
     /// </summary>
     protected override void InitMethod()
     {
-        BoxCollider sphere = GetComponent<BoxCollider>();
+        BoxCollider box = GetComponent<BoxCollider>();
         BoxCollider volume = gameObject.AddComponent<BoxCollider>();
-        volume.size = sphere.size + new Vector3(0.05f, 0.05f, 0.05f);
+        volume.size = box.size + new Vector3(0.05f, 0.05f, 0.05f);
         volume.isTrigger = true;
     }
 }

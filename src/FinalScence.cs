@@ -70,9 +70,9 @@ public class FinalScence : MonoBehaviour
 
 		body.GetComponent<Text>().text = label.finalPanelBody;
 
-		var body2 = GameObject.Find("TitrHeader");
+		var titrHeader = GameObject.Find("TitrHeader");
 
-		body2.GetComponent<Text>().text = label.titrHeader;
+		titrHeader.GetComponent<Text>().text = label.titrHeader;
 	}
 
 	private void EndMove(GameObject go)

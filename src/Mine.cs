@@ -56,27 +56,27 @@ public class Mine : Bomb
                 continue;
             }
 
-            var finalShotChtContrller = finalShotTrigger.GetComponent<IUnitController>();
+            var unitController = finalShotTrigger.GetComponent<IUnitController>();
 
-            if (finalShotChtContrller.GetSide() == side)
+            if (unitController.GetSide() == side)
             {
                 continue;
             }
 
-            if (!finalShotChtContrller.IsLive())
+            if (!unitController.IsLive())
             {
                 continue;
             }
 
             units.Add(finalShotTrigger);
 
-            var damageScore = finalShotChtContrller.Defence(
+            var damageScore = unitController.Defence(
                 damage,
                 pos,
                 idUnit,
                 effectiveRadius
             );
-            CreateText(damageScore, finalShotTrigger.position, finalShotChtContrller.GetSide());
+            CreateText(damageScore, finalShotTrigger.position, unitController.GetSide());
         }
 
 

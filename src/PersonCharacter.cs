@@ -29,12 +29,12 @@ public class PersonCharacter : ICloneable
     }
     public override bool Equals(object obj)
     {
-        var type = obj as PersonCharacter;
-        if (type == null)
+        var other = obj as PersonCharacter;
+        if (other == null)
         {
             return false;
         }
-        return id == type.id;
+        return id == other.id;
     }
     public override int GetHashCode()
     {

@@ -106,27 +106,27 @@ public class Shell : MonoBehaviour
     {
         // Assumes the unit has a ThirdPersonCharacter; the side and alive checks repeat here for
         // subclasses that call it directly.
-        var finalShotChtContrller =
+        var unitController =
           transformUnit.GetComponent<ThirdPersonCharacter>();
 
-        if (finalShotChtContrller.GetSide() == side)
+        if (unitController.GetSide() == side)
         {
             return;
         }
 
-        if (!finalShotChtContrller.IsLive())
+        if (!unitController.IsLive())
         {
             return;
         }
 
         GameSound.Instance.PlayAttack();
-        var damageScore = finalShotChtContrller.Defence(
+        var damageScore = unitController.Defence(
             damage,
             transform.position,
             idUnit,
             3);
 
-        CreateText(damageScore, transformUnit.position, finalShotChtContrller.GetSide());
+        CreateText(damageScore, transformUnit.position, unitController.GetSide());
         DestroyShell();
     }
 

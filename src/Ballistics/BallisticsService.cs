@@ -27,20 +27,20 @@ namespace Ballistics
 
             // Looks for whatever the straight line to the target hits first; null means nothing is
             // in the way of the throw.
-            var t = GetObstacle(positionUnit, side, positionTarget);
+            var obstacle = GetObstacle(positionUnit, side, positionTarget);
             Pair pair = new Pair(1, 1);
             // Only a level shot, where both points are at the same height, uses the obstacle
             // check; shots up or down ignore obstacles.
             if (Math.Abs(deltaH) < 1e-6)
             {
                 var distance = (positionTarget - positionUnit).magnitude;
-                if (t == null)
+                if (obstacle == null)
                 {// { наклнений угол, начальная сила броска }
                     pair = PlanNotObstacle(distance, forceMax, mass);
                 }
                 else
                 {
-                    var height = GetHeightObstacle(positionUnit, t.position);
+                    var height = GetHeightObstacle(positionUnit, obstacle.position);
                     pair = PlanWithObstacle(distance, height, mass);
                 }
             }
@@ -60,11 +60,11 @@ namespace Ballistics
             }
             // Tilts the flat direction to the target upward by angleRun and normalises it, so
             // force alone gives the strength of the throw.
-            var paramsShotShell = new Vector3(positionTarget.x - positionUnit.x, 0, positionTarget.z - positionUnit.z).normalized;// вектор нормали
-            paramsShotShell *= (float)Math.Cos(pair.angleRun);
-            paramsShotShell.y += (float)Math.Sin(pair.angleRun);
-            paramsShotShell = paramsShotShell.normalized; // вектор нормали 
-            return new ParamsShotShell(paramsShotShell, pair.force);
+            var direction = new Vector3(positionTarget.x - positionUnit.x, 0, positionTarget.z - positionUnit.z).normalized;// вектор нормали
+            direction *= (float)Math.Cos(pair.angleRun);
+            direction.y += (float)Math.Sin(pair.angleRun);
+            direction = direction.normalized; // вектор нормали 
+            return new ParamsShotShell(direction, pair.force);
         }
 
         /// <summary>
@@ -111,27 +111,27 @@ namespace Ballistics
         private Transform GetObstacle(Vector3 positionUnit, bool side, Vector3 positionTarget)
         {
             RaycastHit hit;
-            Transform transfrom = null;
+            Transform obstacle = null;
             if (Physics.Raycast(positionUnit, positionTarget - positionUnit, out hit))
             {
-                var t = Characters.CharacterPerson.UnitHelper.GetUnit(hit.collider);
-                if (t != null)
+                var unit = Characters.CharacterPerson.UnitHelper.GetUnit(hit.collider);
+                if (unit != null)
                 {
-                    var controller = t.GetComponent<IUnitController>();
+                    var controller = unit.GetComponent<IUnitController>();
                     // A unit on the thrower's own side counts as an obstacle; an enemy unit that
                     // is hit does not.
                     if (controller.GetSide() == side)
                     {
-                        transfrom = t;
+                        obstacle = unit;
                     }
                 }
                 else
                 {
-                    transfrom = hit.collider.transform;
+                    obstacle = hit.collider.transform;
                 }
 
             }
-            return transfrom;
+            return obstacle;
         }
 
         /// <summary>

@@ -208,10 +208,10 @@ namespace Battle.ArtificialIntelligence
                 return UnityEngine.Random.Range(0, _characterEnemyUnits.Length);
             }
 
-            var indexMaxPower = Array.FindIndex(_characterEnemyUnits, pc => pc.Equals(enemyPerson));
+            var indexEnemy = Array.FindIndex(_characterEnemyUnits, pc => pc.Equals(enemyPerson));
             {
                 // A counter that is missing from the enemy array falls back to the strongest unit.
-                return indexMaxPower < 0 ? _indexMaxPowerEnemyUnits : indexMaxPower;
+                return indexEnemy < 0 ? _indexMaxPowerEnemyUnits : indexEnemy;
             }
         }
     }

@@ -198,12 +198,12 @@ namespace Battle.Manager
 
             for (int i = 0; i < inputUnits.Length; i++)
             {
-                InitInfoPersonCharacter infPersoneCharacter = Array.Find(GameData.Instance.InitInfoPersonsCharacter, character => character.id == inputUnits[i].idUnit);
+                InitInfoPersonCharacter initInfo = Array.Find(GameData.Instance.InitInfoPersonsCharacter, character => character.id == inputUnits[i].idUnit);
 
                 var prefabInfo = new PrefabInfo
                 {
-                    prefab = Array.Find(prefabs, prefab => prefab.name.Equals(infPersoneCharacter.name)),
-                    character = _personCharacterService.CalculatePersonCharacterLevel(infPersoneCharacter, inputUnits[i].level)
+                    prefab = Array.Find(prefabs, prefab => prefab.name.Equals(initInfo.name)),
+                    character = _personCharacterService.CalculatePersonCharacterLevel(initInfo, inputUnits[i].level)
                 };
 
                 prefabUnits[i] = prefabInfo;
@@ -488,7 +488,7 @@ namespace Battle.Manager
             // Starts at enemy 0 with no weight on it and compares every other enemy against the
             // current best. The enemy list must not be empty.
             int indCloser = 0;
-            int playerUnit = _playerUnits[indexPlayer].character.GetPersonCharacter().id;
+            int idPlayerUnit = _playerUnits[indexPlayer].character.GetPersonCharacter().id;
 
             // коэффициент улучшения урона 
             float keffImproveDamage;
@@ -496,7 +496,7 @@ namespace Battle.Manager
             for (int i = 1; i < _enemyUnits.Count; i++)
             {
                 keffImproveDamage = 1;
-                Dictionary<int, float> enemyUnitDominants = _unitDominantsEnemy[playerUnit];
+                Dictionary<int, float> enemyUnitDominants = _unitDominantsEnemy[idPlayerUnit];
                 int idEnemy = _enemyUnits[i].character.GetPersonCharacter().id;
 
                 if (enemyUnitDominants.ContainsKey(idEnemy) == true)
@@ -521,7 +521,7 @@ namespace Battle.Manager
         private int GetIndexNextPlayer(int indexEnemy)
         {
             int indCloser = 0;
-            int enemyUnit = _enemyUnits[indexEnemy].character.GetPersonCharacter().id;
+            int idEnemyUnit = _enemyUnits[indexEnemy].character.GetPersonCharacter().id;
 
             // коэффициент улучшения урона 
             float keffImproveDamage;
@@ -529,7 +529,7 @@ namespace Battle.Manager
             for (int i = 1; i < _playerUnits.Count; i++)
             {
                 keffImproveDamage = 1;
-                Dictionary<int, float> enemyUnitDominants = _unitDominantsEnemy[enemyUnit];
+                Dictionary<int, float> enemyUnitDominants = _unitDominantsEnemy[idEnemyUnit];
                 int idPlayer = _playerUnits[i].character.GetPersonCharacter().id;
 
                 if (enemyUnitDominants.ContainsKey(idPlayer) == true)
@@ -571,13 +571,13 @@ namespace Battle.Manager
                 {
                     // The target is looked up before the attack check, so the search runs even for
                     // units that will be skipped.
-                    Transform nextEnemy = _playerUnits[GetIndexNextPlayer(i)].transform;
+                    Transform nextPlayer = _playerUnits[GetIndexNextPlayer(i)].transform;
                     if (_enemyUnits[i].controller.IsAttack() == true)           // если юнит уже атакует то мы таргет перебивать не можем
                     {
                         continue;
                     }
 
-                    _enemyUnits[i].controller.SetTarget(nextEnemy);
+                    _enemyUnits[i].controller.SetTarget(nextPlayer);
                 }
             }
 
@@ -598,13 +598,13 @@ namespace Battle.Manager
             {
                 for (int i = 0; i < _playerUnits.Count; i++)
                 {
-                    Transform nextPlayer = _enemyUnits[GetIndexNextEnemy(i)].transform;
+                    Transform nextEnemy = _enemyUnits[GetIndexNextEnemy(i)].transform;
                     if (_playerUnits[i].controller.IsAttack() == true)          // если юнит уже атакует то мы таргет перебивать не можем
                     {
                         continue;
                     }
 
-                    _playerUnits[i].controller.SetTarget(nextPlayer);
+                    _playerUnits[i].controller.SetTarget(nextEnemy);
                 }
             }
         }
