@@ -66,13 +66,12 @@ public class Bomb : Shell
             }
 
 
-            var finalShotTrigger = transformUnit;
-            if (units.Contains(finalShotTrigger))
+            if (units.Contains(transformUnit))
             {
                 continue;
             }
 
-            var unitController = finalShotTrigger.GetComponent<IUnitController>();
+            var unitController = transformUnit.GetComponent<IUnitController>();
 
             // Friendly units and dead units are skipped.
             if (unitController.GetSide() == side)
@@ -85,7 +84,7 @@ public class Bomb : Shell
                 continue;
             }
 
-            units.Add(finalShotTrigger);
+            units.Add(transformUnit);
 
             var damageScore = unitController.Defence(
                 damage,
@@ -93,7 +92,7 @@ public class Bomb : Shell
                 idUnit,
                 effectiveRadius
             );
-            CreateText(damageScore, finalShotTrigger.position, unitController.GetSide());
+            CreateText(damageScore, transformUnit.position, unitController.GetSide());
         }
 
 

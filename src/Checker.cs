@@ -64,13 +64,12 @@ public class Checker : Bomb
                     continue;
                 }
 
-                var finalShotTrigger = transformUnit;
-                if (units.Contains(finalShotTrigger))
+                if (units.Contains(transformUnit))
                 {
                     continue;
                 }
 
-                var unitController = finalShotTrigger.GetComponent<IUnitController>();
+                var unitController = transformUnit.GetComponent<IUnitController>();
 
                 if (unitController.GetSide() == side)
                 {
@@ -82,14 +81,14 @@ public class Checker : Bomb
                     continue;
                 }
 
-                units.Add(finalShotTrigger);
+                units.Add(transformUnit);
 
                 var damageScore = unitController.Defence(
                     damage,
                     transform.position,
                     idUnit,
                     effectiveRadius);
-                CreateText(damageScore, finalShotTrigger.position, unitController.GetSide());
+                CreateText(damageScore, transformUnit.position, unitController.GetSide());
             }
             // Cleared after each pulse, so a unit can be hit again on the next one.
             units.Clear();

@@ -50,13 +50,12 @@ public class Mine : Bomb
                 continue;
             }
 
-            var finalShotTrigger = transformUnit;
-            if (units.Contains(finalShotTrigger))
+            if (units.Contains(transformUnit))
             {
                 continue;
             }
 
-            var unitController = finalShotTrigger.GetComponent<IUnitController>();
+            var unitController = transformUnit.GetComponent<IUnitController>();
 
             if (unitController.GetSide() == side)
             {
@@ -68,7 +67,7 @@ public class Mine : Bomb
                 continue;
             }
 
-            units.Add(finalShotTrigger);
+            units.Add(transformUnit);
 
             var damageScore = unitController.Defence(
                 damage,
@@ -76,7 +75,7 @@ public class Mine : Bomb
                 idUnit,
                 effectiveRadius
             );
-            CreateText(damageScore, finalShotTrigger.position, unitController.GetSide());
+            CreateText(damageScore, transformUnit.position, unitController.GetSide());
         }
 
 

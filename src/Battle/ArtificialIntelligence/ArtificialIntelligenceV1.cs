@@ -61,7 +61,7 @@ namespace Battle.ArtificialIntelligence
                     // The weight is normalised by the enemy's row sum, so an enemy that is strong
                     // against just this unit ranks above one that is strong against everyone.
                     var alfa = (float) _weightMatrix[characterEnemyUnits[i].id - 1, characterPlayerUnits[j].id - 1] /
-                               (float) typeWeightMatrix[i];
+                               typeWeightMatrix[i];
                     {
                         if (alfa > alfaFirst)
                         {
@@ -83,7 +83,7 @@ namespace Battle.ArtificialIntelligence
                     {
                         if (l == firstIndexEnemy) continue;
                         var alfa = (float) _weightMatrix[characterEnemyUnits[l].id - 1, characterPlayerUnits[j].id - 1] /
-                                   (float) typeWeightMatrix[l];
+                                   typeWeightMatrix[l];
                         {
                             if (alfa > alfaFirst)
                             {

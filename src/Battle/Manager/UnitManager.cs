@@ -200,13 +200,11 @@ namespace Battle.Manager
             {
                 InitInfoPersonCharacter initInfo = Array.Find(GameData.Instance.InitInfoPersonsCharacter, character => character.id == inputUnits[i].idUnit);
 
-                var prefabInfo = new PrefabInfo
+                prefabUnits[i] = new PrefabInfo
                 {
                     prefab = Array.Find(prefabs, prefab => prefab.name.Equals(initInfo.name)),
                     character = _personCharacterService.CalculatePersonCharacterLevel(initInfo, inputUnits[i].level)
                 };
-
-                prefabUnits[i] = prefabInfo;
             }
 
             return prefabUnits;

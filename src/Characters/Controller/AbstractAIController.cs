@@ -32,8 +32,7 @@ namespace Characters.Controller
         private void DebugInit()
         {
             var characterCreateService = new CharacterPerson.PersonCharacterService();
-            var newType = characterCreateService.CalculatePersonCharacterLevel(GameData.Instance.InitInfoPersonsCharacter[_idunit], _unitLevel);
-            character.SetPersonCharacter(newType);
+            character.SetPersonCharacter(characterCreateService.CalculatePersonCharacterLevel(GameData.Instance.InitInfoPersonsCharacter[_idunit], _unitLevel));
             if (target != null)
             {
                 SetTarget(target);
