@@ -12,7 +12,7 @@ public class Checker : Bomb
     /// A mine that pulses area damage every timeRepeatAttak seconds until it is destroyed.
     /// </summary>
     [SerializeField] private float timeRepeatAttak = 3;
-    private bool isRunRepeatAttak;
+    private bool isRunRepeatAttack;
     private GameObject checker;
 
     /// <summary>
@@ -28,13 +28,13 @@ public class Checker : Bomb
         base.Start();
         // The effect lives as long as the mine.
         timeDestroy = timeExistence;
-        isRunRepeatAttak = true;
-        StartCoroutine(RepeatAttak());
+        isRunRepeatAttack = true;
+        StartCoroutine(RepeatAttack());
     }
 
-    protected IEnumerator RepeatAttak()
+    protected IEnumerator RepeatAttack()
     {
-        while (isRunRepeatAttak)
+        while (isRunRepeatAttack)
         {
             yield return new WaitForSeconds(timeRepeatAttak);
 
@@ -64,32 +64,31 @@ public class Checker : Bomb
                     continue;
                 }
 
-                var finalShotTrigger = transformUnit;
-                if (units.Contains(finalShotTrigger))
+                if (units.Contains(transformUnit))
                 {
                     continue;
                 }
 
-                var finalShotChtContrller = finalShotTrigger.GetComponent<IUnitController>();
+                var unitController = transformUnit.GetComponent<IUnitController>();
 
-                if (finalShotChtContrller.GetSide() == side)
+                if (unitController.GetSide() == side)
                 {
                     continue;
                 }
 
-                if (!finalShotChtContrller.IsLive())
+                if (!unitController.IsLive())
                 {
                     continue;
                 }
 
-                units.Add(finalShotTrigger);
+                units.Add(transformUnit);
 
-                var damageScore = finalShotChtContrller.Defence(
+                var damageScore = unitController.Defence(
                     damage,
                     transform.position,
                     idUnit,
                     effectiveRadius);
-                CreateText(damageScore, finalShotTrigger.position, finalShotChtContrller.GetSide());
+                CreateText(damageScore, transformUnit.position, unitController.GetSide());
             }
             // Cleared after each pulse, so a unit can be hit again on the next one.
             units.Clear();
@@ -101,9 +100,9 @@ public class Checker : Bomb
     {
         // The flag ends the loop. Stopping a new IEnumerator instance does not stop the running
         // coroutine.
-        isRunRepeatAttak = false;
+        isRunRepeatAttack = false;
 
-        StopCoroutine(RepeatAttak());
+        StopCoroutine(RepeatAttack());
         Destroy(checker);
 
         Destroy(gameObject);

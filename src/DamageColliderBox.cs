@@ -5,11 +5,11 @@ public class DamageColliderBox : DamageCollider
     /// <summary>
     /// Adds a trigger box a little larger than the solid box, so contact fires OnTriggerEnter.
     /// </summary>
-    protected override void InitMetchod()
+    protected override void InitMethod()
     {
-        BoxCollider sphere = GetComponent<BoxCollider>();
+        BoxCollider box = GetComponent<BoxCollider>();
         BoxCollider volume = gameObject.AddComponent<BoxCollider>();
-        volume.size = sphere.size + new Vector3(0.05f, 0.05f, 0.05f);
+        volume.size = box.size + new Vector3(0.05f, 0.05f, 0.05f);
         volume.isTrigger = true;
     }
 }

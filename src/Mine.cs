@@ -50,33 +50,32 @@ public class Mine : Bomb
                 continue;
             }
 
-            var finalShotTrigger = transformUnit;
-            if (units.Contains(finalShotTrigger))
+            if (units.Contains(transformUnit))
             {
                 continue;
             }
 
-            var finalShotChtContrller = finalShotTrigger.GetComponent<IUnitController>();
+            var unitController = transformUnit.GetComponent<IUnitController>();
 
-            if (finalShotChtContrller.GetSide() == side)
+            if (unitController.GetSide() == side)
             {
                 continue;
             }
 
-            if (!finalShotChtContrller.IsLive())
+            if (!unitController.IsLive())
             {
                 continue;
             }
 
-            units.Add(finalShotTrigger);
+            units.Add(transformUnit);
 
-            var damageScore = finalShotChtContrller.Defence(
+            var damageScore = unitController.Defence(
                 damage,
                 pos,
                 idUnit,
                 effectiveRadius
             );
-            CreateText(damageScore, finalShotTrigger.position, finalShotChtContrller.GetSide());
+            CreateText(damageScore, transformUnit.position, unitController.GetSide());
         }
 
 

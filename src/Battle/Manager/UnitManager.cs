@@ -64,7 +64,7 @@ namespace Battle.Manager
         private readonly float _keffHealthBoss = 10f;
 
         // словари доминат каждого вида противника каждого вида юнитов
-        private readonly Dictionary<int, Dictionary<int, float>> _unitDomenantsEnemy = new Dictionary<int, Dictionary<int, float>>();
+        private readonly Dictionary<int, Dictionary<int, float>> _unitDominantsEnemy = new Dictionary<int, Dictionary<int, float>>();
 
         /// <summary>
         /// Once the battle has ended nothing runs here, so BATTLE_END is broadcast only on the
@@ -134,7 +134,7 @@ namespace Battle.Manager
         }
 
         // ТС метод добавляет словари с доминатами к юнитам
-        private void AddUnityDomenantsEneme(params PrefabInfo[] units)
+        private void AddUnitDominantsEnemy(params PrefabInfo[] units)
         {
             // Each unit id is added only once, so later calls for the same id keep the first
             // table. A defence below zero gets no entry, and the id then keeps the neutral weight
@@ -143,12 +143,12 @@ namespace Battle.Manager
             {
                 PersonCharacter prefabCharacter = units[i].character;
 
-                if (_unitDomenantsEnemy.ContainsKey(prefabCharacter.id) == true)
+                if (_unitDominantsEnemy.ContainsKey(prefabCharacter.id) == true)
                 {
                     continue;
                 }
 
-                Dictionary<int, float> enemyDomenat = new Dictionary<int, float>();
+                Dictionary<int, float> enemyDominants = new Dictionary<int, float>();
 
                 for (int j = 0; j < prefabCharacter.defences.Length; j++)
                 {
@@ -157,10 +157,10 @@ namespace Battle.Manager
                         continue;
                     }
 
-                    enemyDomenat.Add(prefabCharacter.defences[j].id, 1f - prefabCharacter.defences[j].defence);
+                    enemyDominants.Add(prefabCharacter.defences[j].id, 1f - prefabCharacter.defences[j].defence);
                 }
 
-                _unitDomenantsEnemy.Add(prefabCharacter.id, enemyDomenat);
+                _unitDominantsEnemy.Add(prefabCharacter.id, enemyDominants);
             }
         }
 
@@ -182,8 +182,8 @@ namespace Battle.Manager
             _artificialIntelligence = new ArtificialIntelligenceV1();
             _artificialIntelligence.Init(_prefabEnemyUnits.Select(pref => pref.character).ToArray(), _prefabPlayerUnits.Select(pref => pref.character).ToArray());
 
-            AddUnityDomenantsEneme(_prefabEnemyUnits);
-            AddUnityDomenantsEneme(_prefabPlayerUnits);
+            AddUnitDominantsEnemy(_prefabEnemyUnits);
+            AddUnitDominantsEnemy(_prefabPlayerUnits);
 
             StartCoroutine(CreateBoss(GetBoss(transforms)));
             StartCoroutine(CreateBot());
@@ -198,15 +198,13 @@ namespace Battle.Manager
 
             for (int i = 0; i < inputUnits.Length; i++)
             {
-                InitInfoPersonCharacter infPersoneCharacter = Array.Find(GameData.Instance.InitInfoPersonsCharacter, character => character.id == inputUnits[i].idUnit);
+                InitInfoPersonCharacter initInfo = Array.Find(GameData.Instance.InitInfoPersonsCharacter, character => character.id == inputUnits[i].idUnit);
 
-                var prefabInfo = new PrefabInfo
+                prefabUnits[i] = new PrefabInfo
                 {
-                    prefab = Array.Find(prefabs, prefab => prefab.name.Equals(infPersoneCharacter.name)),
-                    character = _personCharacterService.CalculatePersonCharacterLevel(infPersoneCharacter, inputUnits[i].level)
+                    prefab = Array.Find(prefabs, prefab => prefab.name.Equals(initInfo.name)),
+                    character = _personCharacterService.CalculatePersonCharacterLevel(initInfo, inputUnits[i].level)
                 };
-
-                prefabUnits[i] = prefabInfo;
             }
 
             return prefabUnits;
@@ -236,7 +234,7 @@ namespace Battle.Manager
             bossInfo.character.timeCreate *= 3f;
 
             // добавление словаря с доминатами для использования стратегии
-            AddUnityDomenantsEneme(bossInfo);
+            AddUnitDominantsEnemy(bossInfo);
 
             return bossInfo;
         }
@@ -488,7 +486,7 @@ namespace Battle.Manager
             // Starts at enemy 0 with no weight on it and compares every other enemy against the
             // current best. The enemy list must not be empty.
             int indCloser = 0;
-            int playerUnit = _playerUnits[indexPlayer].character.GetPersonCharacter().id;
+            int idPlayerUnit = _playerUnits[indexPlayer].character.GetPersonCharacter().id;
 
             // коэффициент улучшения урона 
             float keffImproveDamage;
@@ -496,15 +494,15 @@ namespace Battle.Manager
             for (int i = 1; i < _enemyUnits.Count; i++)
             {
                 keffImproveDamage = 1;
-                Dictionary<int, float> enemyUnitDomenats = _unitDomenantsEnemy[playerUnit];
+                Dictionary<int, float> enemyUnitDominants = _unitDominantsEnemy[idPlayerUnit];
                 int idEnemy = _enemyUnits[i].character.GetPersonCharacter().id;
 
-                if (enemyUnitDomenats.ContainsKey(idEnemy) == true)
+                if (enemyUnitDominants.ContainsKey(idEnemy) == true)
                 {
                     // The advantage weight is squared here but not for enemy units. For example a
                     // weight of 0.7 gives 0.49, so a favoured foe is chosen while it is less than
                     // about twice as far away.
-                    keffImproveDamage = Mathf.Pow(enemyUnitDomenats[idEnemy], 2);
+                    keffImproveDamage = Mathf.Pow(enemyUnitDominants[idEnemy], 2);
                 }
 
                 // вычисление ближайшего юнита с учетом доминанты
@@ -521,7 +519,7 @@ namespace Battle.Manager
         private int GetIndexNextPlayer(int indexEnemy)
         {
             int indCloser = 0;
-            int enemyUnit = _enemyUnits[indexEnemy].character.GetPersonCharacter().id;
+            int idEnemyUnit = _enemyUnits[indexEnemy].character.GetPersonCharacter().id;
 
             // коэффициент улучшения урона 
             float keffImproveDamage;
@@ -529,12 +527,12 @@ namespace Battle.Manager
             for (int i = 1; i < _playerUnits.Count; i++)
             {
                 keffImproveDamage = 1;
-                Dictionary<int, float> enemyUnitDomenats = _unitDomenantsEnemy[enemyUnit];
+                Dictionary<int, float> enemyUnitDominants = _unitDominantsEnemy[idEnemyUnit];
                 int idPlayer = _playerUnits[i].character.GetPersonCharacter().id;
 
-                if (enemyUnitDomenats.ContainsKey(idPlayer) == true)
+                if (enemyUnitDominants.ContainsKey(idPlayer) == true)
                 {
-                    keffImproveDamage = enemyUnitDomenats[idPlayer];
+                    keffImproveDamage = enemyUnitDominants[idPlayer];
                 }
 
                 // вычисление ближайшего юнита с учетом доминанты
@@ -571,13 +569,13 @@ namespace Battle.Manager
                 {
                     // The target is looked up before the attack check, so the search runs even for
                     // units that will be skipped.
-                    Transform nextEnemy = _playerUnits[GetIndexNextPlayer(i)].transform;
+                    Transform nextPlayer = _playerUnits[GetIndexNextPlayer(i)].transform;
                     if (_enemyUnits[i].controller.IsAttack() == true)           // если юнит уже атакует то мы таргет перебивать не можем
                     {
                         continue;
                     }
 
-                    _enemyUnits[i].controller.SetTarget(nextEnemy);
+                    _enemyUnits[i].controller.SetTarget(nextPlayer);
                 }
             }
 
@@ -598,13 +596,13 @@ namespace Battle.Manager
             {
                 for (int i = 0; i < _playerUnits.Count; i++)
                 {
-                    Transform nextPlayer = _enemyUnits[GetIndexNextEnemy(i)].transform;
+                    Transform nextEnemy = _enemyUnits[GetIndexNextEnemy(i)].transform;
                     if (_playerUnits[i].controller.IsAttack() == true)          // если юнит уже атакует то мы таргет перебивать не можем
                     {
                         continue;
                     }
 
-                    _playerUnits[i].controller.SetTarget(nextPlayer);
+                    _playerUnits[i].controller.SetTarget(nextEnemy);
                 }
             }
         }
