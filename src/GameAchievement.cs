@@ -59,7 +59,7 @@ public class GameAchievement : MonoBehaviour {
 
     //Загрузка достижений
     private Dictionary<int, Achievement> LoadAchievements() {
-        Achievement[] arrayAchievements = Property.ReadArrayPropetry<Achievement>("achievements", Language.Value);
+        Achievement[] arrayAchievements = Property.ReadArrayProperty<Achievement>("achievements", Language.Value);
         Dictionary<int, Achievement> dictionaryAchievements = new Dictionary<int, Achievement>();
         for (int i = 0; i < arrayAchievements.Length; i++) {
             dictionaryAchievements.Add(arrayAchievements[i].id, arrayAchievements[i]);

@@ -20,7 +20,7 @@ public class GameLabel : MonoBehaviour
         {
             // Read again from the current language on every access, unlike the cached labels
             // below.
-            return Rentemex.Property.ReadPropetry<Market.Assortment>("assortment", Rentemex.Language.Value);
+            return Rentemex.Property.ReadProperty<Market.Assortment>("assortment", Rentemex.Language.Value);
         }
 
     }
@@ -29,7 +29,7 @@ public class GameLabel : MonoBehaviour
     {
         get
         {
-            return Rentemex.Property.ReadPropetry<Roulette.NotificationTwist>("notification", Rentemex.Language.Value);
+            return Rentemex.Property.ReadProperty<Roulette.NotificationTwist>("notification", Rentemex.Language.Value);
         }
     }
 
@@ -37,7 +37,7 @@ public class GameLabel : MonoBehaviour
     {
         get
         {
-            return Rentemex.Property.ReadPropetry<ChangeVersion>("change_version", Rentemex.Language.Value);
+            return Rentemex.Property.ReadProperty<ChangeVersion>("change_version", Rentemex.Language.Value);
         }
     }
 
@@ -50,7 +50,7 @@ public class GameLabel : MonoBehaviour
                 return _unitTypes;
             }
 
-            var unitTypeArray = Rentemex.Property.ReadArrayPropetry<UnitType>("unit_types", Rentemex.Language.Value);
+            var unitTypeArray = Rentemex.Property.ReadArrayProperty<UnitType>("unit_types", Rentemex.Language.Value);
             _unitTypes = new Dictionary<string, string>();
             for (int i = 0; i < unitTypeArray.Length; i++)
             {
@@ -68,7 +68,7 @@ public class GameLabel : MonoBehaviour
     {
         get
         {
-            return Rentemex.Property.ReadPropetry<Roulette.Prize>("prizes", Rentemex.Language.Value);
+            return Rentemex.Property.ReadProperty<Roulette.Prize>("prizes", Rentemex.Language.Value);
         }
     }
 
@@ -81,7 +81,7 @@ public class GameLabel : MonoBehaviour
                 return _unitDescriptions;
             }
 
-            var descriptionArray = Rentemex.Property.ReadArrayPropetry<UnitDescription>("unit_descriptions", Rentemex.Language.Value);
+            var descriptionArray = Rentemex.Property.ReadArrayProperty<UnitDescription>("unit_descriptions", Rentemex.Language.Value);
             _unitDescriptions = new Dictionary<int, UnitDescription>();
             for(int i = 0; i < descriptionArray.Length; i++)
             {
@@ -98,7 +98,7 @@ public class GameLabel : MonoBehaviour
         get
         {
             // Cached after the first read until ChangeLanguage clears it.
-            return _levelGroups ?? (_levelGroups = Rentemex.Property.ReadArrayPropetry<string>("level_groups", Rentemex.Language.Value));
+            return _levelGroups ?? (_levelGroups = Rentemex.Property.ReadArrayProperty<string>("level_groups", Rentemex.Language.Value));
         }
     }
 
@@ -107,7 +107,7 @@ public class GameLabel : MonoBehaviour
         get
         {
             return _infoUnitSceneLabel ?? (_infoUnitSceneLabel =
-                       Rentemex.Property.ReadPropetry<InfoUnitSceneLabel>("info_unit_scene", Rentemex.Language.Value));
+                       Rentemex.Property.ReadProperty<InfoUnitSceneLabel>("info_unit_scene", Rentemex.Language.Value));
         }
     }
 
@@ -116,7 +116,7 @@ public class GameLabel : MonoBehaviour
         get
         {
             // Reads the "tips" key despite the property name.
-            return _trips ?? (_trips = Rentemex.Property.ReadArrayPropetry<string>("tips", Rentemex.Language.Value));
+            return _trips ?? (_trips = Rentemex.Property.ReadArrayProperty<string>("tips", Rentemex.Language.Value));
         }
     }
 
@@ -124,37 +124,37 @@ public class GameLabel : MonoBehaviour
     {
         get
         {
-            return _choiseTroopsSceneLabel ?? (_choiseTroopsSceneLabel = Rentemex.Property.ReadPropetry<ChoiseTroopsSceneLabel>("choise_troop_scene", Rentemex.Language.Value));
+            return _choiseTroopsSceneLabel ?? (_choiseTroopsSceneLabel = Rentemex.Property.ReadProperty<ChoiseTroopsSceneLabel>("choise_troop_scene", Rentemex.Language.Value));
         }
     }
 
     public FinalSceneLabel FinalSceneLabel
     {
-        get { return Rentemex.Property.ReadPropetry<FinalSceneLabel>("final_scene", Rentemex.Language.Value); }
+        get { return Rentemex.Property.ReadProperty<FinalSceneLabel>("final_scene", Rentemex.Language.Value); }
 
     }
 
     public StartSceneLabel StartSceneLabel
     {
-        get { return Rentemex.Property.ReadPropetry<StartSceneLabel>("start_scene", Rentemex.Language.Value); }
+        get { return Rentemex.Property.ReadProperty<StartSceneLabel>("start_scene", Rentemex.Language.Value); }
 
     }
 
     public DialogLabel AppraisalPanelLabel
     {
-        get { return Rentemex.Property.ReadPropetry<DialogLabel>("appraisal_dialog", Rentemex.Language.Value); }
+        get { return Rentemex.Property.ReadProperty<DialogLabel>("appraisal_dialog", Rentemex.Language.Value); }
     }
 
     public ModalPanelsLabel ModalPanelsLabel
     {
-        get { return _modalPanelsLabel ?? (_modalPanelsLabel = Rentemex.Property.ReadPropetry<ModalPanelsLabel>("modal_panels", Rentemex.Language.Value)); }
+        get { return _modalPanelsLabel ?? (_modalPanelsLabel = Rentemex.Property.ReadProperty<ModalPanelsLabel>("modal_panels", Rentemex.Language.Value)); }
     }
 
     public DialogLabel SurpriseDialogLabel
     {
         get
         {
-            return Rentemex.Property.ReadPropetry<DialogLabel>("surprise_dialog", Rentemex.Language.Value);
+            return Rentemex.Property.ReadProperty<DialogLabel>("surprise_dialog", Rentemex.Language.Value);
         }
     }
 
@@ -162,7 +162,7 @@ public class GameLabel : MonoBehaviour
     {
         get
         {
-            return Rentemex.Property.ReadPropetry<TutorialLabel>("tutorial_banner", Rentemex.Language.Value);
+            return Rentemex.Property.ReadProperty<TutorialLabel>("tutorial_banner", Rentemex.Language.Value);
         }
 
     }

@@ -17,7 +17,7 @@ namespace Rentemex
             return JsonUtility.FromJson<T>(json);
         }
                
-        public static T ReadPropetry<T>(string configFile, string language)
+        public static T ReadProperty<T>(string configFile, string language)
         {
             // Language files sit in a folder named after the language, with it as suffix: "units"
             // and "en" give "en/units_en".
@@ -25,7 +25,7 @@ namespace Rentemex
             return Read<T>(pathFile);
         }
 
-        public static T[] ReadArrayPropetry<T>(string configFile, string language)
+        public static T[] ReadArrayProperty<T>(string configFile, string language)
         {
             string pathFile = string.Format("{0}/{1}_{0}", language, configFile);
             return ReadArray<T>(pathFile);
