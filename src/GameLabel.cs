@@ -8,7 +8,7 @@ public class GameLabel : MonoBehaviour
     private ChoiseTroopsSceneLabel _choiseTroopsSceneLabel;
     private InfoUnitSceneLabel _infoUnitSceneLabel;
     private ModalPanelsLabel _modalPanelsLabel;
-    private string[] _trips;
+    private string[] _tips;
     private string[] _levelGroups;
     private Dictionary<string, string> _unitTypes;
     private Dictionary<int, UnitDescription> _unitDescriptions;
@@ -111,12 +111,11 @@ public class GameLabel : MonoBehaviour
         }
     }
 
-    public string[] Trips
+    public string[] Tips
     {
         get
         {
-            // Reads the "tips" key despite the property name.
-            return _trips ?? (_trips = Rentemex.Property.ReadArrayProperty<string>("tips", Rentemex.Language.Value));
+            return _tips ?? (_tips = Rentemex.Property.ReadArrayProperty<string>("tips", Rentemex.Language.Value));
         }
     }
 
@@ -179,7 +178,7 @@ public class GameLabel : MonoBehaviour
         _unitTypes = null;
         _unitDescriptions = null;
         _levelGroups = null;
-        _trips = null;
+        _tips = null;
     }
 
     public static GameLabel Instance

@@ -28,7 +28,7 @@ namespace Game.Tests
             Assert.False(MenuScenes.Get<Button>("GameButton").interactable);
 
             string tip = MenuScenes.Get<Text>("TipText").text;
-            Assert.Contains(tip, GameLabel.Instance.Trips);
+            Assert.Contains(tip, GameLabel.Instance.Tips);
             Assert.True(Enumerable.Range(0, 20).Any(i => Host.Press("NextTip") && MenuScenes.Get<Text>("TipText").text != tip));
             Assert.Contains("RefreshTip", string.Join(";", AppMetrica.Events));
 

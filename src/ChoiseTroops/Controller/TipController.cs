@@ -28,8 +28,8 @@ namespace ChoiseTroops.Controller
         private void NextTip()
         {
             // The integer Random.Range excludes its upper bound, so the index is 0..Length-1.
-            // Trips needs at least one entry.
-            _tipText.text = GameLabel.Instance.Trips[Random.Range(0, GameLabel.Instance.Trips.Length)];
+            // Tips needs at least one entry.
+            _tipText.text = GameLabel.Instance.Tips[Random.Range(0, GameLabel.Instance.Tips.Length)];
         }
         private void AppMetricaSend()
         {
