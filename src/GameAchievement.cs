@@ -115,23 +115,23 @@ public class GameAchievement : MonoBehaviour {
 
     private void OpenAchievementWorld(int numberWorld) {
         // World achievements use ids 10 and up: world 1 gives id 11.
-        OpenAchievementAndSendEvent(new AchievementToCount(10 + numberWorld, 1));
+        OpenAchievementAndSendEvent(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_SHIFT_WORlD + numberWorld, 1));
     }
 
     private void OpenAchievementKing() {
-        OpenAchievementAndSendEvent(new AchievementToCount(16, 1));
+        OpenAchievementAndSendEvent(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_RENTEMEX, 1));
     }
 
     private void OpenAchievementBrother() {
-        OpenAchievementAndSendEvent(new AchievementToCount(15, 1));
+        OpenAchievementAndSendEvent(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_NO_ADS, 1));
     }
 
     private void OpenAchievementMaster() {
-        OpenAchievementAndSendEvent(new AchievementToCount(14, 1));
+        OpenAchievementAndSendEvent(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_MASTER, 1));
     }
 
     private void OpenAchievementFriends() {
-        OpenAchievementAndSendEvent(new AchievementToCount(5, 1));
+        OpenAchievementAndSendEvent(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_SHARED, 1));
     }
 
     private void OpenAchievementAndSendEvent(AchievementToCount achievement) {
@@ -142,18 +142,18 @@ public class GameAchievement : MonoBehaviour {
 
     private AchievementToCount CheckMankyTest(StatisticBattle statisticBattle) {
         // One per ten missed clicks: 25 clicks give 2.
-        return new AchievementToCount(1, statisticBattle.CountMissingClick / 10);
+        return new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_MONKEY_TEST, statisticBattle.CountMissingClick / AchievementIdsConst.ACHIEVEMENT_VALUE_MONKEY_TEST);
     }
 
     private AchievementToCount CheckBank(StatisticBattle statisticBattle) {
         AchievementToCount achievement = new AchievementToCount(0, 1);
         // Thresholds are strict: exactly 10000 coins earns nothing.
-        if (statisticBattle.Coin > 100000) {
-            achievement.Id = 4;
-        } else if (statisticBattle.Coin > 50000) {
-            achievement.Id = 3;
-        } else if (statisticBattle.Coin > 10000) {
-            achievement.Id = 2;
+        if (statisticBattle.Coin > AchievementIdsConst.ACHIEVEMENT_VALUE_BIG_BANK) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_BIG_BANK;
+        } else if (statisticBattle.Coin > AchievementIdsConst.ACHIEVEMENT_VALUE_MEDIUM_BANK) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_MEDIUM_BANK;
+        } else if (statisticBattle.Coin > AchievementIdsConst.ACHIEVEMENT_VALUE_SMALL_BANK) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_SMALL_BANK;
         } else {
             achievement.Count = 0;
         }
@@ -164,14 +164,14 @@ public class GameAchievement : MonoBehaviour {
         AchievementToCount achievement = new AchievementToCount(0, 1);
         int deadUnits = statisticBattle.DeadUnitsEnemy();
         // Strict thresholds: 51 kills give id 6, 501 give id 9.
-        if (deadUnits > 500) {
-            achievement.Id = 9;
-        } else if (deadUnits > 200) {
-            achievement.Id = 8;
-        } else if (deadUnits > 100) {
-            achievement.Id = 7;
-        } else if (deadUnits > 50) {
-            achievement.Id = 6;
+        if (deadUnits > AchievementIdsConst.ACHIEVEMENT_VALUE_WAR) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_WAR;
+        } else if (deadUnits > AchievementIdsConst.ACHIEVEMENT_VALUE_MASSACRE) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_MASSACRE;
+        } else if (deadUnits > AchievementIdsConst.ACHIEVEMENT_VALUE_ZARUBE) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_ZARUBE;
+        } else if (deadUnits > AchievementIdsConst.ACHIEVEMENT_VALUE_MEETING) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_MEETING;
         } else {
             achievement.Count = 0;
         }
@@ -185,11 +185,11 @@ public class GameAchievement : MonoBehaviour {
         _mapUnitIdToCountKill.Keys.CopyTo(keys, 0);
         foreach (int unitId in keys) {
             // One achievement per 200 kills; the rest carries over: 450 gives 2, keeping 50.
-            int count = _mapUnitIdToCountKill[unitId] / 200;
+            int count = _mapUnitIdToCountKill[unitId] / AchievementIdsConst.ACHIEVEMENT_VALUE_KILL_UNIT;
             if (count > 0) {
                 // Per-unit achievements have id 100 plus the unit id.
-                opendId.Add(new AchievementToCount(100 + unitId, count));
-                _mapUnitIdToCountKill[unitId] = _mapUnitIdToCountKill[unitId] % 200;
+                opendId.Add(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_SHIFT_UNIT + unitId, count));
+                _mapUnitIdToCountKill[unitId] = _mapUnitIdToCountKill[unitId] % AchievementIdsConst.ACHIEVEMENT_VALUE_KILL_UNIT;
             }
         }
         return opendId;
@@ -273,23 +273,23 @@ public class GameAchievement : MonoBehaviour {
         int countUnitLvlMax = 0;
         for (int i = 0; i < GameData.Instance.playerAchievement.openUnits.Length; i++) {
             // Level 20 is treated as the maximum level.
-            if (GameData.Instance.playerAchievement.openUnits[i].level == 20) {
+            if (GameData.Instance.playerAchievement.openUnits[i].level == GameData.MAX_UNIT_LEVEL) {
                 countUnitLvlMax++;
             }
         }
-        if (countUnitLvlMax > 0 && !_mapAchievementToCount.ContainsKey(14)) {
-            OpenedAchievements(new AchievementToCount(14, countUnitLvlMax));
+        if (countUnitLvlMax > 0 && !_mapAchievementToCount.ContainsKey(AchievementIdsConst.ACHIEVEMENT_ID_MASTER)) {
+            OpenedAchievements(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_MASTER, countUnitLvlMax));
         }
-        if (GameAds.Instance.IsDisableAds() && !_mapAchievementToCount.ContainsKey(15)) {
-            OpenedAchievements(new AchievementToCount(15, 1));
+        if (GameAds.Instance.IsDisableAds() && !_mapAchievementToCount.ContainsKey(AchievementIdsConst.ACHIEVEMENT_ID_NO_ADS)) {
+            OpenedAchievements(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_NO_ADS, 1));
         }
-        if (GameData.Instance.GetStatusGame() > 0 && !_mapAchievementToCount.ContainsKey(16)) {
-            OpenedAchievements(new AchievementToCount(16, 1));
+        if (GameData.Instance.GetStatusGame() > 0 && !_mapAchievementToCount.ContainsKey(AchievementIdsConst.ACHIEVEMENT_ID_RENTEMEX)) {
+            OpenedAchievements(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_RENTEMEX, 1));
         }
 
         // Grants a world achievement for each finished group: groups 0 to n-1 give ids 10 to 9+n.
         for (int i = 0; i < GameData.Instance.playerAchievement.currentGroupLevel; i++) {
-            int achievementId = 10 + i;
+            int achievementId = AchievementIdsConst.ACHIEVEMENT_ID_SHIFT_WORlD + i;
             if (_mapAchievementToCount.ContainsKey(achievementId)) {
                 continue;
             }
