@@ -10,7 +10,7 @@ public sealed class AchievementIdsConst
 
 	public const int ACHIEVEMENT_ID_NO_ADS = 15;
 
-	public const int ACHIEVEMENT_ID_SHIFT_WORlD = 10;
+	public const int ACHIEVEMENT_ID_SHIFT_WORLD = 10;
 
 	public const int ACHIEVEMENT_ID_SHARED = 5;
 

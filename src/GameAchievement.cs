@@ -115,7 +115,7 @@ public class GameAchievement : MonoBehaviour {
 
     private void OpenAchievementWorld(int numberWorld) {
         // World achievements use ids 10 and up: world 1 gives id 11.
-        OpenAchievementAndSendEvent(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_SHIFT_WORlD + numberWorld, 1));
+        OpenAchievementAndSendEvent(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_SHIFT_WORLD + numberWorld, 1));
     }
 
     private void OpenAchievementKing() {
@@ -289,7 +289,7 @@ public class GameAchievement : MonoBehaviour {
 
         // Grants a world achievement for each finished group: groups 0 to n-1 give ids 10 to 9+n.
         for (int i = 0; i < GameData.Instance.playerAchievement.currentGroupLevel; i++) {
-            int achievementId = AchievementIdsConst.ACHIEVEMENT_ID_SHIFT_WORlD + i;
+            int achievementId = AchievementIdsConst.ACHIEVEMENT_ID_SHIFT_WORLD + i;
             if (_mapAchievementToCount.ContainsKey(achievementId)) {
                 continue;
             }
