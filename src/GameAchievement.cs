@@ -71,11 +71,11 @@ public class GameAchievement : MonoBehaviour {
     /// An empty or missing key yields an empty map.
     /// </summary>
     private Dictionary<int, int> LoadOpenAchievements(string playerPrefsName) {
-        string test = PlayerPrefs.GetString(playerPrefsName);
-        if (string.IsNullOrEmpty(test)) {
+        string json = PlayerPrefs.GetString(playerPrefsName);
+        if (string.IsNullOrEmpty(json)) {
             return new Dictionary<int, int>();
         }
-        return JsonConvert.DeserializeObject<Dictionary<int, int>>(test);
+        return JsonConvert.DeserializeObject<Dictionary<int, int>>(json);
     }
 
     /// <summary>
@@ -85,21 +85,21 @@ public class GameAchievement : MonoBehaviour {
     public AchievementToCount[] CheckOpenCondition(StatisticBattle statisticBattle) {
         AddStatisticBattle(statisticBattle);
 
-        List<AchievementToCount> openedAchievemts = new List<AchievementToCount>();
+        List<AchievementToCount> openedAchievements = new List<AchievementToCount>();
 
-        openedAchievemts.Add(CheckMankyTest(statisticBattle));
+        openedAchievements.Add(CheckMonkeyTest(statisticBattle));
 
         if (!statisticBattle.IsWin) {
-            return openedAchievemts.ToArray();
+            return openedAchievements.ToArray();
         }
 
 
-        openedAchievemts.Add(CheckBank(statisticBattle));
-        openedAchievemts.Add(CheckKillUnitsRound(statisticBattle));
-        openedAchievemts.AddRange(CheckKillUnits());
+        openedAchievements.Add(CheckBank(statisticBattle));
+        openedAchievements.Add(CheckKillUnitsRound(statisticBattle));
+        openedAchievements.AddRange(CheckKillUnits());
 
         // Drops the entries with a zero count.
-        return openedAchievemts.FindAll(item => item.Count > 0).ToArray();
+        return openedAchievements.FindAll(item => item.Count > 0).ToArray();
     }
 
     private void AddStatisticBattle(StatisticBattle statisticBattle) {
@@ -140,7 +140,7 @@ public class GameAchievement : MonoBehaviour {
         Messenger<Achievement>.Broadcast(GameAchievement.OPEN_ACHIEVEMENT, _achievements[achievement.Id]);
     }
 
-    private AchievementToCount CheckMankyTest(StatisticBattle statisticBattle) {
+    private AchievementToCount CheckMonkeyTest(StatisticBattle statisticBattle) {
         // One per ten missed clicks: 25 clicks give 2.
         return new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_MONKEY_TEST, statisticBattle.CountMissingClick / AchievementIdsConst.ACHIEVEMENT_VALUE_MONKEY_TEST);
     }
@@ -179,7 +179,7 @@ public class GameAchievement : MonoBehaviour {
     }
 
     private List<AchievementToCount> CheckKillUnits() {
-        List<AchievementToCount> opendId = new List<AchievementToCount>();
+        List<AchievementToCount> openedAchievements = new List<AchievementToCount>();
         // Keys are copied because the loop writes to the dictionary.
         int[] keys = new int[_mapUnitIdToCountKill.Count];
         _mapUnitIdToCountKill.Keys.CopyTo(keys, 0);
@@ -188,11 +188,11 @@ public class GameAchievement : MonoBehaviour {
             int count = _mapUnitIdToCountKill[unitId] / AchievementIdsConst.ACHIEVEMENT_VALUE_KILL_UNIT;
             if (count > 0) {
                 // Per-unit achievements have id 100 plus the unit id.
-                opendId.Add(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_SHIFT_UNIT + unitId, count));
+                openedAchievements.Add(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_SHIFT_UNIT + unitId, count));
                 _mapUnitIdToCountKill[unitId] = _mapUnitIdToCountKill[unitId] % AchievementIdsConst.ACHIEVEMENT_VALUE_KILL_UNIT;
             }
         }
-        return opendId;
+        return openedAchievements;
     }
 
     /// <summary>
