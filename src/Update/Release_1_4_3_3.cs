@@ -8,7 +8,7 @@ namespace Update {
         public PlayerAchievement Update() {
             // A failed cancel is only logged, so the migration still returns the current progress.
             try {
-                LocalNotification.CancelNotification(1);
+                LocalNotification.CancelNotification(Roulette.BlockTwist.NOTIFICATION_ID);
             } catch(Exception e) {
                 Debug.Log("Release_1_4_3_3 update error: " + e.Message);
             }
