@@ -79,12 +79,12 @@ namespace Rentemex
 
             // вставляємо в него новий юніт
             // якшо юніт был в каком то слотиє то удаляєм
-            int indexMass = Array.IndexOf(attachedIdUnits, id);
+            int indexOld = Array.IndexOf(attachedIdUnits, id);
             // A unit already in another slot swaps places with the slot's current id, so one id
             // never fills two slots.
-            if (indexMass >= 0 && indexInsert!= indexMass)
+            if (indexOld >= 0 && indexInsert!= indexOld)
             {
-                attachedIdUnits[indexMass] = attachedIdUnits[indexInsert];
+                attachedIdUnits[indexOld] = attachedIdUnits[indexInsert];
             }
 
 
