@@ -33,7 +33,7 @@ public class GameMusic : MonoBehaviour
     private void Awake () 
     {
         audioSource = GetComponent<AudioSource>();
-        var mute = PlayerPrefs.GetInt((MUTE_MUSIC));
+        var mute = PlayerPrefs.GetInt(MUTE_MUSIC);
         // Any nonzero stored value mutes; the default 0 leaves the music audible.
         audioSource.mute = !(mute == 0);
         if (instance == null)
