@@ -59,7 +59,7 @@ public class GameAchievement : MonoBehaviour {
 
     //Загрузка достижений
     private Dictionary<int, Achievement> LoadAchievements() {
-        Achievement[] arrayAchievements = Property.ReadArrayPropetry<Achievement>("achievements", Language.Value);
+        Achievement[] arrayAchievements = Property.ReadArrayProperty<Achievement>("achievements", Language.Value);
         Dictionary<int, Achievement> dictionaryAchievements = new Dictionary<int, Achievement>();
         for (int i = 0; i < arrayAchievements.Length; i++) {
             dictionaryAchievements.Add(arrayAchievements[i].id, arrayAchievements[i]);
@@ -71,11 +71,11 @@ public class GameAchievement : MonoBehaviour {
     /// An empty or missing key yields an empty map.
     /// </summary>
     private Dictionary<int, int> LoadOpenAchievements(string playerPrefsName) {
-        string test = PlayerPrefs.GetString(playerPrefsName);
-        if (string.IsNullOrEmpty(test)) {
+        string json = PlayerPrefs.GetString(playerPrefsName);
+        if (string.IsNullOrEmpty(json)) {
             return new Dictionary<int, int>();
         }
-        return JsonConvert.DeserializeObject<Dictionary<int, int>>(test);
+        return JsonConvert.DeserializeObject<Dictionary<int, int>>(json);
     }
 
     /// <summary>
@@ -85,21 +85,21 @@ public class GameAchievement : MonoBehaviour {
     public AchievementToCount[] CheckOpenCondition(StatisticBattle statisticBattle) {
         AddStatisticBattle(statisticBattle);
 
-        List<AchievementToCount> openedAchievemts = new List<AchievementToCount>();
+        List<AchievementToCount> openedAchievements = new List<AchievementToCount>();
 
-        openedAchievemts.Add(CheckMankyTest(statisticBattle));
+        openedAchievements.Add(CheckMonkeyTest(statisticBattle));
 
         if (!statisticBattle.IsWin) {
-            return openedAchievemts.ToArray();
+            return openedAchievements.ToArray();
         }
 
 
-        openedAchievemts.Add(CheckBank(statisticBattle));
-        openedAchievemts.Add(CheckKillUnitsRound(statisticBattle));
-        openedAchievemts.AddRange(CheckKillUnits());
+        openedAchievements.Add(CheckBank(statisticBattle));
+        openedAchievements.Add(CheckKillUnitsRound(statisticBattle));
+        openedAchievements.AddRange(CheckKillUnits());
 
         // Drops the entries with a zero count.
-        return openedAchievemts.FindAll(item => item.Count > 0).ToArray();
+        return openedAchievements.FindAll(item => item.Count > 0).ToArray();
     }
 
     private void AddStatisticBattle(StatisticBattle statisticBattle) {
@@ -115,23 +115,23 @@ public class GameAchievement : MonoBehaviour {
 
     private void OpenAchievementWorld(int numberWorld) {
         // World achievements use ids 10 and up: world 1 gives id 11.
-        OpenAchievementAndSendEvent(new AchievementToCount(10 + numberWorld, 1));
+        OpenAchievementAndSendEvent(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_SHIFT_WORLD + numberWorld, 1));
     }
 
     private void OpenAchievementKing() {
-        OpenAchievementAndSendEvent(new AchievementToCount(16, 1));
+        OpenAchievementAndSendEvent(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_RENTEMEX, 1));
     }
 
     private void OpenAchievementBrother() {
-        OpenAchievementAndSendEvent(new AchievementToCount(15, 1));
+        OpenAchievementAndSendEvent(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_NO_ADS, 1));
     }
 
     private void OpenAchievementMaster() {
-        OpenAchievementAndSendEvent(new AchievementToCount(14, 1));
+        OpenAchievementAndSendEvent(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_MASTER, 1));
     }
 
     private void OpenAchievementFriends() {
-        OpenAchievementAndSendEvent(new AchievementToCount(5, 1));
+        OpenAchievementAndSendEvent(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_SHARED, 1));
     }
 
     private void OpenAchievementAndSendEvent(AchievementToCount achievement) {
@@ -140,20 +140,20 @@ public class GameAchievement : MonoBehaviour {
         Messenger<Achievement>.Broadcast(GameAchievement.OPEN_ACHIEVEMENT, _achievements[achievement.Id]);
     }
 
-    private AchievementToCount CheckMankyTest(StatisticBattle statisticBattle) {
+    private AchievementToCount CheckMonkeyTest(StatisticBattle statisticBattle) {
         // One per ten missed clicks: 25 clicks give 2.
-        return new AchievementToCount(1, statisticBattle.CountMissingClick / 10);
+        return new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_MONKEY_TEST, statisticBattle.CountMissingClick / AchievementIdsConst.ACHIEVEMENT_VALUE_MONKEY_TEST);
     }
 
     private AchievementToCount CheckBank(StatisticBattle statisticBattle) {
         AchievementToCount achievement = new AchievementToCount(0, 1);
         // Thresholds are strict: exactly 10000 coins earns nothing.
-        if (statisticBattle.Coin > 100000) {
-            achievement.Id = 4;
-        } else if (statisticBattle.Coin > 50000) {
-            achievement.Id = 3;
-        } else if (statisticBattle.Coin > 10000) {
-            achievement.Id = 2;
+        if (statisticBattle.Coin > AchievementIdsConst.ACHIEVEMENT_VALUE_BIG_BANK) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_BIG_BANK;
+        } else if (statisticBattle.Coin > AchievementIdsConst.ACHIEVEMENT_VALUE_MEDIUM_BANK) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_MEDIUM_BANK;
+        } else if (statisticBattle.Coin > AchievementIdsConst.ACHIEVEMENT_VALUE_SMALL_BANK) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_SMALL_BANK;
         } else {
             achievement.Count = 0;
         }
@@ -164,14 +164,14 @@ public class GameAchievement : MonoBehaviour {
         AchievementToCount achievement = new AchievementToCount(0, 1);
         int deadUnits = statisticBattle.DeadUnitsEnemy();
         // Strict thresholds: 51 kills give id 6, 501 give id 9.
-        if (deadUnits > 500) {
-            achievement.Id = 9;
-        } else if (deadUnits > 200) {
-            achievement.Id = 8;
-        } else if (deadUnits > 100) {
-            achievement.Id = 7;
-        } else if (deadUnits > 50) {
-            achievement.Id = 6;
+        if (deadUnits > AchievementIdsConst.ACHIEVEMENT_VALUE_WAR) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_WAR;
+        } else if (deadUnits > AchievementIdsConst.ACHIEVEMENT_VALUE_MASSACRE) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_MASSACRE;
+        } else if (deadUnits > AchievementIdsConst.ACHIEVEMENT_VALUE_ZARUBE) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_ZARUBE;
+        } else if (deadUnits > AchievementIdsConst.ACHIEVEMENT_VALUE_MEETING) {
+            achievement.Id = AchievementIdsConst.ACHIEVEMENT_ID_MEETING;
         } else {
             achievement.Count = 0;
         }
@@ -179,20 +179,20 @@ public class GameAchievement : MonoBehaviour {
     }
 
     private List<AchievementToCount> CheckKillUnits() {
-        List<AchievementToCount> opendId = new List<AchievementToCount>();
+        List<AchievementToCount> openedAchievements = new List<AchievementToCount>();
         // Keys are copied because the loop writes to the dictionary.
         int[] keys = new int[_mapUnitIdToCountKill.Count];
         _mapUnitIdToCountKill.Keys.CopyTo(keys, 0);
         foreach (int unitId in keys) {
             // One achievement per 200 kills; the rest carries over: 450 gives 2, keeping 50.
-            int count = _mapUnitIdToCountKill[unitId] / 200;
+            int count = _mapUnitIdToCountKill[unitId] / AchievementIdsConst.ACHIEVEMENT_VALUE_KILL_UNIT;
             if (count > 0) {
                 // Per-unit achievements have id 100 plus the unit id.
-                opendId.Add(new AchievementToCount(100 + unitId, count));
-                _mapUnitIdToCountKill[unitId] = _mapUnitIdToCountKill[unitId] % 200;
+                openedAchievements.Add(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_SHIFT_UNIT + unitId, count));
+                _mapUnitIdToCountKill[unitId] = _mapUnitIdToCountKill[unitId] % AchievementIdsConst.ACHIEVEMENT_VALUE_KILL_UNIT;
             }
         }
-        return opendId;
+        return openedAchievements;
     }
 
     /// <summary>
@@ -273,23 +273,23 @@ public class GameAchievement : MonoBehaviour {
         int countUnitLvlMax = 0;
         for (int i = 0; i < GameData.Instance.playerAchievement.openUnits.Length; i++) {
             // Level 20 is treated as the maximum level.
-            if (GameData.Instance.playerAchievement.openUnits[i].level == 20) {
+            if (GameData.Instance.playerAchievement.openUnits[i].level == GameData.MAX_UNIT_LEVEL) {
                 countUnitLvlMax++;
             }
         }
-        if (countUnitLvlMax > 0 && !_mapAchievementToCount.ContainsKey(14)) {
-            OpenedAchievements(new AchievementToCount(14, countUnitLvlMax));
+        if (countUnitLvlMax > 0 && !_mapAchievementToCount.ContainsKey(AchievementIdsConst.ACHIEVEMENT_ID_MASTER)) {
+            OpenedAchievements(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_MASTER, countUnitLvlMax));
         }
-        if (GameAds.Instance.IsDisableAds() && !_mapAchievementToCount.ContainsKey(15)) {
-            OpenedAchievements(new AchievementToCount(15, 1));
+        if (GameAds.Instance.IsDisableAds() && !_mapAchievementToCount.ContainsKey(AchievementIdsConst.ACHIEVEMENT_ID_NO_ADS)) {
+            OpenedAchievements(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_NO_ADS, 1));
         }
-        if (GameData.Instance.GetStatusGame() > 0 && !_mapAchievementToCount.ContainsKey(16)) {
-            OpenedAchievements(new AchievementToCount(16, 1));
+        if (GameData.Instance.GetStatusGame() > 0 && !_mapAchievementToCount.ContainsKey(AchievementIdsConst.ACHIEVEMENT_ID_RENTEMEX)) {
+            OpenedAchievements(new AchievementToCount(AchievementIdsConst.ACHIEVEMENT_ID_RENTEMEX, 1));
         }
 
         // Grants a world achievement for each finished group: groups 0 to n-1 give ids 10 to 9+n.
         for (int i = 0; i < GameData.Instance.playerAchievement.currentGroupLevel; i++) {
-            int achievementId = 10 + i;
+            int achievementId = AchievementIdsConst.ACHIEVEMENT_ID_SHIFT_WORLD + i;
             if (_mapAchievementToCount.ContainsKey(achievementId)) {
                 continue;
             }
