@@ -54,7 +54,7 @@ public class GameMusic : MonoBehaviour
         array[count] = audioClip;
     }
 
-    public void AddBattleSound(AudioClip audioClip)
+    public void AddBatleSound(AudioClip audioClip)
     {
         AddSoundInArray(ref battleSounds, audioClip);
     }
