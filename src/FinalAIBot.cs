@@ -6,10 +6,7 @@ using UnityEngine;
 [RequireComponent(typeof(Animator))]
 public class FinalAIBot : AIBot
 {
-    /// <summary>
-    /// Hides the base Final; only callers with the static type FinalAIBot reach this trigger.
-    /// </summary>
-    new public void Final()
+    public void Final()
     {
         animator.SetTrigger("Final");
     }
