@@ -97,7 +97,7 @@ namespace AllUnit
         private void UpgradeUnit(InitInfoPersonCharacter initInfoPersonCharacter, LevelUnit levelUnit)
         {
             levelUnit.level++;
-            if(levelUnit.level == 20)
+            if(levelUnit.level == GameData.MAX_UNIT_LEVEL)
             {
                 Messenger.Broadcast("LEVEL_UNIT_MAX");
             }

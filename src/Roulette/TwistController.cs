@@ -88,7 +88,7 @@ namespace Roulette
         {
             // One second is 10^7 ticks, so 7200 s gives 7.2e10 ticks. Float precision makes this
             // only approximate for large values.
-            long ticksRoulette = (long)(secondClear * 1e+7f);
+            long ticksRoulette = (long)(secondClear * BlockTwist.TICKS_IN_SECOND);
             GameData.Instance.SetTimeRouletteLastRun(
                 GameData.Instance.GetTimeRouletteLastRun() - ticksRoulette
             );

@@ -149,7 +149,7 @@ namespace AllUnit.Controller
         {
             // 20 is the level cap, matching the LEVEL_UNIT_MAX check in AllUnitsManager. Level 19
             // can still upgrade; level 20 can't.
-            _buttonUpgrade.interactable = 20 > _personCharacter?.level;
+            _buttonUpgrade.interactable = GameData.MAX_UNIT_LEVEL > _personCharacter?.level;
         }
     }
 }
