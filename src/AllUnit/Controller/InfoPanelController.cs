@@ -132,11 +132,11 @@ namespace AllUnit.Controller
         {
             _title.text = GameLabel.Instance.UnitDescriptions[personCharacter.id].name;
             PersonCharacter maxValuePersonCharacter = GameData.Instance.MaxGoodPersonCharacter;
-            _panelAttack.SetValue((Single)personCharacter.damage / (Single)maxValuePersonCharacter.damage, (Single)personCharacter.damage, "F0");
-            _panelHealth.SetValue((Single)personCharacter.health / (Single)maxValuePersonCharacter.health, (Single)personCharacter.health, "F0");
+            _panelAttack.SetValue((Single)personCharacter.damage / maxValuePersonCharacter.damage, personCharacter.damage, "F0");
+            _panelHealth.SetValue((Single)personCharacter.health / maxValuePersonCharacter.health, personCharacter.health, "F0");
             // The ratio is inverted so a shorter creation time fills more of the bar. For example,
             // max 2 and own 4 gives 0.5.
-            _panelTimeCreate.SetValue((Single)maxValuePersonCharacter.timeCreate / (Single)personCharacter.timeCreate, (Single)personCharacter.timeCreate, "F2");
+            _panelTimeCreate.SetValue(maxValuePersonCharacter.timeCreate / personCharacter.timeCreate, personCharacter.timeCreate, "F2");
 
             _panelTypeAttack.SetValue(GameLabel.Instance.UnitTypes[personCharacter.type]);
             // N0 adds group separators that depend on the culture, for example 1234 becomes
