@@ -25,10 +25,8 @@ public class RatePanel : MonoBehaviour
     private void Awake()
     {
         if (PlayerPrefs.GetInt(SHOW_RATE, 0) == 0) {
-            Rentemex.PlayerAchievement playerAchievement = GameData.Instance.playerAchievement;
-
             // Hidden before the first level group is finished, or once closed this session.
-            if (playerAchievement.currentGroupLevel == 0 || _isBack)
+            if (GameData.Instance.playerAchievement.currentGroupLevel == 0 || _isBack)
             {
                 gameObject.SetActive(false);
             }

@@ -46,10 +46,8 @@ namespace ChoiseLevel
             if (OutOpenUnit != null)
             {
                 // OutOpenUnit above has already filled _outOpenUnit.
-                var idX = _outOpenUnit.idUnit;
-                var unitText = GameData.Instance.InitInfoPersonsCharacter;
                 // If no info matches the id, Find returns null and reading .name throws.
-                var nameUnit = Array.Find<InitInfoPersonCharacter>(unitText, (InitInfoPersonCharacter initInfo) => initInfo.id == idX).name;
+                var nameUnit = Array.Find<InitInfoPersonCharacter>(GameData.Instance.InitInfoPersonsCharacter, (InitInfoPersonCharacter initInfo) => initInfo.id == _outOpenUnit.idUnit).name;
                 var spriteUnit = Resources.Load<Sprite>(string.Format("{0}{1}", "Sprites/Units/", nameUnit));
                 var descriptionUnit = GameLabel.Instance.UnitDescriptions[_outOpenUnit.idUnit];
                 _prefabBodyModal.GetComponent<Text>().text = descriptionUnit.description;

@@ -53,9 +53,7 @@ namespace InformationOfHero.Controller
 
             // Controller and material are matched by asset name equal to the hero name; if none is
             // found, null is assigned.
-            var controller = System.Array.Find(_animators, animator => animator.name.Equals(initInfoPersonCharacter.name));
-                
-            _animator.runtimeAnimatorController = controller;
+            _animator.runtimeAnimatorController = System.Array.Find(_animators, animator => animator.name.Equals(initInfoPersonCharacter.name));
 
             _skinnedMeshRenderer.material = System.Array.Find(_materials, material => material.name.Equals(initInfoPersonCharacter.name));
         }
