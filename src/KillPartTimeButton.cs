@@ -14,7 +14,7 @@ public class KillPartTimeButton : MonoBehaviour
     /// last-spin timestamp.
     /// </summary>
     public const float SECOND_KILL_BLOCK = 7200; // seconds in 2 hour
-    private static UnityEngine.Events.UnityAction cs;
+    private static UnityEngine.Events.UnityAction _clickAction;
 
 
     private void Awake()
@@ -22,7 +22,7 @@ public class KillPartTimeButton : MonoBehaviour
         Messenger.AddListener(GameAds.ADS_VIDEO_FINISH, FinishAdsVideo);
         // The click handler only shows the video when one is ready, so a click with no ad loaded
         // does nothing.
-        cs = delegate
+        _clickAction = delegate
         {
             if (GameAds.Instance.IsReadyFullVideo())
             {
@@ -30,7 +30,7 @@ public class KillPartTimeButton : MonoBehaviour
             }
 
         };
-        GetComponent <Button>().onClick.AddListener(cs);
+        GetComponent <Button>().onClick.AddListener(_clickAction);
         int count = 2;
         // The label always reads "-2 " plus the localized unit, which matches SECOND_KILL_BLOCK
         // only while that stays at two hours.

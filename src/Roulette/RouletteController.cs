@@ -45,7 +45,7 @@ namespace Roulette
         /// </summary>
         private GameObject[] FilterInputItemRoulettePrefab(GameObject[] itemRoulettePrefabs)
         {
-            List<GameObject> temp = new List<GameObject>();
+            List<GameObject> prefabs = new List<GameObject>();
             for (int i = 0; i < itemRoulettePrefabs.Length; i++)
             {
                 RouletteItem item = itemRoulettePrefabs[i].GetComponent<RouletteItem>();
@@ -53,27 +53,27 @@ namespace Roulette
                 {
                     continue;
                 }
-                temp.Add(itemRoulettePrefabs[i]);
+                prefabs.Add(itemRoulettePrefabs[i]);
             }
 
             // An empty list after filtering never terminates: Random.Range(0, 0) returns 0 and
-            // temp[0] throws once more items are needed.
-            while (temp.Count != _countSegent)
+            // prefabs[0] throws once more items are needed.
+            while (prefabs.Count != _countSegent)
             {
-                int randRemove = Random.Range(0, temp.Count);
-                if (temp.Count > _countSegent)
+                int randomIndex = Random.Range(0, prefabs.Count);
+                if (prefabs.Count > _countSegent)
                 {
-                    temp.RemoveAt(randRemove);
+                    prefabs.RemoveAt(randomIndex);
                 }
                 else
                 {
                     // Duplicating an existing entry can give one prize several segments, which
                     // raises its odds.
-                    temp.Add(temp[randRemove]);
+                    prefabs.Add(prefabs[randomIndex]);
                 }
             }
 
-            return temp.ToArray();
+            return prefabs.ToArray();
 
         }
 
