@@ -200,12 +200,12 @@ public class LevelPanelController : MonoBehaviour
     }
     #endregion
 
-    public void OnClickLevel(Transform nameLevel)
+    public void OnClickLevel(Transform levelButton)
     {
         GameSound.Instance.PlayButton();
         // "Level7" gives Substring(5) = "7", and 7 - 1 = 6 as the level id. If no InfoLevel
         // matches, Array.Find writes the default value.
-        var numberLevel = Int32.Parse(nameLevel.name.Substring(5)) - 1;
+        var numberLevel = Int32.Parse(levelButton.name.Substring(5)) - 1;
         Store.StorageBetweenScenes.WriteStoreInfoLevel(Array.Find(GameData.Instance.InfoLevels, level => level.group == _selectIndexLevelGroup && level.id == numberLevel));
         // Static field that carries the banner into the next scene, where ChoiseTroopManager reads
         // it in Awake.

@@ -150,8 +150,8 @@ namespace ChoiseTroops
         private void OpenSceneAllUnit(SpecialtyCardUnit specialtyCard)
         {
             // The clicked card itself, not one with the same unit id (two empty slots share id 0).
-            var nn = Array.FindIndex(_cardUnits, card => card == specialtyCard);
-            AllUnitsManager.pairPositionIdUnit = new Pair<int, int>(nn, specialtyCard.LevelUnit.idUnit);
+            var position = Array.FindIndex(_cardUnits, card => card == specialtyCard);
+            AllUnitsManager.pairPositionIdUnit = new Pair<int, int>(position, specialtyCard.LevelUnit.idUnit);
             SceneManager.LoadScene("AllUnits");
         }
     }

@@ -48,11 +48,11 @@ namespace InformationOfHero.Controller
             _panelTimeCreate = panelSliders[3];
 
             // Depends on child order: attack type first, then description.
-            var textSliders = GetComponentsInChildren<PanelText>();
+            var panelTexts = GetComponentsInChildren<PanelText>();
 
-            _panelTypeAttack = textSliders[0];
+            _panelTypeAttack = panelTexts[0];
 
-            _panelDescription = textSliders[1];
+            _panelDescription = panelTexts[1];
             // Clicks on counter icons switch the screen to that unit.
             Messenger<LevelUnit>.AddListener(PanelUnit.PANEL_UNIT_CLICK, SetUnit);
 
