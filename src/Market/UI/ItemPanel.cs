@@ -49,14 +49,14 @@ namespace Market.UI
         /// Each call adds more cards without clearing earlier ones, so a second call duplicates the
         /// list.
         /// </summary>
-        public void Init(params AbstractProduct[] cards)
+        public void Init(params AbstractProduct[] products)
         {
-            for (int i = 0; i < cards.Length; i++)
+            for (int i = 0; i < products.Length; i++)
             {
                 ItemCard itemCard = Instantiate(_prefabItemCard, transform)
                 .GetComponent<ItemCard>();
 
-                itemCard.Init(cards[i]);
+                itemCard.Init(products[i]);
                 _itemCards.Add(itemCard);
             }
         }

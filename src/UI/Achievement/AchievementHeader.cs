@@ -27,16 +27,16 @@ namespace UI.Achievement
         /// </summary>
         private int GetCountOpen(int[] achievementIds)
         {
-            int i = 0;
+            int count = 0;
             for (int j = 0; j < achievementIds.Length; j++)
             {
                 if (GameAchievement.Instance.GetCountAchievementById(achievementIds[j]) > 0)
                 {
-                    i++;
+                    count++;
                 }
             }
 
-            return i;
+            return count;
         }
     }
 }

@@ -89,15 +89,15 @@ namespace UI.Modal {
         private GameObject CreateButton(ButtonAction buttonAction) {
             // Buttons go under the third child of the first child; the hierarchy must keep that
             // layout.
-            GameObject gview = Instantiate(_prefabButtonAction, transform.GetChild(0).GetChild(2));
+            GameObject buttonObject = Instantiate(_prefabButtonAction, transform.GetChild(0).GetChild(2));
             // A button with no Action closes the current step.
-            gview.GetComponent<Button>().onClick.AddListener(buttonAction.Action ?? Close);
-            gview.GetComponentInChildren<Text>().text = buttonAction.Message;
+            buttonObject.GetComponent<Button>().onClick.AddListener(buttonAction.Action ?? Close);
+            buttonObject.GetComponentInChildren<Text>().text = buttonAction.Message;
             // Uses the second Image, the first being the button background found on the root.
-            Image imageButton = gview.GetComponentsInChildren<Image>()[1];
+            Image imageButton = buttonObject.GetComponentsInChildren<Image>()[1];
             imageButton.sprite = buttonAction.Sprite;
             imageButton.gameObject.SetActive(buttonAction.Sprite != null);
-            return gview;
+            return buttonObject;
         }
 
         public class ButtonAction {
