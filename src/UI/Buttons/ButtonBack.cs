@@ -22,7 +22,7 @@ namespace UI.Buttons
         {
             if (Application.platform == RuntimePlatform.Android)
             {
-                StartCoroutine(AndroidRlatformButton());
+                StartCoroutine(AndroidPlatformButton());
             }
         }
 
@@ -37,7 +37,7 @@ namespace UI.Buttons
             Messenger<ButtonBack>.Broadcast(BUTTON_BACK_CLICK, this);
         }
 
-        private System.Collections.IEnumerator AndroidRlatformButton()
+        private System.Collections.IEnumerator AndroidPlatformButton()
         {
             // Runs for as long as the object is active; it stops when the object is disabled and
             // is not restarted, since Start runs once.

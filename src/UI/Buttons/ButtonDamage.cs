@@ -28,7 +28,7 @@ namespace UI.Buttons
 
         private void Awake()
         {
-            GetComponent<Button>().onClick.AddListener(OnCkick);
+            GetComponent<Button>().onClick.AddListener(OnClick);
             _hashScoreText = FindObjectOfType<HashScoreText>();
             // Takes the second Image, index 1, so the first is assumed to be the button's own
             // background.
@@ -37,7 +37,7 @@ namespace UI.Buttons
             SetDamageShow();
         }
 
-        private void OnCkick()
+        private void OnClick()
         {
             GameSound.Instance.PlayButton();
             _damageShow = !_damageShow;

@@ -24,7 +24,7 @@ namespace UI.Buttons
 
         void Awake()
         {
-            GetComponent<Button>().onClick.AddListener(OnCkick);
+            GetComponent<Button>().onClick.AddListener(OnClick);
             // Controls only the first Light that FindObjectOfType returns. With no light, only the
             // icon changes.
             _light = FindObjectOfType<Light>();
@@ -35,7 +35,7 @@ namespace UI.Buttons
             SetShadows();
         }
 
-        private void OnCkick()
+        private void OnClick()
         {
             GameSound.Instance.PlayButton();
             _shadows = !_shadows;

@@ -21,7 +21,7 @@ namespace UI.Buttons
 
         void Start()
         {
-            GetComponent<Button>().onClick.AddListener(OnCkick);
+            GetComponent<Button>().onClick.AddListener(OnClick);
             // Index 1 skips the button's own Image. The icon must be the first child Image.
             _image = GetComponentsInChildren<Image>()[1];
 
@@ -35,7 +35,7 @@ namespace UI.Buttons
             SetIcon();
         }
 
-        private void OnCkick()
+        private void OnClick()
         {
             // The click sound plays before the mute change, so turning sound effects off still
             // plays this one click.
