@@ -72,7 +72,7 @@ namespace AllUnit
         private void ClickUnit(InitInfoPersonCharacter initInfo, LevelUnit levelUnit)
         {
             pairPositionIdUnit.Value = levelUnit.idUnit;
-            _infoPanelController.Inti(initInfo, levelUnit);
+            _infoPanelController.Init(initInfo, levelUnit);
         }
 
         private void Start()
@@ -92,7 +92,7 @@ namespace AllUnit
         /// <summary>
         /// levelUnit is the instance held by the card and the panel, so the increment shows in all
         /// of them. Coins were already taken in InfoPanelController. The level must go up before
-        /// Inti, so the panel shows the new stats and price.
+        /// Init, so the panel shows the new stats and price.
         /// </summary>
         private void UpgradeUnit(InitInfoPersonCharacter initInfoPersonCharacter, LevelUnit levelUnit)
         {
@@ -102,18 +102,18 @@ namespace AllUnit
                 Messenger.Broadcast("LEVEL_UNIT_MAX");
             }
             _textCoin.ShowCoin();
-            _infoPanelController.Inti(initInfoPersonCharacter, levelUnit);
+            _infoPanelController.Init(initInfoPersonCharacter, levelUnit);
             _allUnitController.UpdateCard(levelUnit);
             AppMetricaUpgradeUnitSend(levelUnit);
         }
 
-        private void OpenSceneInfoUnit(PersonCharacter characterPersone)
+        private void OpenSceneInfoUnit(PersonCharacter personCharacter)
         {
             // The info scene reads these static fields after the load.
             InformationOfHero.InformationOfHeroManager.CurrentLevelUnit = new LevelUnit
             {
-                idUnit = characterPersone.id,
-                level = characterPersone.level
+                idUnit = personCharacter.id,
+                level = personCharacter.level
             };
             AppMetricaOpenInfoSend(InformationOfHero.InformationOfHeroManager.CurrentLevelUnit);
             // Set before LoadScene so the info scene knows which scene to go back to.

@@ -36,7 +36,7 @@ namespace Roulette
             // items.
             GameObject[] filterItemRoulettePrefabs = FilterInputItemRoulettePrefab(_itemRoulettePrefabs);
 
-            IntiCircleRoulette(filterItemRoulettePrefabs);
+            InitCircleRoulette(filterItemRoulettePrefabs);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Roulette
 
         }
 
-        private void IntiCircleRoulette(GameObject[] itemRoulettePrefabs)
+        private void InitCircleRoulette(GameObject[] itemRoulettePrefabs)
         {
 
             // With no prefabs, step would divide by zero, so nothing is laid out.

@@ -77,7 +77,7 @@ namespace AllUnit.Controller
             // Uncheck every card before checking the clicked one, so only one outline shows.
             _cards.ForEach(localCard => localCard.UnChecked());
 
-            InitInfoPersonCharacter initInfo = System.Array.Find(GameData.Instance.InitInfoPersonsCharacter, intiInfo => intiInfo.id == cardUnit.LevelUnit.idUnit);
+            InitInfoPersonCharacter initInfo = System.Array.Find(GameData.Instance.InitInfoPersonsCharacter, info => info.id == cardUnit.LevelUnit.idUnit);
             cardUnit.Checked();
             Messenger<InitInfoPersonCharacter, LevelUnit>.Broadcast(ALL_UNIT_CLICK_UNIT, initInfo, cardUnit.LevelUnit);
         }

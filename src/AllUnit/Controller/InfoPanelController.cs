@@ -82,7 +82,7 @@ namespace AllUnit.Controller
             _buttonUpgrade.GetComponentsInChildren<Text>()[1].text = GameLabel.Instance.InfoUnitSceneLabel.buttonUpgrade;
             _buttonInfo.GetComponentInChildren<Text>().text = GameLabel.Instance.InfoUnitSceneLabel.buttonInfo;
             _buttonSelect.GetComponentInChildren<Text>().text = GameLabel.Instance.InfoUnitSceneLabel.buttonSelect;
-            // Hides the panel until Inti has set a unit.
+            // Hides the panel until Init has set a unit.
             gameObject.SetActive(_personCharacter != null);
         }
         private void ClickSelectUnit()
@@ -112,7 +112,7 @@ namespace AllUnit.Controller
 
         }
 
-        public void Inti(InitInfoPersonCharacter initInfoPersonCharacter, LevelUnit levelUnit)
+        public void Init(InitInfoPersonCharacter initInfoPersonCharacter, LevelUnit levelUnit)
         {
             // A level 0 unit hides the panel and returns early, so the previous unit's fields stay
             // in place.
