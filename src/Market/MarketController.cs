@@ -49,7 +49,7 @@ namespace Market
             // _selectedButtontab is null here, so the early return in SelectedTab cannot skip this
             // first selection.
             SelectedTab(_buttonTabs[indexStartTab]);
-            RefrashButtonTabs();
+            RefreshButtonTabs();
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Market
             Messenger<AbstractProduct>.RemoveListener("BUY_COMPLETED", BuyCompleted);
         }
 
-        private void RefrashButtonTabs()
+        private void RefreshButtonTabs()
         {
             for (int i = 0; i < _buttonTabs.Length; i++)
             {
@@ -84,7 +84,7 @@ namespace Market
         /// </summary>
         private void BuyCompleted(AbstractProduct product)
         {
-            RefrashButtonTabs();
+            RefreshButtonTabs();
             // The shared body object is changed in place before it is handed to the dialog, so it
             // shows this product's title.
             _prefabBodyText.GetComponent<Text>().text = product.Title;

@@ -39,7 +39,7 @@ namespace Market.UI
 
         public void RefreshPanel()
         {
-            _bodyItemPanel.Refrash();
+            _bodyItemPanel.Refresh();
         }
 
         private void OnClick()

@@ -37,7 +37,7 @@ namespace Market.UI
             _description.text = product.Description;
             _iconCard.sprite = product.Icon;
         
-            Refrash();
+            Refresh();
         }
     }
 }

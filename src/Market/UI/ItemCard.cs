@@ -37,10 +37,10 @@ namespace Market.UI
                 Resources.Load<Sprite>("Sprites/Market/" + (_product.IsRealMoney ? "money" : "coin"));
 
             _buy.GetComponentInChildren<Text>().text = _product.PriceStr;
-            Refrash();
+            Refresh();
         }
 
-        public void Refrash()
+        public void Refresh()
         {
             // The buy button is enabled only while the product can be bought; call again after a
             // purchase.

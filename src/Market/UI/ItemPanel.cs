@@ -71,11 +71,11 @@ namespace Market.UI
             gameObject.SetActive(false);
         }
 
-        public void Refrash()
+        public void Refresh()
         {
             for (int i = 0; i < _itemCards.Count; i++)
             {
-                _itemCards[i].Refrash();
+                _itemCards[i].Refresh();
             }
         }
     }

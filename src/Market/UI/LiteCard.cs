@@ -10,7 +10,7 @@ namespace Market.UI
     public class LiteCard : ItemCard
     {
         private Text _value;
-        private Image _icomCard;
+        private Image _iconCard;
 
         protected override void ScanLabel()
         {
@@ -18,7 +18,7 @@ namespace Market.UI
             Text[] texts = GetComponentsInChildren<Text>();
             _value = texts[0];
             // Index 1 skips the card's own Image.
-            _icomCard = GetComponentsInChildren<Image>()[1];
+            _iconCard = GetComponentsInChildren<Image>()[1];
         }
 
         public override void Init(AbstractProduct product)
@@ -26,9 +26,9 @@ namespace Market.UI
             base.Init(product);
         
             _value.text = product.VolumeStr;
-            _icomCard.sprite = product.Icon;
+            _iconCard.sprite = product.Icon;
         
-            Refrash();
+            Refresh();
         }
     }
 }
