@@ -50,13 +50,13 @@ public class ProgressBar : MonoBehaviour
         SetCount();
     }
 
-    public void CointIncrement()
+    public void CountIncrement()
     {
         _countValue++;
         SetCount();
     }
 
-    public void CountDecriment()
+    public void CountDecrement()
     {
         _countValue--;
         SetCount();

@@ -65,14 +65,14 @@ namespace Battle
 
         public void CountDecrement(int id)
         {
-            _progressBars[_unitToProgressBar[id]].CountDecriment();
+            _progressBars[_unitToProgressBar[id]].CountDecrement();
         }
 
         private void IncrementSelectUnitInProgressBar(ProgressBar progressBar)
         {
             //emmit make unit
             Messenger<int>.Broadcast(PROGRESS_BAR_DONE, _indexSelectProgressBar);
-            _progressBars[_indexSelectProgressBar].CointIncrement();
+            _progressBars[_indexSelectProgressBar].CountIncrement();
         }
 
         private void PlayerClickSelectUnit(ProgressBar progressBar)
