@@ -128,7 +128,6 @@ namespace AllUnit
             Messenger<PersonCharacter>.RemoveListener("INFO_UNIT", OpenSceneInfoUnit);
             Messenger<ButtonBack>.RemoveListener("BUTTON_BACK_CLICK", NoSelectUnit);
             Messenger<LevelUnit>.RemoveListener("SELECT_UNIT", SelectUnit);
-            // Sends the unit and level as a nested map, for example {"id 5": "lvl 3"}.
             Messenger<int>.RemoveListener("FITST_SHARED", AddBonus);
         }
 
@@ -145,6 +144,7 @@ namespace AllUnit
             string strEvent = "ShowInfoFirst";
             Dictionary<string, object> eventJson = new Dictionary<string, object>
         {
+            // Sends the unit and level as a nested map, for example {"id 5": "lvl 3"}.
             {"Unit", new Dictionary<string,string>
                 {{"id " + currentLevelUnit.idUnit, "lvl " + currentLevelUnit.level}}
             },
