@@ -72,7 +72,7 @@ namespace AllUnit
         private void ClickUnit(InitInfoPersonCharacter initInfo, LevelUnit levelUnit)
         {
             pairPositionIdUnit.Value = levelUnit.idUnit;
-            _infoPanelController.Inti(initInfo, levelUnit);
+            _infoPanelController.Init(initInfo, levelUnit);
         }
 
         private void Start()
@@ -92,28 +92,28 @@ namespace AllUnit
         /// <summary>
         /// levelUnit is the instance held by the card and the panel, so the increment shows in all
         /// of them. Coins were already taken in InfoPanelController. The level must go up before
-        /// Inti, so the panel shows the new stats and price.
+        /// Init, so the panel shows the new stats and price.
         /// </summary>
         private void UpgradeUnit(InitInfoPersonCharacter initInfoPersonCharacter, LevelUnit levelUnit)
         {
             levelUnit.level++;
-            if(levelUnit.level == 20)
+            if(levelUnit.level == GameData.MAX_UNIT_LEVEL)
             {
                 Messenger.Broadcast("LEVEL_UNIT_MAX");
             }
             _textCoin.ShowCoin();
-            _infoPanelController.Inti(initInfoPersonCharacter, levelUnit);
+            _infoPanelController.Init(initInfoPersonCharacter, levelUnit);
             _allUnitController.UpdateCard(levelUnit);
             AppMetricaUpgradeUnitSend(levelUnit);
         }
 
-        private void OpenSceneInfoUnit(PersonCharacter characterPersone)
+        private void OpenSceneInfoUnit(PersonCharacter personCharacter)
         {
             // The info scene reads these static fields after the load.
             InformationOfHero.InformationOfHeroManager.CurrentLevelUnit = new LevelUnit
             {
-                idUnit = characterPersone.id,
-                level = characterPersone.level
+                idUnit = personCharacter.id,
+                level = personCharacter.level
             };
             AppMetricaOpenInfoSend(InformationOfHero.InformationOfHeroManager.CurrentLevelUnit);
             // Set before LoadScene so the info scene knows which scene to go back to.
@@ -128,7 +128,6 @@ namespace AllUnit
             Messenger<PersonCharacter>.RemoveListener("INFO_UNIT", OpenSceneInfoUnit);
             Messenger<ButtonBack>.RemoveListener("BUTTON_BACK_CLICK", NoSelectUnit);
             Messenger<LevelUnit>.RemoveListener("SELECT_UNIT", SelectUnit);
-            // Sends the unit and level as a nested map, for example {"id 5": "lvl 3"}.
             Messenger<int>.RemoveListener("FITST_SHARED", AddBonus);
         }
 
@@ -145,6 +144,7 @@ namespace AllUnit
             string strEvent = "ShowInfoFirst";
             Dictionary<string, object> eventJson = new Dictionary<string, object>
         {
+            // Sends the unit and level as a nested map, for example {"id 5": "lvl 3"}.
             {"Unit", new Dictionary<string,string>
                 {{"id " + currentLevelUnit.idUnit, "lvl " + currentLevelUnit.level}}
             },

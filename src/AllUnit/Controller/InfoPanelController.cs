@@ -82,7 +82,7 @@ namespace AllUnit.Controller
             _buttonUpgrade.GetComponentsInChildren<Text>()[1].text = GameLabel.Instance.InfoUnitSceneLabel.buttonUpgrade;
             _buttonInfo.GetComponentInChildren<Text>().text = GameLabel.Instance.InfoUnitSceneLabel.buttonInfo;
             _buttonSelect.GetComponentInChildren<Text>().text = GameLabel.Instance.InfoUnitSceneLabel.buttonSelect;
-            // Hides the panel until Inti has set a unit.
+            // Hides the panel until Init has set a unit.
             gameObject.SetActive(_personCharacter != null);
         }
         private void ClickSelectUnit()
@@ -112,7 +112,7 @@ namespace AllUnit.Controller
 
         }
 
-        public void Inti(InitInfoPersonCharacter initInfoPersonCharacter, LevelUnit levelUnit)
+        public void Init(InitInfoPersonCharacter initInfoPersonCharacter, LevelUnit levelUnit)
         {
             // A level 0 unit hides the panel and returns early, so the previous unit's fields stay
             // in place.
@@ -132,11 +132,11 @@ namespace AllUnit.Controller
         {
             _title.text = GameLabel.Instance.UnitDescriptions[personCharacter.id].name;
             PersonCharacter maxValuePersonCharacter = GameData.Instance.MaxGoodPersonCharacter;
-            _panelAttack.SetValue((Single)personCharacter.damage / (Single)maxValuePersonCharacter.damage, (Single)personCharacter.damage, "F0");
-            _panelHealth.SetValue((Single)personCharacter.health / (Single)maxValuePersonCharacter.health, (Single)personCharacter.health, "F0");
+            _panelAttack.SetValue((Single)personCharacter.damage / maxValuePersonCharacter.damage, personCharacter.damage, "F0");
+            _panelHealth.SetValue((Single)personCharacter.health / maxValuePersonCharacter.health, personCharacter.health, "F0");
             // The ratio is inverted so a shorter creation time fills more of the bar. For example,
             // max 2 and own 4 gives 0.5.
-            _panelTimeCreate.SetValue((Single)maxValuePersonCharacter.timeCreate / (Single)personCharacter.timeCreate, (Single)personCharacter.timeCreate, "F2");
+            _panelTimeCreate.SetValue(maxValuePersonCharacter.timeCreate / personCharacter.timeCreate, personCharacter.timeCreate, "F2");
 
             _panelTypeAttack.SetValue(GameLabel.Instance.UnitTypes[personCharacter.type]);
             // N0 adds group separators that depend on the culture, for example 1234 becomes
@@ -149,7 +149,7 @@ namespace AllUnit.Controller
         {
             // 20 is the level cap, matching the LEVEL_UNIT_MAX check in AllUnitsManager. Level 19
             // can still upgrade; level 20 can't.
-            _buttonUpgrade.interactable = 20 > _personCharacter?.level;
+            _buttonUpgrade.interactable = GameData.MAX_UNIT_LEVEL > _personCharacter?.level;
         }
     }
 }
